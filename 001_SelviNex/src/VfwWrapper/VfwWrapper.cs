@@ -884,8 +884,8 @@ namespace VfwWrapper
             int switchBufferByteWidth = frameImage.Size.Width * Win32.FormatToBitCount(frameImage.PixelFormat) / 8;
 
             // Backwards copy ...
-            int src = data.Scan0.ToInt32() + switchBufferByteWidth * (frameImage.Size.Height - 1);
-            int dst = ((IntPtr)m_frameBuffer).ToInt32();
+            long src = data.Scan0.ToInt64() + switchBufferByteWidth * (frameImage.Size.Height - 1);
+            long dst = ((IntPtr)m_frameBuffer).ToInt64();
             for (int i = 0; i < frameImage.Size.Height; i++)
             {
                 Win32.memcpy(new IntPtr(dst), new IntPtr(src), switchBufferByteWidth);
