@@ -99,14 +99,14 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 
 				// Determine the camera interface type (1394 or GigE), we need to know
 				// that, for example, when the camera dialoged is opened
-				m_eInterfaceType = (enUniInterfaceType)m_Camera.GetInfo(enUniCameraInfo.UCAM_INFO_DEV_TYPE);
+				m_eInterfaceType = (enUniInterfaceType)m_Camera.GetInfo(enUniCameraInfo.CAMERA_INFO_INTERFACE_TYPE);
 
 				// Disable TriggerDelay for 1394 cameras
 				if(m_eInterfaceType == enUniInterfaceType.IFC_1394)
 				{
 					if (m_Camera.HasFeature(enUniFeature.UNI_FEATURE_TRIGGERDELAY))
 					{
-						m_Camera.SetFeatureStatus(enUniFeature.UNI_FEATURE_TRIGGERDELAY, enUniFeatureState.FS_OFF);
+						m_Camera.SetFeatureStatus(enUniFeature.UNI_FEATURE_TRIGGERDELAY, enUniFeatureState.UF_FTR_STATE_OFF);
 					}
 				}
 			}
@@ -133,8 +133,8 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 			}
 			
 			m_CameraController					= new SelviNexler(m_Camera.SerialNumber);
-			m_CameraController.EnabledFormTypes = FormType.FunctionVerification | FormType.FeatureAccess;
-			m_CameraController.PrimaryFormType	= FormType.FeatureAccess;
+			m_CameraController.EnabledFormTypes = FormType.ImageForm | FormType.SettingsForm;
+			m_CameraController.PrimaryFormType	= FormType.SettingsForm;
 			
 
 			// Set StartupConfiguration of the camera
@@ -214,7 +214,7 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 						{
 							// On 1394 without SSigTrig, frames are requested by ONE_SHOT, so
 							// free-running frame rate is turned off.
-							m_Camera.SetFeatureStatus(enUniFeature.UNI_FEATURE_FRAMERATE, enUniFeatureState.FS_OFF);
+							m_Camera.SetFeatureStatus(enUniFeature.UNI_FEATURE_FRAMERATE, enUniFeatureState.UF_FTR_STATE_OFF);
 						}
 						else
 						{
@@ -353,7 +353,7 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 			enUniInterfaceType			eInterfaceType;
 
 			eBusType = NcCameraDeviceBusTypeInfo.Unknown;
-			eInterfaceType = (enUniInterfaceType) m_Camera.GetInfo(enUniCameraInfo.UCAM_INFO_DEV_TYPE);
+			eInterfaceType = (enUniInterfaceType) m_Camera.GetInfo(enUniCameraInfo.CAMERA_INFO_INTERFACE_TYPE);
 
 			switch (eInterfaceType)
 			{
@@ -378,7 +378,7 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 				enUniInterfaceType			eInterfaceType;
 				// The bus type is read again here, while the trigger delay check below uses the
 				// value saved in the constructor.
-				eInterfaceType = (enUniInterfaceType)m_Camera.GetInfo(enUniCameraInfo.UCAM_INFO_DEV_TYPE);
+				eInterfaceType = (enUniInterfaceType)m_Camera.GetInfo(enUniCameraInfo.CAMERA_INFO_INTERFACE_TYPE);
 
 				if(eInterfaceType == enUniInterfaceType.IFC_1394)
 				{
@@ -415,7 +415,7 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 				{
 					if (m_Camera.HasFeature(enUniFeature.UNI_FEATURE_TRIGGERDELAY))
 					{
-						m_Camera.SetFeatureStatus(enUniFeature.UNI_FEATURE_TRIGGERDELAY, enUniFeatureState.FS_OFF);
+						m_Camera.SetFeatureStatus(enUniFeature.UNI_FEATURE_TRIGGERDELAY, enUniFeatureState.UF_FTR_STATE_OFF);
 					}
 				}
 
@@ -446,10 +446,10 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 				throw new GarvidexNcDriverException("Error: cannot complete while Digitalization state is " + m_eDigitizeState.ToString());
 			}
 
+			m_eDigitizeState = NcCameraDeviceDigitizeAsynchronousStateInfo.Active;
+
 			if (!m_bCamActive)
 			{
-				m_eDigitizeState = NcCameraDeviceDigitizeAsynchronousStateInfo.Active;
-
 				try
 				{
 					// Any running grab is flushed before the trigger setup so stale frames do not
@@ -574,7 +574,7 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 				{
 					if (m_Camera.HasFeature(enUniFeature.UNI_FEATURE_TRIGGERDELAY))
 					{
-						m_Camera.SetFeatureStatus(enUniFeature.UNI_FEATURE_TRIGGERDELAY, enUniFeatureState.FS_OFF);
+						m_Camera.SetFeatureStatus(enUniFeature.UNI_FEATURE_TRIGGERDELAY, enUniFeatureState.UF_FTR_STATE_OFF);
 					}
 				}
 				m_eDigitizeState = NcCameraDeviceDigitizeAsynchronousStateInfo.Invalid;
@@ -603,7 +603,10 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 				// close camera
 				RestoreTriggerMode();
 				m_Camera.Close();
+				m_bCamActive = false;
 
+				// read afresh: the controller keeps the settings it read or wrote last
+				m_CameraController.UpdateSettingsFromCamera();
 				strCameraSettings = m_CameraController.CameraSettings;
 
 				// open camera again
@@ -612,7 +615,7 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 				{
 					if (m_Camera.HasFeature(enUniFeature.UNI_FEATURE_TRIGGERDELAY))
 					{
-						m_Camera.SetFeatureStatus(enUniFeature.UNI_FEATURE_TRIGGERDELAY, enUniFeatureState.FS_OFF);
+						m_Camera.SetFeatureStatus(enUniFeature.UNI_FEATURE_TRIGGERDELAY, enUniFeatureState.UF_FTR_STATE_OFF);
 					}
 				}
 				return strCameraSettings;
@@ -625,18 +628,23 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 				m_Camera.Close();
 				// New settings may change the format or size, so PrepareGrab reallocates the
 				// buffers afterwards.
-				m_CameraController.CameraSettings = value;
-
-				// open camera again
-				m_Camera.Open();
-				if(m_eInterfaceType == enUniInterfaceType.IFC_1394)
+				try
 				{
-					if (m_Camera.HasFeature(enUniFeature.UNI_FEATURE_TRIGGERDELAY))
-					{
-						m_Camera.SetFeatureStatus(enUniFeature.UNI_FEATURE_TRIGGERDELAY, enUniFeatureState.FS_OFF);
-					}
+					m_CameraController.CameraSettings = value;
 				}
-				PrepareGrab();
+				finally
+				{
+					// open camera again, also when the settings were refused
+					m_Camera.Open();
+					if(m_eInterfaceType == enUniInterfaceType.IFC_1394)
+					{
+						if (m_Camera.HasFeature(enUniFeature.UNI_FEATURE_TRIGGERDELAY))
+						{
+							m_Camera.SetFeatureStatus(enUniFeature.UNI_FEATURE_TRIGGERDELAY, enUniFeatureState.UF_FTR_STATE_OFF);
+						}
+					}
+					PrepareGrab();
+				}
 			}
 		} // CameraSettings
 
@@ -644,6 +652,9 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 		private void PrepareGrab()
 		{
 			System.Drawing.Imaging.PixelFormat		ePixelFormat;
+
+			// the camera has been (re)opened and grabs nothing, so the next Begin starts the grab again
+			m_bCamActive = false;
 
 			try
 			{
@@ -727,7 +738,7 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 			}
 
 			// start the grab
-			if (enUniDCamFormat.UNI_F7 == m_eFormat)
+			if (enUniDCamFormat.DcamFormat_7 == m_eFormat)
 			{
 				uint			nWidth = (uint)m_nImageWidth;
 				uint			nHeight = (uint)m_nImageHeight;

@@ -402,15 +402,16 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
     public bool OpenDevice(string alias, out int tempDeviceId) {
       // The serial is taken from the text after the last underscore, because the name part itself
       // contains underscores. "A_B_1234" gives 1234. An alias with no underscore is parsed whole.
-      // A non-numeric or out-of-range suffix throws before the try block below, so it is not
-      // turned into a false result.
+      // A non-numeric or out-of-range suffix gives serial 0, which no camera has, so the open
+      // below fails like any unknown alias.
       if (m_bDisposed == true) {
         throw new Exception("Invalid call to ControDevice - GARVIDEXNcUniDriver is already disposed");
       }
       
       // SN-7003: parse is ending with exception , if alias is not containing "_0xUSER_SPE"
       //          we must use "LastIndexOf"
-      uint nId = uint.Parse(alias.Substring(alias.LastIndexOf("_")+1));
+      uint nId;
+      uint.TryParse(alias.Substring(alias.LastIndexOf("_")+1), out nId);
       // ensure it's not already opened
       if (m_dictOpenedCameras.ContainsKey(nId)) {
         // A second open of the same camera returns true with the existing id, but still sets
@@ -828,7 +829,7 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
           "Version: " + curAsm.Version.ToString() + "\r\n" +
               "LanteRa device driver for GARVIDEX cameras",
           "About " + curAsm.Name,
-          SelviNex.OK);
+          MessageBoxButtons.OK);
     }
     #region INcDeviceDriverInterface Members
 

@@ -109,7 +109,7 @@ namespace AlliedVisionTech.UniControlNet
                 Add(enUniFeature.UNI_FEATURE_TRIGGERDELAY, 0, 4095, 0, Off, Off, On);
             }
 
-            if (m_config.IsColor)
+            if (m_config.IsColor && !m_config.IsCyMg)
             {
                 SimFeature ub = Add(enUniFeature.WhiteBalanceUB, 0, 1023, 256, On, Off, On, Auto, Once);
                 Add(enUniFeature.WhiteBalanceVR, 0, 1023, 256, On).StateOwner = ub;
@@ -120,6 +120,11 @@ namespace AlliedVisionTech.UniControlNet
             if (m_config.IsCyMg)
             {
                 Add(enUniFeature.enUCC_FEAT_CYVideoStampRT, 0, 1, 0, Off, Off, On);
+                // CyMg white balance: one gain per sensor colour, one shared state.
+                SimFeature gr = Add(enUniFeature.WhiteBalanceGr, 0, 1023, 256, On, Off, On, Auto, Once);
+                Add(enUniFeature.WhiteBalanceMg, 0, 1023, 256, On).StateOwner = gr;
+                Add(enUniFeature.WhiteBalanceCy, 0, 1023, 256, On).StateOwner = gr;
+                Add(enUniFeature.WhiteBalanceYe, 0, 1023, 256, On).StateOwner = gr;
             }
         }
 
@@ -204,6 +209,22 @@ namespace AlliedVisionTech.UniControlNet
                     vr.Value = Clamp(vr, vr.Value * green / Math.Max(1.0, MeanLevel8(0)));
                 }
             }
+
+            SimFeature gr;
+            if (m_features.TryGetValue(enUniFeature.WhiteBalanceGr, out gr) && IsAuto(gr, once))
+            {
+                double green = gr.Value * MeanCyMg(1);
+                m_features[enUniFeature.WhiteBalanceCy].Value = Clamp(gr, green / MeanCyMg(3));
+                m_features[enUniFeature.WhiteBalanceYe].Value = Clamp(gr, green / MeanCyMg(4));
+                m_features[enUniFeature.WhiteBalanceMg].Value = Clamp(gr, green / MeanCyMg(5));
+            }
+        }
+
+        /// <summary>Mean 8-bit level of a CyMg sensor colour (1 = G, 3 = Cy, 4 = Ye, 5 = Mg) before white balance.</summary>
+        private double MeanCyMg(int color)
+        {
+            double r = MeanLevel8(0), g = MeanLevel8(1), b = MeanLevel8(2);
+            return Math.Max(1.0, color == 1 ? g : color == 3 ? (g + b) / 2 : color == 4 ? (r + g) / 2 : (r + b) / 2);
         }
 
         private static bool IsAuto(SimFeature feature, bool once)

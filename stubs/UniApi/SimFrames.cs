@@ -99,9 +99,11 @@ namespace AlliedVisionTech.UniControlNet
         /// <summary>Sensor pixel colour of a CyMg pattern: 3 = Cy, 4 = Ye, 1 = G, 5 = Mg.</summary>
         private static int CyMgColor(int pattern, int x, int y)
         {
-            int[][] cells = { new[] { 3, 4, 1, 5 }, new[] { 1, 5, 3, 4 }, new[] { 3, 4, 5, 1 }, new[] { 5, 1, 3, 4 } };
-            return cells[pattern - 4][(y & 1) * 2 + (x & 1)];
+            return s_cymgCells[pattern - 4][(y & 1) * 2 + (x & 1)];
         }
+
+        /// <summary>CYGM, GMCY, CYMG, MGCY: the colours of the 2x2 cell, row by row.</summary>
+        private static readonly int[][] s_cymgCells = { new[] { 3, 4, 1, 5 }, new[] { 1, 5, 3, 4 }, new[] { 3, 4, 5, 1 }, new[] { 5, 1, 3, 4 } };
 
         /// <summary>
         /// Computes frame <paramref name="frameNumber"/> for the prepared format: a diagonal ramp
@@ -122,6 +124,15 @@ namespace AlliedVisionTech.UniControlNet
             int shift = (int)(frameNumber * 3);
             int barWidth = Math.Max(8, (int)m_config.Width / 16);
             int barX = (int)(frameNumber * 8 % m_config.Width);
+            // CyMg white balance gains, indexed by sensor colour (1 = G, 3 = Cy, 4 = Ye, 5 = Mg)
+            int[] cymgGain = { 256, 256, 256, 256, 256, 256 };
+            if (FeatureOn(enUniFeature.WhiteBalanceGr))
+            {
+                cymgGain[1] = (int)FeatureValue(enUniFeature.WhiteBalanceGr, 256);
+                cymgGain[3] = (int)FeatureValue(enUniFeature.WhiteBalanceCy, 256);
+                cymgGain[4] = (int)FeatureValue(enUniFeature.WhiteBalanceYe, 256);
+                cymgGain[5] = (int)FeatureValue(enUniFeature.WhiteBalanceMg, 256);
+            }
             bool colorOut = IsColorLayout(m_colorCode);
             bool raw = IsRawLayout(m_colorCode);
 
@@ -133,9 +144,12 @@ namespace AlliedVisionTech.UniControlNet
 
             byte[] data = new byte[(long)w * h * UniTransform.GetBitsPerPixel(m_colorCode) / 8];
             int[] r = new int[w], g = new int[w], b = new int[w];
+            // CyMg (video) sensors deliver interlaced frames: the even field, then the odd one.
+            bool interlaced = m_config.IsCyMg && h % 2 == 0;
             for (int y = 0; y < h; y++)
             {
-                int sy = ((int)m_aoi.Top + y) * bin;
+                int row = !interlaced ? y : y < h / 2 ? 2 * y : 2 * (y - h / 2) + 1;
+                int sy = ((int)m_aoi.Top + row) * bin;
                 for (int x = 0; x < w; x++)
                 {
                     int sx = ((int)m_aoi.Left + x) * bin;
@@ -157,8 +171,9 @@ namespace AlliedVisionTech.UniControlNet
                     else if (raw && m_config.IsCyMg)
                     {
                         int c = CyMgColor(m_config.Pattern, sx, sy);
-                        g[x] = c < 3 ? tables[c][k] : c == 3 ? (tables[1][k] + tables[2][k]) / 2
+                        int v = c < 3 ? tables[c][k] : c == 3 ? (tables[1][k] + tables[2][k]) / 2
                             : c == 4 ? (tables[0][k] + tables[1][k]) / 2 : (tables[0][k] + tables[2][k]) / 2;
+                        g[x] = Math.Min(maxLevel, v * cymgGain[c] / 256);
                     }
                     else if (raw)
                     {
@@ -223,21 +238,22 @@ namespace AlliedVisionTech.UniControlNet
                 case enUniColorCode.ColorCode_RGB16:
                     for (int x = 0; x < w; x++)
                     {
-                        foreach (int v in new[] { r[x], g[x], b[x] })
-                        {
-                            data[o++] = (byte)(v >> 8);
-                            data[o++] = (byte)v;
-                        }
+                        data[o++] = (byte)(r[x] >> 8);
+                        data[o++] = (byte)r[x];
+                        data[o++] = (byte)(g[x] >> 8);
+                        data[o++] = (byte)g[x];
+                        data[o++] = (byte)(b[x] >> 8);
+                        data[o++] = (byte)b[x];
                     }
                     break;
                 case enUniColorCode.ColorCode_YUV444:
                 case enUniColorCode.ColorCode_YUV422:
                 case enUniColorCode.ColorCode_YUV411:
                     int group = m_colorCode == enUniColorCode.ColorCode_YUV444 ? 1 : m_colorCode == enUniColorCode.ColorCode_YUV422 ? 2 : 4;
+                    int[] luma = new int[group];
                     for (int x = 0; x < w; x += group)
                     {
                         int u = 0, v = 0;
-                        int[] luma = new int[group];
                         for (int i = 0; i < group; i++)
                         {
                             double rr = r[x + i] >> (depth - 8), gg = g[x + i] >> (depth - 8), bb = b[x + i] >> (depth - 8);
@@ -318,12 +334,13 @@ namespace AlliedVisionTech.UniControlNet
             {
                 int outBytes = Image.GetPixelFormatSize(format) / 8;
                 byte[] row = new byte[w * outBytes];
+                int[] bgr = new int[3];
                 for (int y = 0; y < h; y++)
                 {
                     long src = (long)y * layout.Width * bpp / 8;
                     for (int x = 0; x < w; x++)
                     {
-                        int[] bgr = DecodePixel(frame, src, x, layout);
+                        DecodePixel(frame, src, x, layout, bgr);
                         if (outBytes == 1)
                             row[x] = (byte)bgr[1];
                         else if (outBytes == 6)
@@ -353,51 +370,67 @@ namespace AlliedVisionTech.UniControlNet
         }
 
         /// <summary>B, G, R of pixel x of the row starting at byte src, at the layout's depth.</summary>
-        private static int[] DecodePixel(byte[] f, long src, int x, FrameLayout layout)
+        private static void DecodePixel(byte[] f, long src, int x, FrameLayout layout, int[] bgr)
         {
             switch (layout.ColorCode)
             {
                 case enUniColorCode.ColorCode_MONO8:
                 case enUniColorCode.ColorCode_RAW8:
-                    return Grey(f[src + x]);
+                    Set(bgr, f[src + x], f[src + x], f[src + x]);
+                    break;
                 case enUniColorCode.ColorCode_MONO16:
                 case enUniColorCode.ColorCode_RAW16:
-                    return Grey((f[src + 2 * x] << 8) | f[src + 2 * x + 1]);
+                    int v = (f[src + 2 * x] << 8) | f[src + 2 * x + 1];
+                    Set(bgr, v, v, v);
+                    break;
                 case enUniColorCode.ColorCode_RAW12:
                 case enUniColorCode.ColorCode_MONO12_PACKED:
                     long j = src + x / 2 * 3;
-                    return Grey((x & 1) == 0 ? (f[j] << 4) | (f[j + 1] & 0x0F) : (f[j + 2] << 4) | (f[j + 1] >> 4));
+                    int p12 = (x & 1) == 0 ? (f[j] << 4) | (f[j + 1] & 0x0F) : (f[j + 2] << 4) | (f[j + 1] >> 4);
+                    Set(bgr, p12, p12, p12);
+                    break;
                 case enUniColorCode.ColorCode_RGB8:
-                    return new[] { (int)f[src + 3 * x + 2], f[src + 3 * x + 1], f[src + 3 * x] };
+                    Set(bgr, f[src + 3 * x + 2], f[src + 3 * x + 1], f[src + 3 * x]);
+                    break;
                 case enUniColorCode.ColorCode_BGR8:
-                    return new[] { (int)f[src + 3 * x], f[src + 3 * x + 1], f[src + 3 * x + 2] };
+                    Set(bgr, f[src + 3 * x], f[src + 3 * x + 1], f[src + 3 * x + 2]);
+                    break;
                 case enUniColorCode.ColorCode_RGBA32:
-                    return new[] { (int)f[src + 4 * x], f[src + 4 * x + 1], f[src + 4 * x + 2] };
+                    Set(bgr, f[src + 4 * x], f[src + 4 * x + 1], f[src + 4 * x + 2]);
+                    break;
                 case enUniColorCode.ColorCode_RGB16:
                     long p = src + 6 * x;
-                    return new[] { (f[p + 4] << 8) | f[p + 5], (f[p + 2] << 8) | f[p + 3], (f[p] << 8) | f[p + 1] };
+                    Set(bgr, (f[p + 4] << 8) | f[p + 5], (f[p + 2] << 8) | f[p + 3], (f[p] << 8) | f[p + 1]);
+                    break;
                 case enUniColorCode.ColorCode_YUV444:
-                    return YuvToBgr(f[src + 3 * x + 1], f[src + 3 * x], f[src + 3 * x + 2]);
+                    YuvToBgr(f[src + 3 * x + 1], f[src + 3 * x], f[src + 3 * x + 2], bgr);
+                    break;
                 case enUniColorCode.ColorCode_YUV422:
                     long q = src + x / 2 * 4;
-                    return YuvToBgr(f[q + 1 + 2 * (x & 1)], f[q], f[q + 2]);
+                    YuvToBgr(f[q + 1 + 2 * (x & 1)], f[q], f[q + 2], bgr);
+                    break;
                 default:
                     long s = src + x / 4 * 6;
-                    int[] lumaAt = { 1, 2, 4, 5 };
-                    return YuvToBgr(f[s + lumaAt[x & 3]], f[s], f[s + 3]);
+                    YuvToBgr(f[s + s_yuv411Luma[x & 3]], f[s], f[s + 3], bgr);
+                    break;
             }
         }
 
-        private static int[] Grey(int v)
+        /// <summary>Offsets of the four luma bytes in a U Y Y V Y Y group.</summary>
+        private static readonly int[] s_yuv411Luma = { 1, 2, 4, 5 };
+
+        private static void Set(int[] bgr, int b, int g, int r)
         {
-            return new[] { v, v, v };
+            bgr[0] = b;
+            bgr[1] = g;
+            bgr[2] = r;
         }
 
-        private static int[] YuvToBgr(int y, int u, int v)
+        private static void YuvToBgr(int y, int u, int v, int[] bgr)
         {
             u -= 128;
             v -= 128;
-            return new[] { Byte(y + 1.772 * u), Byte(y - 0.344 * u - 0.714 * v), Byte(y + 1.402 * v) };
+            Set(bgr, Byte(y + 1.772 * u), Byte(y - 0.344 * u - 0.714 * v), Byte(y + 1.402 * v));
         }
 
         /// <summary>What a stored frame holds.</summary>

@@ -178,7 +178,7 @@ namespace AlliedVisionTech.UniControlNet
                         continue;   // a feature this camera lacks
                     uint value = UInt(el, "Value");
                     enUniFeatureState state = Parse<enUniFeatureState>(el.GetAttribute("State"));
-                    if (value < f.Min || value > f.Max || (f.StateOwner == null && !f.Supports(state)))
+                    if (value < f.Min || value > f.Max || !f.Supports(state))
                         throw new FormatException(f.Id + ": state " + state + ", value " + value + " not possible");
                     f.Value = value;
                     f.State = state;

@@ -229,7 +229,7 @@ namespace AlliedVisionTech.UniControlNet
                 case enUniCameraInfo.CAMERA_INFO_MODEL_NAME:
                     return m_config.Model;
                 case enUniCameraInfo.CAMERA_INFO_INTERFACE_TYPE:
-                    return InterfaceType.ToString();
+                    return m_config.GigE ? "GigE" : "IEEE 1394";
                 case enUniCameraInfo.enCamInfo_FactoryProgrammedSerialNumber:
                     return m_config.Serial.ToString("D10");
                 default:

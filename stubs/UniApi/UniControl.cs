@@ -51,7 +51,7 @@ namespace AlliedVisionTech.UniControlNet
     public static class UniControl
     {
         /// <summary>Environment variable naming the camera list file.</summary>
-        public const string CameraListVariable = "UNIAPI_CAMERAS";
+        internal const string CameraListVariable = "UNIAPI_CAMERAS";
 
         private static readonly object s_lock = new object();
         private static readonly Dictionary<uint, UniCamera> s_known = new Dictionary<uint, UniCamera>();

@@ -135,23 +135,26 @@ namespace AlliedVisionTech.UniTransformNet
         /// <summary>Colour (0 = R, 1 = G, 2 = B) of a pixel for an RGB pattern 0..3.</summary>
         internal static int BayerColor(enUniBayerPattern pattern, int x, int y)
         {
-            // RGGB, GBRG, GRBG, BGGR: the colours of the 2x2 cell, row by row.
-            int[][] cells = { new[] { 0, 1, 1, 2 }, new[] { 1, 2, 0, 1 }, new[] { 1, 0, 2, 1 }, new[] { 2, 1, 1, 0 } };
             int p = (int)pattern;
             if (p < 0 || p > 3)
                 p = 0;
-            return cells[p][(y & 1) * 2 + (x & 1)];
+            return s_bayerCells[p][(y & 1) * 2 + (x & 1)];
         }
 
-        /// <summary>Bilinear-free debayering: each channel is averaged over the pixel's 3x3 neighbourhood.</summary>
+        /// <summary>RGGB, GBRG, GRBG, BGGR: the colours of the 2x2 cell, row by row.</summary>
+        private static readonly int[][] s_bayerCells = { new[] { 0, 1, 1, 2 }, new[] { 1, 2, 0, 1 }, new[] { 1, 0, 2, 1 }, new[] { 2, 1, 1, 0 } };
+
+        /// <summary>Debayering: each channel is the mean of its samples in the pixel's 3x3 neighbourhood.</summary>
         private static ushort[] Debayer(ushort[] raw, int w, int h, enUniBayerPattern pattern)
         {
             ushort[] bgr = new ushort[w * h * 3];
+            int[] sum = new int[3], count = new int[3];
             for (int y = 0; y < h; y++)
             {
                 for (int x = 0; x < w; x++)
                 {
-                    int[] sum = new int[3], count = new int[3];
+                    Array.Clear(sum, 0, 3);
+                    Array.Clear(count, 0, 3);
                     for (int dy = -1; dy <= 1; dy++)
                     {
                         int yy = y + dy;

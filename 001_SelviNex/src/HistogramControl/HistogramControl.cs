@@ -31,7 +31,7 @@ namespace HistogramControl
         private MiviRio.DebayerMethod m_debayerMethod_old = MiviRio.DebayerMethod.E_DBM_LCAAV;
         private HistogramDataRow[] m_dataRows;
         private SizeF m_lastLineDiagramClientSize = SizeF.Empty;
-        private LorbeVan.UniTransformNet.UniTransportFormatInfo m_formatInfo;
+        private AlliedVisionTech.UniTransformNet.UniTransportFormatInfo m_formatInfo;
         private bool m_formatInfoChanged;
         private MiviRio.DebayerMethod m_debayerMethod;
         private int m_maxYValue;
@@ -302,7 +302,7 @@ namespace HistogramControl
             }
         }
 
-        public LorbeVan.UniTransformNet.UniTransportFormatInfo FormatInfo
+        public AlliedVisionTech.UniTransformNet.UniTransportFormatInfo FormatInfo
         {
             get
             {
@@ -959,7 +959,7 @@ namespace HistogramControl
                     }
                     catch (System.IO.IOException ex)
                     {
-                        MessageBox.Show("Unable to save histogram data!\nReason: " + ex.Message, "Error", SelviNex.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Unable to save histogram data!\nReason: " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 }
             }

@@ -3,8 +3,8 @@ using System.Drawing;
 using System.Management;
 using System.Runtime.InteropServices;
 
-using LorbeVan.UniFoundationNet;
-using LorbeVan.UniTransformNet;
+using AlliedVisionTech.UniFoundationNet;
+using AlliedVisionTech.UniTransformNet;
 
 using MiviRio;
 using System.Windows.Forms;
@@ -69,10 +69,10 @@ namespace HistogramControl
 			IntPtr pRaw8ToBGRFnc = pUniTransformDLL.GetProcAddress("UIT_Raw8ToBGR");
 			m_Raw8ToBGR = (UIT_Raw8ToBGR)Marshal.GetDelegateForFunctionPointer(pRaw8ToBGRFnc, typeof(UIT_Raw8ToBGR));
 
-			IntPtr pRaw12ToBGRFnc = pUniTransformDLL.GetProcAddress("UIT_Raw8ToBGR");
+			IntPtr pRaw12ToBGRFnc = pUniTransformDLL.GetProcAddress("UIT_Raw12ToBGR");
 			m_Raw12ToBGR = (UIT_Raw12ToBGR)Marshal.GetDelegateForFunctionPointer(pRaw12ToBGRFnc, typeof(UIT_Raw12ToBGR));
 
-			IntPtr pRaw16ToBGRFnc = pUniTransformDLL.GetProcAddress("UIT_Raw8ToBGR");
+			IntPtr pRaw16ToBGRFnc = pUniTransformDLL.GetProcAddress("UIT_Raw16ToBGR");
 			m_Raw16ToBGR = (UIT_Raw16ToBGR)Marshal.GetDelegateForFunctionPointer(pRaw16ToBGRFnc, typeof(UIT_Raw16ToBGR));
 			#endregion
 		}
@@ -124,8 +124,8 @@ namespace HistogramControl
 
 				// Only these two colour codes fill the rows. For other colour codes the rows keep
 				// the previous frame's results.
-				if (formatInfo.ColorCode == enUniColorCode.UCC_RGB8 || 
-					formatInfo.ColorCode == enUniColorCode.UCC_YUV444)
+				if (formatInfo.ColorCode == enUniColorCode.ColorCode_RGB8 || 
+					formatInfo.ColorCode == enUniColorCode.ColorCode_YUV444)
 				{
 					Color[] colorArray = { Color.Blue, Color.Green, Color.Red };
 					String[] nameArray = { "Blue", "Green", "Red" };
@@ -189,16 +189,16 @@ namespace HistogramControl
 		{
 			byte[] debayeredImageData;
 			#region HistogrammDebayering
-			if (debayerMethod != DebayerMethod.DEBAYER_METHOD_NONE &&
-				formatInfo.ColorCode != enUniColorCode.UCC_RGB8 &&
-				formatInfo.ColorCode != enUniColorCode.UCC_RGB10 &&
-				formatInfo.ColorCode != enUniColorCode.UCC_RGB12 &&
-				formatInfo.ColorCode != enUniColorCode.UCC_RGB16 &&
-				formatInfo.ColorCode != enUniColorCode.UCC_SRGB16 &&
-				formatInfo.ColorCode != enUniColorCode.UCC_BGR8 &&
-				formatInfo.ColorCode != enUniColorCode.UCC_YUV411 &&
-				formatInfo.ColorCode != enUniColorCode.UCC_YUV422 &&
-				formatInfo.ColorCode != enUniColorCode.UCC_YUV444)
+			if (debayerMethod != DebayerMethod.E_DBM_NONE &&
+				formatInfo.ColorCode != enUniColorCode.ColorCode_RGB8 &&
+				formatInfo.ColorCode != enUniColorCode.ColorCode_RGB10 &&
+				formatInfo.ColorCode != enUniColorCode.ColorCode_RGB12 &&
+				formatInfo.ColorCode != enUniColorCode.ColorCode_RGB16 &&
+				formatInfo.ColorCode != enUniColorCode.ColorCode_SRGB16 &&
+				formatInfo.ColorCode != enUniColorCode.ColorCode_BGR8 &&
+				formatInfo.ColorCode != enUniColorCode.ColorCode_YUV411 &&
+				formatInfo.ColorCode != enUniColorCode.ColorCode_YUV422 &&
+				formatInfo.ColorCode != enUniColorCode.ColorCode_YUV444)
 			{
 				// The input is passed through unchanged. The flag tells CalculateHistogram to skip
 				// the colour histogram.
@@ -206,7 +206,7 @@ namespace HistogramControl
 				m_SwitchOffDebayer = true;
 				return debayeredImageData;
 			}
-			else if (formatInfo.ColorCode == enUniColorCode.UCC_Raw8 && debayerMethod != DebayerMethod.DEBAYER_METHOD_NONE)
+			else if (formatInfo.ColorCode == enUniColorCode.ColorCode_RAW8 && debayerMethod != DebayerMethod.E_DBM_NONE)
 			{
 				// The converted output is BGR at 3 bytes per input byte (640 x 480 Raw8 = 307200
 				// bytes gives 921600).
@@ -223,7 +223,7 @@ namespace HistogramControl
 				srcHandle.Free();
 				dstHandle.Free();
 			}
-			else if (formatInfo.ColorCode == enUniColorCode.UCC_Raw12 && debayerMethod != DebayerMethod.DEBAYER_METHOD_NONE)
+			else if (formatInfo.ColorCode == enUniColorCode.ColorCode_RAW12 && debayerMethod != DebayerMethod.E_DBM_NONE)
 			{
 				debayeredImageData = new byte[imageData.Length / 2 * 3];
 				GCHandle srcHandle = GCHandle.Alloc(imageData, GCHandleType.Pinned);
@@ -236,7 +236,7 @@ namespace HistogramControl
 				srcHandle.Free();
 				dstHandle.Free();
 			}
-			else if (formatInfo.ColorCode == enUniColorCode.UCC_Raw16 && debayerMethod != DebayerMethod.DEBAYER_METHOD_NONE)
+			else if (formatInfo.ColorCode == enUniColorCode.ColorCode_RAW16 && debayerMethod != DebayerMethod.E_DBM_NONE)
 			{
 				debayeredImageData = new byte[imageData.Length * 3];
 				GCHandle dstHandle = GCHandle.Alloc(debayeredImageData, GCHandleType.Pinned);

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using LorbeVia;
-using GARVIDEXTransformations;
 
 namespace MiviRio
 {

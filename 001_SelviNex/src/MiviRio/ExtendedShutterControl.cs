@@ -231,7 +231,7 @@ public class ExtendedShutterControl : System.Windows.Forms.UserControl
                     enUniFeatureState eTempState = m_eState;
                     m_eState = value;
                     switch (m_eState) {
-                        case enUniFeatureState.eUNI_STATE_OFF:
+                        case enUniFeatureState.UF_FTR_STATE_OFF:
                             m_cbUnits.Enabled = false;
                             m_udcTrbControl.Enabled = false;
                             m_chkAuto.Enabled = false;
@@ -241,7 +241,7 @@ public class ExtendedShutterControl : System.Windows.Forms.UserControl
                             m_chkAuto.ImageIndex = 0;
                             m_chkOnce.ImageIndex = 0;
                             break;
-                        case enUniFeatureState.eUNI_STATE_MANUAL:
+                        case enUniFeatureState.UF_FTR_STATE_ON:
                             m_cbUnits.Enabled = true;
                             m_udcTrbControl.Enabled = true;
                             m_chkAuto.Enabled = m_bAutoEnabled;
@@ -253,7 +253,7 @@ public class ExtendedShutterControl : System.Windows.Forms.UserControl
                             break;
                         // In AUTO the Auto button keeps its enabled state, so clicking it again is
                         // the way back out.
-                        case enUniFeatureState.eUNI_STATE_AUTO:
+                        case enUniFeatureState.UF_FTR_STATE_AUTO:
                             m_cbUnits.Enabled = false;
                             m_udcTrbControl.Enabled = false;
                             m_chkOnce.Enabled = false;
@@ -265,7 +265,7 @@ public class ExtendedShutterControl : System.Windows.Forms.UserControl
                             m_chkAuto.ImageIndex = 1;
                             m_chkOnce.ImageIndex = 0;
                             break;
-                        case enUniFeatureState.eUNI_STATE_ONE_PUSH:
+                        case enUniFeatureState.UF_FTR_STATE_ONCE:
                             m_cbUnits.Enabled = false;
                             m_udcTrbControl.Enabled = false;
                             m_chkAuto.Enabled = false;
@@ -413,7 +413,7 @@ public class ExtendedShutterControl : System.Windows.Forms.UserControl
 
     #region "Members"
     //Fields
-    private enUniFeatureState m_eState = enUniFeatureState.eUNI_STATE_OFF;
+    private enUniFeatureState m_eState = enUniFeatureState.UF_FTR_STATE_OFF;
     private int m_minimum = 0;
     private int m_maximum = 100;
     private int m_value = 0;
@@ -431,10 +431,10 @@ public class ExtendedShutterControl : System.Windows.Forms.UserControl
     //Event Handlers
     private void OnOnOffCheckedChanged(object sender, System.EventArgs e) {//Handles m_chkOnOff.CheckedChanged
         if (m_chkOnOff.Checked) {
-            RequestStateChange(enUniFeatureState.eUNI_STATE_MANUAL);
+            RequestStateChange(enUniFeatureState.UF_FTR_STATE_ON);
         }
         else {
-            RequestStateChange(enUniFeatureState.eUNI_STATE_OFF);
+            RequestStateChange(enUniFeatureState.UF_FTR_STATE_OFF);
         }
     }
 
@@ -452,7 +452,7 @@ public class ExtendedShutterControl : System.Windows.Forms.UserControl
     private void OnAutoClicked(object sender, System.EventArgs e) {//Handles m_chkAuto.Click
         // Click has already toggled Checked, so unchecked means the user clicked while in AUTO.
         if (m_chkAuto.Checked) {
-            RequestStateChange(enUniFeatureState.eUNI_STATE_AUTO);
+            RequestStateChange(enUniFeatureState.UF_FTR_STATE_AUTO);
         }
         else {
             //user can´t set auto-checkbox to false, because this is equal to manual
@@ -460,10 +460,10 @@ public class ExtendedShutterControl : System.Windows.Forms.UserControl
 
             // Leaving AUTO goes to MANUAL or OFF, depending on the on/off box.
             if (m_chkOnOff.Checked) {
-                RequestStateChange(enUniFeatureState.eUNI_STATE_MANUAL);
+                RequestStateChange(enUniFeatureState.UF_FTR_STATE_ON);
             }
             else {
-                RequestStateChange(enUniFeatureState.eUNI_STATE_OFF);
+                RequestStateChange(enUniFeatureState.UF_FTR_STATE_OFF);
             }
         }
     }
@@ -472,7 +472,7 @@ public class ExtendedShutterControl : System.Windows.Forms.UserControl
         if (m_chkOnce.Checked) {
             // Sets State directly rather than through RequestStateChange, so a subclass only sees
             // this step in HandleStateChanged.
-            State = enUniFeatureState.eUNI_STATE_ONE_PUSH;
+            State = enUniFeatureState.UF_FTR_STATE_ONCE;
         }
     }
 

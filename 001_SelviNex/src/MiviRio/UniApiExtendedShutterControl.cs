@@ -63,10 +63,10 @@ public class UniApiExtendedShutterControl : ExtendedShutterControl
             Enabled = true;
             // Each button is enabled only when the camera reports that mode. On/off needs both
             // MANUAL and OFF.
-            OnePushEnabled = m_camera.HasFeatureStatus(enUniFeature.eUNI_ID_SHUTTER_MODE, enUniFeatureState.eUNI_STATE_ONE_PUSH);
-            AutoEnabled = m_camera.HasFeatureStatus(enUniFeature.eUNI_ID_SHUTTER_MODE, enUniFeatureState.eUNI_STATE_AUTO);
-            OnOffEnabled = (m_camera.HasFeatureStatus(enUniFeature.eUNI_ID_SHUTTER_MODE, enUniFeatureState.eUNI_STATE_MANUAL) 
-                            && m_camera.HasFeatureStatus(enUniFeature.eUNI_ID_SHUTTER_MODE, enUniFeatureState.eUNI_STATE_OFF));
+            OnePushEnabled = m_camera.HasFeatureStatus(enUniFeature.eUNI_ID_SHUTTER_MODE, enUniFeatureState.UF_FTR_STATE_ONCE);
+            AutoEnabled = m_camera.HasFeatureStatus(enUniFeature.eUNI_ID_SHUTTER_MODE, enUniFeatureState.UF_FTR_STATE_AUTO);
+            OnOffEnabled = (m_camera.HasFeatureStatus(enUniFeature.eUNI_ID_SHUTTER_MODE, enUniFeatureState.UF_FTR_STATE_ON) 
+                            && m_camera.HasFeatureStatus(enUniFeature.eUNI_ID_SHUTTER_MODE, enUniFeatureState.UF_FTR_STATE_OFF));
             // Slider changes reach the camera through ValueChanged.
             ValueChanged += this.OnSliderValueChanged;
         }
@@ -90,7 +90,7 @@ public class UniApiExtendedShutterControl : ExtendedShutterControl
                     try {
                         // In AUTO or ONE_PUSH the device may change mode by itself, for example
                         // when a one-push run ends, so the mode is reread.
-                        if (State == enUniFeatureState.eUNI_STATE_AUTO || State == enUniFeatureState.eUNI_STATE_ONE_PUSH) {
+                        if (State == enUniFeatureState.UF_FTR_STATE_AUTO || State == enUniFeatureState.UF_FTR_STATE_ONCE) {
                             State = m_camera.GetFeatureStatus(enUniFeature.eUNI_ID_SHUTTER_MODE);
                         }
                         // A disabled slider means the device is setting the value, so the value is
@@ -112,7 +112,7 @@ public class UniApiExtendedShutterControl : ExtendedShutterControl
         // only in MANUAL with AutoUpdateMode on.
         if ((m_camera != null) && Enabled && AutoUpdateMode)
         {
-            if (State == enUniFeatureState.eUNI_STATE_MANUAL)
+            if (State == enUniFeatureState.UF_FTR_STATE_ON)
             {
                 m_camera.SetFeatureValue(enUniFeature.eUNI_ID_SHUTTER, (uint)value);
             }
@@ -158,7 +158,7 @@ public class UniApiExtendedShutterControl : ExtendedShutterControl
 
             // While AUTO or ONE_PUSH is current, the local state is left for the timer to read
             // back from the device.
-            if (State != enUniFeatureState.eUNI_STATE_AUTO && State != enUniFeatureState.eUNI_STATE_ONE_PUSH)
+            if (State != enUniFeatureState.UF_FTR_STATE_AUTO && State != enUniFeatureState.UF_FTR_STATE_ONCE)
             {//If not ONE_PUSH or AUTO here, the request is done, we update the state
                 State = eNewState;
             }
@@ -178,11 +178,11 @@ public class UniApiExtendedShutterControl : ExtendedShutterControl
             }
 
             //If ONE_PUSH or AUTO, a manual change is done in the end
-            if (eOldState == enUniFeatureState.eUNI_STATE_AUTO || eOldState == enUniFeatureState.eUNI_STATE_ONE_PUSH)
+            if (eOldState == enUniFeatureState.UF_FTR_STATE_AUTO || eOldState == enUniFeatureState.UF_FTR_STATE_ONCE)
             {// from ONE_PUSH or AUTO to ON_OFF or Manual, the value to the new Manual value
                 // Leaving AUTO or ONE_PUSH writes the shown value, so the device keeps the value
                 // the control displays.
-                if (State == enUniFeatureState.eUNI_STATE_MANUAL || State == enUniFeatureState.eUNI_STATE_OFF)
+                if (State == enUniFeatureState.UF_FTR_STATE_ON || State == enUniFeatureState.UF_FTR_STATE_OFF)
                 {//from ONE_PUSH or AUTO to ON_OFF/MANUAL, set the Slider value to camera
                     m_camera.SetFeatureValue(enUniFeature.eUNI_ID_SHUTTER, (uint)Value);
                 }

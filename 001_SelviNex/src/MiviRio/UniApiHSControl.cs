@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using LorbeVia;
-using GARVIDEXTransformations;
 
 namespace MiviRio
 {

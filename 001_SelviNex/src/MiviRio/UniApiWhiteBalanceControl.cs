@@ -59,11 +59,11 @@ namespace MiviRio
             if ((m_camera != null) && (m_camera.HasFeature(enUniFeature.WhiteBalanceUB)) && (m_camera.HasFeature(enUniFeature.WhiteBalanceVR)))
             {
                 Enabled = true;
-                OnePushEnabled = m_camera.HasFeatureStatus(enUniFeature.WhiteBalanceUB, enUniFeatureState.OnePush);
-                AutoEnabled = m_camera.HasFeatureStatus(enUniFeature.WhiteBalanceUB, enUniFeatureState.Auto);
+                OnePushEnabled = m_camera.HasFeatureStatus(enUniFeature.WhiteBalanceUB, enUniFeatureState.UF_FTR_STATE_ONCE);
+                AutoEnabled = m_camera.HasFeatureStatus(enUniFeature.WhiteBalanceUB, enUniFeatureState.UF_FTR_STATE_AUTO);
                 // The on/off checkbox needs both Individual and Off, since it switches between
                 // exactly these two.
-                OnOffEnabled = m_camera.HasFeatureStatus(enUniFeature.WhiteBalanceUB, enUniFeatureState.Individual) && m_camera.HasFeatureStatus(enUniFeature.WhiteBalanceUB, enUniFeatureState.Off);
+                OnOffEnabled = m_camera.HasFeatureStatus(enUniFeature.WhiteBalanceUB, enUniFeatureState.UF_FTR_STATE_ON) && m_camera.HasFeatureStatus(enUniFeature.WhiteBalanceUB, enUniFeatureState.UF_FTR_STATE_OFF);
                 UbValueChanged += OnUbValueChanged;
                 VrValueChanged += OnVrValueChanged;
             }
@@ -117,7 +117,7 @@ namespace MiviRio
                 {
                     // Only Auto and OnePush are polled, since the camera can leave these by
                     // itself, for example when a single adjustment finishes.
-                    if ((State == enUniFeatureState.Auto) || (State == enUniFeatureState.OnePush))
+                    if ((State == enUniFeatureState.UF_FTR_STATE_AUTO) || (State == enUniFeatureState.UF_FTR_STATE_ONCE))
                     {
                         State = m_camera.GetFeatureStatus(enUniFeature.WhiteBalanceUB);
                     }
@@ -143,7 +143,7 @@ namespace MiviRio
         {
             // Writes happen only in Individual with AutoUpdateMode set, so values refreshed by the
             // timer in Auto or OnePush are not written back.
-            if((m_camera != null) && (Enabled) && (AutoUpdateMode) && (State == enUniFeatureState.Individual))
+            if((m_camera != null) && (Enabled) && (AutoUpdateMode) && (State == enUniFeatureState.UF_FTR_STATE_ON))
             {
                 m_camera.SetFeatureValue(enUniFeature.WhiteBalanceUB, (uint)value);
             }
@@ -151,7 +151,7 @@ namespace MiviRio
 
         private void OnVrValueChanged(object sender, int value)
         {
-            if((m_camera != null) && (Enabled) && (AutoUpdateMode) && (State == enUniFeatureState.Individual))
+            if((m_camera != null) && (Enabled) && (AutoUpdateMode) && (State == enUniFeatureState.UF_FTR_STATE_ON))
             {
                 m_camera.SetFeatureValue(enUniFeature.WhiteBalanceVR, (uint)value);
             }
@@ -172,7 +172,7 @@ namespace MiviRio
                 m_camera.SetFeatureStatus(enUniFeature.WhiteBalanceUB, eNewState);
                 // In Auto or OnePush the local state is not changed here; it follows the camera on
                 // the next timer tick.
-                if((State != enUniFeatureState.Auto) && (State != enUniFeatureState.OnePush))
+                if((State != enUniFeatureState.UF_FTR_STATE_AUTO) && (State != enUniFeatureState.UF_FTR_STATE_ONCE))
                 {
                     State = eNewState;
                 }

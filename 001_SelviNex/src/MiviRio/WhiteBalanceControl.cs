@@ -25,7 +25,7 @@ namespace MiviRio
        #endregion
 
     	#region Properties
-        private enUniFeatureState m_eState = enUniFeatureState.Off;
+        private enUniFeatureState m_eState = enUniFeatureState.UF_FTR_STATE_OFF;
 
         [Category("Behavior")]
         public enUniFeatureState State
@@ -41,7 +41,7 @@ namespace MiviRio
 
                     switch(m_eState)
                     {
-                        case enUniFeatureState.Off:
+                        case enUniFeatureState.UF_FTR_STATE_OFF:
                     	{
                     		m_udcTrbUbValue.Enabled = false;
                     		m_udcTrbVrValue.Enabled = false;
@@ -58,7 +58,7 @@ namespace MiviRio
                     	// Button availability comes from the stored capability flags, not from the
                     	// buttons' Enabled, because Off and OnePush disable the buttons and would
                     	// otherwise lose what the camera supports.
-                    	case enUniFeatureState.Individual:
+                    	case enUniFeatureState.UF_FTR_STATE_ON:
                     	{
                     		m_udcTrbUbValue.Enabled = true;
                     		m_udcTrbVrValue.Enabled = true;
@@ -74,7 +74,7 @@ namespace MiviRio
                     	}
                     	// m_chkAuto keeps its Enabled value here so the user can click it again to
                     	// leave Auto.
-                    	case enUniFeatureState.Auto:
+                    	case enUniFeatureState.UF_FTR_STATE_AUTO:
                     	{
                     		m_udcTrbUbValue.Enabled = false;
                     		m_udcTrbVrValue.Enabled = false;
@@ -89,7 +89,7 @@ namespace MiviRio
 
                             break;
                     	}
-                    	case enUniFeatureState.OnePush:
+                    	case enUniFeatureState.UF_FTR_STATE_ONCE:
                     	{
                     		m_udcTrbUbValue.Enabled = false;
                     		m_udcTrbVrValue.Enabled = false;
@@ -266,11 +266,11 @@ namespace MiviRio
         {
             if(m_chkOnOff.Checked)
             {
-                RequestStateChange(enUniFeatureState.Individual);
+                RequestStateChange(enUniFeatureState.UF_FTR_STATE_ON);
             }
             else
             {
-                RequestStateChange(enUniFeatureState.Off);
+                RequestStateChange(enUniFeatureState.UF_FTR_STATE_OFF);
             }
         }
 
@@ -294,7 +294,7 @@ namespace MiviRio
         {
             if(m_chkAuto.Checked)
             {
-                RequestStateChange(enUniFeatureState.Auto);
+                RequestStateChange(enUniFeatureState.UF_FTR_STATE_AUTO);
             }
             else
             {
@@ -303,11 +303,11 @@ namespace MiviRio
                 m_chkAuto.Checked = true;
                 if(m_chkOnOff.Checked)
                 {
-                    RequestStateChange(enUniFeatureState.Individual);
+                    RequestStateChange(enUniFeatureState.UF_FTR_STATE_ON);
                 }            
                 else
                 {
-                    RequestStateChange(enUniFeatureState.Off);
+                    RequestStateChange(enUniFeatureState.UF_FTR_STATE_OFF);
                 }
             }
         }
@@ -318,7 +318,7 @@ namespace MiviRio
             // clicked to cancel.
             if(m_chkOnce.Checked)
             {
-               RequestStateChange(enUniFeatureState.OnePush);
+               RequestStateChange(enUniFeatureState.UF_FTR_STATE_ONCE);
             }
         }
             

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using LorbeVan.UniFoundationNet;
+using AlliedVisionTech.UniFoundationNet;
 
 namespace MiviRio {
     public partial class WhiteBalanceControlCyMg : UserControl {
@@ -53,7 +53,7 @@ namespace MiviRio {
                     // Auto and 1x react to Click, not CheckedChanged, so the Checked writes below
                     // do not re-enter RequestStateChange.
                     switch ( m_eState ) {
-                        case enUniFeatureState.UFS_NOT_AVAILABLE: {
+                        case enUniFeatureState.UF_FTR_STATE_OFF: {
                                 m_udcTrbGrValue.Enabled = false;
                                 m_udcTrbMgValue.Enabled = false;
                                 m_udcTrbCyValue.Enabled = false;
@@ -68,7 +68,7 @@ namespace MiviRio {
                                 m_chkOnce.ImageIndex = 0;
                             }
                             break;
-                        case enUniFeatureState.UFS_MANUAL: {
+                        case enUniFeatureState.UF_FTR_STATE_ON: {
                                 m_udcTrbGrValue.Enabled = true;
                                 m_udcTrbMgValue.Enabled = true;
                                 m_udcTrbCyValue.Enabled = true;
@@ -87,7 +87,7 @@ namespace MiviRio {
                         // m_chkAuto.Enabled keeps whatever the previous state set. After
                         // UFS_MANUAL it stays clickable, so a second click leaves auto mode
                         // through OnAutoClicked.
-                        case enUniFeatureState.UFS_AUTO: {
+                        case enUniFeatureState.UF_FTR_STATE_AUTO: {
                                 m_udcTrbGrValue.Enabled = false;
                                 m_udcTrbMgValue.Enabled = false;
                                 m_udcTrbCyValue.Enabled = false;
@@ -99,7 +99,7 @@ namespace MiviRio {
                                 m_chkOnce.ImageIndex = 0;
                             }
                             break;
-                        case enUniFeatureState.UFS_ONE_PUSH: {
+                        case enUniFeatureState.UF_FTR_STATE_ONCE: {
                                 m_udcTrbGrValue.Enabled = false;
                                 m_udcTrbMgValue.Enabled = false;
                                 m_udcTrbCyValue.Enabled = false;
@@ -321,9 +321,9 @@ namespace MiviRio {
         /// </summary>
         private void OnOnOffCheckedChanged (object sender, EventArgs e) {
             if ( m_chkOnOff.Checked ) {
-                RequestStateChange(enUniFeatureState.UFS_MANUAL);
+                RequestStateChange(enUniFeatureState.UF_FTR_STATE_ON);
             } else {
-                RequestStateChange(enUniFeatureState.UFS_NOT_AVAILABLE);
+                RequestStateChange(enUniFeatureState.UF_FTR_STATE_OFF);
             }
         }
         
@@ -349,7 +349,7 @@ namespace MiviRio {
 
         private void OnAutoClicked (object sender, EventArgs e) {
             if ( m_chkAuto.Checked ) {
-                RequestStateChange(enUniFeatureState.UFS_AUTO);
+                RequestStateChange(enUniFeatureState.UF_FTR_STATE_AUTO);
             } else {
                 // Clicking a checked Auto button unchecks it, so it is checked again here. It
                 // keeps showing auto until State itself changes, because an override of
@@ -357,9 +357,9 @@ namespace MiviRio {
                 // UFS_MANUAL or UFS_NOT_AVAILABLE.
                 m_chkAuto.Checked = true;
                 if ( m_chkOnOff.Checked ) {
-                    RequestStateChange(enUniFeatureState.UFS_MANUAL);
+                    RequestStateChange(enUniFeatureState.UF_FTR_STATE_ON);
                 } else {
-                    RequestStateChange(enUniFeatureState.UFS_NOT_AVAILABLE);
+                    RequestStateChange(enUniFeatureState.UF_FTR_STATE_OFF);
                 }
             }
         }
@@ -368,7 +368,7 @@ namespace MiviRio {
             // Only a press that checks the button starts a one-push. In UFS_ONE_PUSH the button is
             // disabled, so a click cannot uncheck it.
             if ( m_chkOnce.Checked ) {
-                RequestStateChange(enUniFeatureState.UFS_ONE_PUSH);
+                RequestStateChange(enUniFeatureState.UF_FTR_STATE_ONCE);
             }
         }
 
@@ -400,7 +400,7 @@ namespace MiviRio {
         /// The designer leaves the sliders enabled and on/off checked until a different state is
         /// assigned.
         /// </summary>
-        private enUniFeatureState m_eState = enUniFeatureState.UFS_NOT_AVAILABLE;
+        private enUniFeatureState m_eState = enUniFeatureState.UF_FTR_STATE_OFF;
 
         #endregion
 

@@ -27,8 +27,9 @@ namespace SelviNex
             : this("", "")
         {
             // Name must be set before RegistryKeyName, which is built from it. For example,
-            // company name C and assembly name App give the key "C\App".
-            Assembly entryAssembly = Assembly.GetEntryAssembly();
+            // company name C and assembly name App give the key "C\App". A host that is not a
+            // managed program has no entry assembly; this library's name stands in for it.
+            Assembly entryAssembly = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
             Name = entryAssembly.GetName().Name;
             RegistryKeyName = Application.CompanyName + "\\" + Name;
         }

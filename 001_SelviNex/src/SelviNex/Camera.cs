@@ -557,7 +557,7 @@ namespace SelviNex
 				FreeMode currFreeMode = new FreeMode((uint)currMode, currWorkingColorCode, aoi.Width, aoi.Height);
 				if ((m_videoManager.Enabled) && ((aoi.Width % 8) != 0))
 				{
-					if (MessageBox.Show("When writing video files, the image width should be a multiple of 8!\n" + "Should the image width be automatically adjusted?", "Warning", SelviNex.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+					if (MessageBox.Show("When writing video files, the image width should be a multiple of 8!\n" + "Should the image width be automatically adjusted?", "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
 					{
 						// Rounds down to a multiple of 8 but never below 8. For example, 1283
 						// becomes 1280 and 5 becomes 8.
@@ -607,7 +607,7 @@ namespace SelviNex
 					uint actualFreeBandwidth = FreeBandwidth;
 					if (actualFreeBandwidth < AdditionalSettings.BusLoad)
 					{
-						if (MessageBox.Show("Not enough bandwidth available to start continuous shot!\n" + "Should the camera use the maximum available bandwidth?", "Warning", SelviNex.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+						if (MessageBox.Show("Not enough bandwidth available to start continuous shot!\n" + "Should the camera use the maximum available bandwidth?", "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
 						{
 							AdditionalSettings.BusLoad = actualFreeBandwidth;
 							PrepareGrab(currFreeMode, ToRectangle(aoi));
@@ -636,7 +636,7 @@ namespace SelviNex
 						catch (IOException ex)
 						{
 							Trace.WriteLine(GetType().Name + "[" + GetHashCode() + "]." + MethodBase.GetCurrentMethod().Name + "\n" + ex);
-							if (MessageBox.Show("Unable to open video file for writing!\n" + "Is it in use by another process?", "Error", SelviNex.RetryCancel, MessageBoxIcon.Error) == DialogResult.Cancel)
+							if (MessageBox.Show("Unable to open video file for writing!\n" + "Is it in use by another process?", "Error", MessageBoxButtons.RetryCancel, MessageBoxIcon.Error) == DialogResult.Cancel)
 							{
 								isCorrectGrabbing = false;
 							}
@@ -915,7 +915,7 @@ namespace SelviNex
 			cameraChild.SetAttribute("Model", m_uniCamera.ModelName);
 			// A serial number is written only in the all-settings mode. This matches the lookup,
 			// which in mandatory mode accepts only an element without a serial number.
-			if (settingsMode == enUniSaveSettingsMode.enMode_allGarvidexSettings)
+			if (settingsMode == enUniSaveSettingsMode.UniSaveSettingsModeCameraId)
 				cameraChild.SetAttribute("SerialNumber", m_serialString);
 			applNode.AppendChild(cameraChild);
 			m_additionalSettings.WriteToXml(cameraChild);
@@ -1167,7 +1167,7 @@ namespace SelviNex
 					XmlElement element = childNode as XmlElement;
 					// In mandatory mode any camera of the same model matches. In the other modes
 					// the factory serial must match as well.
-					if (settingsMode == enUniSaveSettingsMode.enMode_OnlyMandatorySettings)
+					if (settingsMode == enUniSaveSettingsMode.UniSaveSettingsModeCameraTypeId)
 					{
 						if ((element.GetAttribute("Model") == m_uniCamera.ModelName) && !element.HasAttribute("SerialNumber"))
 						{
@@ -1282,7 +1282,7 @@ namespace SelviNex
 		protected DateTime m_lastCounterDisplayTime;
 
 		protected string m_settingsFilename = "";
-		protected enUniSaveSettingsMode m_settingsFileMode = enUniSaveSettingsMode.enMode_allGarvidexSettings;
+		protected enUniSaveSettingsMode m_settingsFileMode = enUniSaveSettingsMode.UniSaveSettingsModeCameraId;
 		protected enUniDataBitRate m_dataBitRate = (enUniDataBitRate)0x69;
 
 		private VideoManager m_videoManager = new VideoManager();

@@ -616,7 +616,7 @@ namespace SelviNex
                 catch (Exception)
                 {
                     string errMsg = string.Format("Unable to load camera settings from '{0}'.\nReason: File contains invalid data", dlg.FileDlgFileName);
-                    MessageBox.Show(this, errMsg, "Error", SelviNex.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(this, errMsg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 finally
                 {
@@ -638,7 +638,7 @@ namespace SelviNex
                 catch (UniControlException uniEx)
                 {
                     string errMsg = string.Format("Unable to save camera settings to '{0}'.\nReason: {1}", dlg.FileDlgFileName, uniEx.Message);
-                    MessageBox.Show(this, errMsg, "Error", SelviNex.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(this, errMsg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 finally
                 {
@@ -1009,7 +1009,7 @@ namespace SelviNex
                         {
                             File.Delete(m_imageFilename);
                         }
-                        if (MessageBox.Show(this, "Error saving image to file!\r\n\r\nDetails:\r\n" + ex.Message, "Error", SelviNex.RetryCancel, MessageBoxIcon.Error) == DialogResult.Cancel)
+                        if (MessageBox.Show(this, "Error saving image to file!\r\n\r\nDetails:\r\n" + ex.Message, "Error", MessageBoxButtons.RetryCancel, MessageBoxIcon.Error) == DialogResult.Cancel)
                         {
                             break;
                         }
@@ -1034,7 +1034,7 @@ namespace SelviNex
                         {
                             File.Delete(m_imageFilename);
                         }
-                        if (MessageBox.Show(this, "Error saving image to file!\r\n\r\nDetails:\r\n" + ex.Message, "Error", SelviNex.RetryCancel, MessageBoxIcon.Error) == DialogResult.Cancel)
+                        if (MessageBox.Show(this, "Error saving image to file!\r\n\r\nDetails:\r\n" + ex.Message, "Error", MessageBoxButtons.RetryCancel, MessageBoxIcon.Error) == DialogResult.Cancel)
                         {
                             break;
                         }
@@ -1190,9 +1190,9 @@ namespace SelviNex
 
                 // show warnings in toolstrip
                 string warnings = null;
-                if (m_camera.UniCamera.HasFeature(enUniFeature.eFEATURE_PACKETSIZE))
+                if (m_camera.UniCamera.HasFeature(enUniFeature.GevSCPSPacketSize))
                 {
-                    uint packetSize = m_camera.UniCamera.GetFeatureValue(enUniFeature.eFEATURE_PACKETSIZE);
+                    uint packetSize = m_camera.UniCamera.GetFeatureValue(enUniFeature.GevSCPSPacketSize);
                     uint mtuSize = GetMtuSize();
                     // The warning is shown when the camera's packet size is larger than the
                     // adapter MTU, e.g. packet size 8228 on an adapter with MTU 1500.

@@ -28,7 +28,7 @@ namespace SelviNex
 			m_uniCamera.Open();
 
             // Always activate RGB processing for color formats. Mono/Bayer needs not to be activated.
-            m_uniCamera.SetFeatureStatus(enUniFeature.FORMAT7_FLAGS_PROCESSING, enUniFeatureState.ON);
+            m_uniCamera.SetFeatureStatus(enUniFeature.FORMAT7_FLAGS_PROCESSING, enUniFeatureState.UF_FTR_STATE_ON);
 		}
 
 		#region Methods of base class
@@ -68,7 +68,7 @@ namespace SelviNex
 			
 			// In Format 7 the current ROI is kept. In any other format, a free-mode grab is
 			// prepared over the whole sensor.
-			if (m_uniCamera.CurDcamFormat != enUniDCamFormat.Format_7)
+			if (m_uniCamera.CurDcamFormat != enUniDCamFormat.DcamFormat_7)
 			{
 				// Default: Select a free mode ROI having the maximum possible size.
 				FreeMode freeMode = new FreeMode(0, m_uniCamera.CurColorCodeEn, (uint)m_sensorDimensions.Width, (uint)m_sensorDimensions.Height);
@@ -119,7 +119,7 @@ namespace SelviNex
 		{
 			get
 			{
-				return enUniInterfaceType.IEEE1394D;
+				return enUniInterfaceType.IFC_1394;
 			}
 		}
 

@@ -61,7 +61,7 @@ namespace SelviNex
             Init();
             m_additionalSettings.BusLoad = m_uniCamera.CurrentBusLoad;
 
-            if (m_uniCamera.CurDcamFormat != enUniDCamFormat.eUF_FORMAT_7)
+            if (m_uniCamera.CurDcamFormat != enUniDCamFormat.DcamFormat_7)
                 throw new InvalidOperationException("GigE camera not in format 7.");
 
             System.Diagnostics.Trace.WriteLine("***** GigECamera " + FullName + " opened. *****");
@@ -96,7 +96,7 @@ namespace SelviNex
         {
             get
             {
-                return enUniInterfaceType.eUIT_GIGE;
+                return enUniInterfaceType.IFC_GIGE;
             }
         }
 

@@ -6,9 +6,9 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 
-using LorbeVan.UniFoundationNet;
+using AlliedVisionTech.UniFoundationNet;
 using LorbeVia;
-using LorbeVan.UniTransformNet;
+using AlliedVisionTech.UniTransformNet;
 using MiviRio;
 
 namespace SelviNex
@@ -20,7 +20,7 @@ namespace SelviNex
         private bool m_isDisposed = false;
         private DebugMutex m_writeMutex = null;
 
-        private DebayerMethod m_debayerMethod = DebayerMethod.HighQuality;
+        private DebayerMethod m_debayerMethod = DebayerMethod.E_DBM_LCAAV;
         private enUniBayerPattern m_debayerPattern;
         private bool m_isInterlaced;
 

@@ -42,7 +42,7 @@ namespace SelviNex
 
             FileDlgFileName = filename;
             FileDlgDefaultExt = LutFileExtension;
-            FileDlgDefaultViewMode = UniControl.NET.Win32API.Win32Types.FolderViewMode.Default;
+            FileDlgDefaultViewMode = Win32Types.FolderViewMode.Default;
             FileDlgEnableOkBtn = true;
             FileDlgFilter = LutFileFilter;
             FileDlgFilterIndex = 0; // CSV
@@ -73,7 +73,7 @@ namespace SelviNex
             LutFileDialog fileDlg = new LutFileDialog(filename, columnIndex, maxAllowedValue);
             fileDlg.FileDlgCaption = "Load LUT file";
             fileDlg.FileDlgCheckFileExists = true; // Load
-            fileDlg.FileDlgType = UniControl.NET.Win32API.Win32Types.FileDialogType.OpenFileDlg; // Load
+            fileDlg.FileDlgType = Win32Types.FileDialogType.OpenFileDlg; // Load
             return fileDlg;
         }
 

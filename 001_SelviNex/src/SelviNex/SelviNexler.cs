@@ -222,7 +222,7 @@ namespace SelviNex
             Camera camera = m_formManager.Camera;
             if ( camera == null )
             {
-                throw new UniControlException( camera.Id, 0x88000010u );
+                throw new UniControlException( m_cameraId, 0x88000010u );
             }
 
             aoi = camera.UniCamera.Aoi;
@@ -238,7 +238,7 @@ namespace SelviNex
             Camera camera = m_formManager.Camera;
             if ( camera == null )
             {
-                throw new UniControlException( camera.Id, 0x88000010u );
+                throw new UniControlException( m_cameraId, 0x88000010u );
             }
 
             // Bus load is set before PrepareGrab so the new grab setup uses it.
@@ -257,7 +257,7 @@ namespace SelviNex
             Camera camera = m_formManager.Camera;
             if ( camera == null )
             {
-                throw new UniControlException( camera.Id, 0x88000010u );
+                throw new UniControlException( m_cameraId, 0x88000010u );
             }
 
             formatInfo = camera.DisplayFormatInfo;
@@ -271,7 +271,7 @@ namespace SelviNex
             Camera camera = m_formManager.Camera;
             if ( camera == null )
             {
-                throw new UniControlException( camera.Id, 0x88000010u );
+                throw new UniControlException( m_cameraId, 0x88000010u );
             }
 
             goodFramesCount = (uint)camera.TotalGoodFramesCount;
@@ -283,7 +283,7 @@ namespace SelviNex
             Camera camera = m_formManager.Camera;
             if ( camera == null )
             {
-                throw new UniControlException( camera.Id, 0x88000010u );
+                throw new UniControlException( m_cameraId, 0x88000010u );
             }
             return camera.UniCamera.GetRegister( address );
         }
@@ -293,7 +293,7 @@ namespace SelviNex
             Camera camera = m_formManager.Camera;
             if ( camera == null )
             {
-                throw new UniControlException( camera.Id, 0x88000010u );
+                throw new UniControlException( m_cameraId, 0x88000010u );
             }
             camera.UniCamera.SetRegister( address, value );
         }
@@ -439,8 +439,9 @@ namespace SelviNex
             }
 
             m_camera = Camera.Create( camera );
-            // Static, so it is created once and shared by all instances.
-            if ( null == _settingsRegSubKeyLimiter )
+            // Static, so it is created once and shared by all instances. It watches the registry
+            // through WMI, which only Windows provides.
+            if ( null == _settingsRegSubKeyLimiter && Environment.OSVersion.Platform == PlatformID.Win32NT )
             {
                 _settingsRegSubKeyLimiter = new LorbeVia.RegistrySubKeyLimiter( RegistryHelper.Hive, RegistryHelper.CamerasSettingsKeyName, 10u );
             }

@@ -658,7 +658,7 @@ namespace SelviNex
           OnAutoFunctionAOIChanged(m_aoiControl.AOI);
         }
         else
-          m_camera.UniCamera.SetFeatureStatus(AlliedVisionTech.UniFoundationNet.enUniFeature.FID_AutoFunctionAOIWidth, AlliedVisionTech.UniFoundationNet.enUniFeatureState.FST_Off);
+          m_camera.UniCamera.SetFeatureStatus(AlliedVisionTech.UniFoundationNet.enUniFeature.FID_AutoFunctionAOIWidth, AlliedVisionTech.UniFoundationNet.enUniFeatureState.UF_FTR_STATE_OFF);
 
         UpdateControls();
       }
@@ -717,11 +717,11 @@ namespace SelviNex
       {
         // Setting Value raises ValueChanged, so OnAutoShutterRangeChanged clamps the value and
         // writes it to the camera.
-        m_nudAutoShutterLow.Value = (int)m_camera.UniCamera.GetFeatureValue(AlliedVisionTech.UniFoundationNet.enUniFeature.FID_Shutter);
+        m_nudAutoShutterLow.Value = (int)m_camera.UniCamera.GetFeatureValue(AlliedVisionTech.UniFoundationNet.enUniFeature.eUNI_ID_SHUTTER);
       }
       else if (sender == m_btnAutoShutterMaxFromShutter)
       {
-        m_nudAutoShutterHigh.Value = (int)m_camera.UniCamera.GetFeatureValue(AlliedVisionTech.UniFoundationNet.enUniFeature.FID_Shutter);
+        m_nudAutoShutterHigh.Value = (int)m_camera.UniCamera.GetFeatureValue(AlliedVisionTech.UniFoundationNet.enUniFeature.eUNI_ID_SHUTTER);
       }
     }
 
@@ -754,7 +754,7 @@ namespace SelviNex
           UpdateAOIRectangle(Camera.ToRectangle(m_camera.UniCamera.Aoi));
 
           // On is enabled of we are in either of the enUniFeatureState.OnXXX cases
-          m_chkOnOff.Checked = (m_camera.UniCamera.GetFeatureStatus(AlliedVisionTech.UniFoundationNet.enUniFeature.FID_AutoFunctionAOIWidth) != AlliedVisionTech.UniFoundationNet.enUniFeatureState.FST_Off);
+          m_chkOnOff.Checked = (m_camera.UniCamera.GetFeatureStatus(AlliedVisionTech.UniFoundationNet.enUniFeature.FID_AutoFunctionAOIWidth) != AlliedVisionTech.UniFoundationNet.enUniFeatureState.UF_FTR_STATE_OFF);
           // Uses the Enabled state left by the last UpdateControls call, so the display state is
           // read only while the AOI is on and display is supported.
           if (m_chkShowImage.Enabled)

@@ -145,7 +145,7 @@ namespace SelviNex
             this.m_ctrlShutter.OnePushEnabled = true;
             this.m_ctrlShutter.OnOffEnabled = true;
             this.m_ctrlShutter.Size = new System.Drawing.Size(394, 46);
-            this.m_ctrlShutter.State = AlliedVisionTech.UniFoundationNet.enUniFeatureState.stOff;
+            this.m_ctrlShutter.State = AlliedVisionTech.UniFoundationNet.enUniFeatureState.UF_FTR_STATE_OFF;
             this.m_ctrlShutter.TabIndex = 1;
             this.m_ctrlShutter.Value = 0;
             // 
@@ -175,7 +175,7 @@ namespace SelviNex
             this.m_ctrlGain.OnePushEnabled = true;
             this.m_ctrlGain.OnOffEnabled = true;
             this.m_ctrlGain.Size = new System.Drawing.Size(394, 46);
-            this.m_ctrlGain.State = AlliedVisionTech.UniFoundationNet.enUniFeatureState.stOff;
+            this.m_ctrlGain.State = AlliedVisionTech.UniFoundationNet.enUniFeatureState.UF_FTR_STATE_OFF;
             this.m_ctrlGain.TabIndex = 2;
             this.m_ctrlGain.Value = 0;
             // 
@@ -195,7 +195,7 @@ namespace SelviNex
             this.m_ctrlTargetGreyLevel.OnePushEnabled = true;
             this.m_ctrlTargetGreyLevel.OnOffEnabled = true;
             this.m_ctrlTargetGreyLevel.Size = new System.Drawing.Size(394, 46);
-            this.m_ctrlTargetGreyLevel.State = AlliedVisionTech.UniFoundationNet.enUniFeatureState.stOff;
+            this.m_ctrlTargetGreyLevel.State = AlliedVisionTech.UniFoundationNet.enUniFeatureState.UF_FTR_STATE_OFF;
             this.m_ctrlTargetGreyLevel.TabIndex = 2;
             this.m_ctrlTargetGreyLevel.Value = 0;
             // 
@@ -225,7 +225,7 @@ namespace SelviNex
             this.m_ctrlBrightness.OnePushEnabled = true;
             this.m_ctrlBrightness.OnOffEnabled = true;
             this.m_ctrlBrightness.Size = new System.Drawing.Size(394, 47);
-            this.m_ctrlBrightness.State = AlliedVisionTech.UniFoundationNet.enUniFeatureState.stOff;
+            this.m_ctrlBrightness.State = AlliedVisionTech.UniFoundationNet.enUniFeatureState.UF_FTR_STATE_OFF;
             this.m_ctrlBrightness.TabIndex = 3;
             this.m_ctrlBrightness.Value = 0;
             // 

@@ -649,13 +649,13 @@ namespace SelviNex
                 enUniColorCode colorCode = GetSelectedColorCode();
                 // Binning in these packed color formats loses the color information; raw and mono
                 // formats get no warning.
-                if (colorCode == enUniColorCode.enUniColorCode_BGR8
-                    || colorCode == enUniColorCode.enUniColorCode_RGB16
-                    || colorCode == enUniColorCode.enUniColorCode_RGB8
-                    || colorCode == enUniColorCode.enUniColorCode_RGB12
-                    || colorCode == enUniColorCode.enUniColorCode_YUV411
-                    || colorCode == enUniColorCode.enUniColorCode_YUV422
-                    || colorCode == enUniColorCode.enUniColorCode_YUV444
+                if (colorCode == enUniColorCode.ColorCode_BGR8
+                    || colorCode == enUniColorCode.ColorCode_RGB16
+                    || colorCode == enUniColorCode.ColorCode_RGB8
+                    || colorCode == enUniColorCode.ColorCode_RGB12
+                    || colorCode == enUniColorCode.ColorCode_YUV411
+                    || colorCode == enUniColorCode.ColorCode_YUV422
+                    || colorCode == enUniColorCode.ColorCode_YUV444
                 )
                 {
                     // we have a color format that should show warnings if we turn on binning.
@@ -1035,9 +1035,9 @@ namespace SelviNex
 
             // ToolTip for format settings
             enUniColorCode colorCode = GetSelectedColorCode();
-            if (   colorCode == enUniColorCode.enUniColorCode_RAW8
-                || colorCode == enUniColorCode.enUniColorCode_RAW12
-                || colorCode == enUniColorCode.enUniColorCode_RAW16
+            if (   colorCode == enUniColorCode.ColorCode_RAW8
+                || colorCode == enUniColorCode.ColorCode_RAW12
+                || colorCode == enUniColorCode.ColorCode_RAW16
             )
             {
                 m_toolTipProvider.SetToolTip(m_cboColors, "Debayering options can be found on the Color tab.");

@@ -96,7 +96,7 @@ namespace SelviNex
         // Activate LUT.
         if (hasGamma)
         {
-          m_camera.UniCamera.SetFeatureStatus(enUniFeature.GAMMA, enUniFeatureState.enOff);
+          m_camera.UniCamera.SetFeatureStatus(enUniFeature.GAMMA, enUniFeatureState.UF_FTR_STATE_OFF);
           m_udcTrbGamma.Value = (int)m_camera.UniCamera.GetFeatureValue(enUniFeature.GAMMA);
         }
         m_camera.UniCamera.LutCurPos    = (uint)m_udcLutNumber.Value;
@@ -107,9 +107,9 @@ namespace SelviNex
         // Activate gamma.
         if (hasLut)
         {
-          m_camera.UniCamera.SetFeatureStatus(enUniFeature.LUT, enUniFeatureState.enOff);
+          m_camera.UniCamera.SetFeatureStatus(enUniFeature.LUT, enUniFeatureState.UF_FTR_STATE_OFF);
         }
-        m_camera.UniCamera.SetFeatureStatus(enUniFeature.GAMMA, enUniFeatureState.enOn);
+        m_camera.UniCamera.SetFeatureStatus(enUniFeature.GAMMA, enUniFeatureState.UF_FTR_STATE_ON);
         m_udcTrbGamma.Value = (int)m_camera.UniCamera.GetFeatureValue(enUniFeature.GAMMA);
       }
       else
@@ -117,12 +117,12 @@ namespace SelviNex
         // Deactivate both.
         if (hasGamma)
         {
-          m_camera.UniCamera.SetFeatureStatus(enUniFeature.GAMMA, enUniFeatureState.enOff);
+          m_camera.UniCamera.SetFeatureStatus(enUniFeature.GAMMA, enUniFeatureState.UF_FTR_STATE_OFF);
           m_udcTrbGamma.Value = (int)m_camera.UniCamera.GetFeatureValue(enUniFeature.GAMMA);
         }
         if (hasLut)
         {
-          m_camera.UniCamera.SetFeatureStatus(enUniFeature.LUT, enUniFeatureState.enOff);
+          m_camera.UniCamera.SetFeatureStatus(enUniFeature.LUT, enUniFeatureState.UF_FTR_STATE_OFF);
         }
       }
 
@@ -171,7 +171,7 @@ namespace SelviNex
         {
           // Invalid values(s) in file
           string errMsg = String.Format("Unable to load LUT file from '{0}'.\nReason: File contains invalid value(s)", dlg.FileDlgFileName);
-          MessageBox.Show(this, errMsg, "Error", SelviNex.OK, MessageBoxIcon.Error);
+          MessageBox.Show(this, errMsg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
         finally
         {
@@ -210,7 +210,7 @@ namespace SelviNex
         bool hasLut     = (m_camera != null) && m_camera.UniCamera.HasLut;
         bool hasGamma   = (m_camera != null) && m_camera.UniCamera.HasFeature(enUniFeature.GAMMA);
         bool isLutOn    = hasLut   && m_camera.UniCamera.LutActivated;
-        bool isGammaOn  = hasGamma && (m_camera.UniCamera.GetFeatureStatus(enUniFeature.GAMMA) != enUniFeatureState.enOff);
+        bool isGammaOn  = hasGamma && (m_camera.UniCamera.GetFeatureStatus(enUniFeature.GAMMA) != enUniFeatureState.UF_FTR_STATE_OFF);
 
         // Get current values from camera.
         if (hasLut)
@@ -353,7 +353,7 @@ namespace SelviNex
       catch (UniControlException)
       {
         // Save failed
-        MessageBox.Show(this, "Unable to save LUT data in camera.", "Error", SelviNex.OK, MessageBoxIcon.Error);
+        MessageBox.Show(this, "Unable to save LUT data in camera.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
       }
       finally
       {
@@ -375,7 +375,7 @@ namespace SelviNex
       catch (UniControlException)
       {
         // Load failed
-        MessageBox.Show(this, "Unable to load LUT data in camera.", "Error", SelviNex.OK, MessageBoxIcon.Error);
+        MessageBox.Show(this, "Unable to load LUT data in camera.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
       }
       finally
       {

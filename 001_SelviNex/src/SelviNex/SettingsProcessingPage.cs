@@ -86,7 +86,7 @@ namespace SelviNex
             this.m_ctrlSharpness.OnePushEnabled = true;
             this.m_ctrlSharpness.OnOffEnabled = true;
             this.m_ctrlSharpness.Size = new System.Drawing.Size(394, 47);
-            this.m_ctrlSharpness.State = AlliedVisionTech.UniFoundationNet.enUniFeatureState.eUFS_OFF;
+            this.m_ctrlSharpness.State = AlliedVisionTech.UniFoundationNet.enUniFeatureState.UF_FTR_STATE_OFF;
             this.m_ctrlSharpness.TabIndex = 3;
             this.m_ctrlSharpness.Value = 0;
             // 

@@ -15,7 +15,7 @@ namespace SelviNex
             try
             {
                 // handle `Non UserSet capable`
-                if (m_camera.UniCamera.HasFeature(enUniFeature.UniUserProfiles))
+                if (m_camera.UniCamera.HasFeature(enUniFeature.enUCC_FEAT_UserProfile))
                 {
                     // Item order must match slot numbers, because handlers and
                     // UpdateValuesFromCamera use the combo index directly as the profile slot.
@@ -136,7 +136,7 @@ namespace SelviNex
         {
             // Profile operations are only allowed while the camera is idle and writable; otherwise
             // the whole page is disabled and the per-button state is left unchanged.
-            if (m_camera.GrabbingState != GrabbingState.NotGrabbing ||
+            if (m_camera.GrabbingState != GrabbingState.Off ||
                 m_camera.ReadOnly)
             {
                 Enabled = false;
@@ -182,7 +182,7 @@ namespace SelviNex
                 errorMessage = prefix + ":\n" + simpleErrorMessage;
             }
 
-            MessageBox.Show(errorMessage, "Error", SelviNex.OK,
+            MessageBox.Show(errorMessage, "Error", MessageBoxButtons.OK,
                 MessageBoxIcon.Error);
         }
     }

@@ -275,7 +275,7 @@ namespace SelviNex {
             this.m_ctrlNetworkPacketSize.OnePushEnabled = true;
             this.m_ctrlNetworkPacketSize.OnOffEnabled = true;
             this.m_ctrlNetworkPacketSize.Size = new System.Drawing.Size(407, 46);
-            this.m_ctrlNetworkPacketSize.State = AlliedVisionTech.UniFoundationNet.enUniFeatureState.Off;
+            this.m_ctrlNetworkPacketSize.State = AlliedVisionTech.UniFoundationNet.enUniFeatureState.UF_FTR_STATE_OFF;
             this.m_ctrlNetworkPacketSize.TabIndex = 6;
             this.m_ctrlNetworkPacketSize.Value = 0;
             this.m_ctrlNetworkPacketSize.ValueChanged += new MiviRio.CameraFeatureControl.ValueChangedHandler(this.OnNetworkPacketSize_ValueChanged);

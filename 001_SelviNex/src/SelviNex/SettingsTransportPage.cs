@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using GARVIDEXTools;
 using AlliedVisionTech.UniFoundationNet;
 using AlliedVisionTech.UniTransformNet;
 
@@ -25,7 +24,7 @@ namespace SelviNex
             InitializeComponent();
 
             // fill the bus speed list
-            if (m_camera.InterfaceType == enUniInterfaceType.PI_U1394)
+            if (m_camera.InterfaceType == enUniInterfaceType.IFC_1394)
             {
                 enUniDataBitRate maxBitRate = m_camera.UniCamera.DataBitRateMax;
                 // Lists every rate from the lowest up to the camera's maximum. The list index then
@@ -85,7 +84,7 @@ namespace SelviNex
                     m_udcTrbBusLoad.Value = (int)m_camera.AdditionalSettings.BusLoad;
                 }
 
-                if (m_camera.InterfaceType == enUniInterfaceType.PI_U1394)
+                if (m_camera.InterfaceType == enUniInterfaceType.IFC_1394)
                 {
                     m_lbBusSpeed.SelectedIndex = (int)m_camera.UniCamera.DataBitRate;
                 }
@@ -159,7 +158,7 @@ namespace SelviNex
         /// </summary>
         private void OnBusSpeedChanged(object sender, EventArgs e)
         {
-            if (m_camera.InterfaceType == enUniInterfaceType.PI_U1394)
+            if (m_camera.InterfaceType == enUniInterfaceType.IFC_1394)
             {
                 // The list index maps directly to the bit-rate enum. A selection of -1 is only
                 // possible outside 1394, where this branch is skipped.
@@ -211,7 +210,7 @@ namespace SelviNex
             // enables it again when not grabbing.
             m_lbBusSpeed.Enabled = !bIsGrabbing && (m_camera.InterfaceType != enUniInterfaceType.PI_U3V);
 
-            m_lbl1394PacketSize.Enabled = (m_camera.InterfaceType == enUniInterfaceType.PI_U1394);     // 1394 packet size only enabled on 1394 cameras
+            m_lbl1394PacketSize.Enabled = (m_camera.InterfaceType == enUniInterfaceType.IFC_1394);     // 1394 packet size only enabled on 1394 cameras
             m_lbl1394PacketSizeValue.Enabled = (m_lbl1394PacketSize.Enabled && !bIsGrabbing);         // -> disable if not 1394 or if grabbing
 
             try
@@ -234,7 +233,7 @@ namespace SelviNex
         private void UpdateCurrentSpeed()
         {
             float fValue;
-            if (m_camera.InterfaceType == enUniInterfaceType.PI_U1394)
+            if (m_camera.InterfaceType == enUniInterfaceType.IFC_1394)
             {
                 // Bits per second from one isochronous packet per 125 µs cycle, 8000 cycles per
                 // second and 8 bits per byte. The packet-size table is indexed by the bit-rate
@@ -268,7 +267,7 @@ namespace SelviNex
             float fSpeed = fValue / fImageBitWeight;
             m_lblCurrentSpeedFps.Text = string.Format("{0:F2} fps.", fSpeed);
 
-            if (m_camera.InterfaceType == enUniInterfaceType.PI_U1394)
+            if (m_camera.InterfaceType == enUniInterfaceType.IFC_1394)
             {
                 // 1394 single packet size, depends on chosen grade (100, 200 or 400 MBaud) and bus load
                 int nPacketSize = (int)(FireWireCamera.PacketSizes[(int)(m_camera.UniCamera.DataBitRate)] * m_udcTrbBusLoad.Value / 1000.0);

@@ -7,7 +7,6 @@ using AlliedVisionTech.UniControlNet;
 using AlliedVisionTech.UniFoundationNet;
 using AlliedVisionTech.UniDataNet;
 using LorbeVia;
-using VimbaNETExamples;
 
 namespace SelviNex
 {
@@ -302,7 +301,7 @@ namespace SelviNex
                         Trace.Indent();
                         Trace.WriteLine( ex.ToString() );
                         Trace.Unindent();
-                        MessageBox.Show( "The selected mode is not supported by this camera!", "Error", SelviNex.OK, MessageBoxIcon.Error );
+                        MessageBox.Show( "The selected mode is not supported by this camera!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error );
                         // fallback/undo
                         int tag = (int)row.Cells[Col_Mode.DisplayIndex].Tag;
                         if( tag == -1 ) {
@@ -418,7 +417,7 @@ namespace SelviNex
             m_inUpdate = true;
 
             // While grabbing, the controls are not refreshed at all. Only the page is disabled.
-            if(m_camera.GrabbingState != GrabbingState.Idle )
+            if(m_camera.GrabbingState != GrabbingState.Off )
             {
                 this.Enabled = false;
             }

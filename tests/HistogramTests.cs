@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using AlliedVisionTech.UniControlNet;
+using AlliedVisionTech.UniFoundationNet;
+using AlliedVisionTech.UniTransformNet;
+using HistogramControl;
+using MiviRio;
+using Xunit;
+
+[Collection("Simulated cameras")]
+public class HistogramTests
+{
+    /// <summary>Takes a full frame and computes its histogram as the image window does.</summary>
+    private static HistogramHelper.HistogramData Calculate(string model, enUniColorCode colorCode, out UniTransportFormatInfo info)
+    {
+        UniCamera camera = SimulatedCameras.Open(model);
+        try
+        {
+            info = new UniTransportFormatInfo();
+            uint width = 0, height = 0, frameNumber;
+            byte[] frame = SimulatedCameras.Grab(camera, colorCode, info, ref width, ref height, out frameNumber);
+            HistogramHelper.HistogramData data = new HistogramHelper.HistogramData();
+            HistogramHelper.CalculateHistogram(width, height, info, DebayerMethod.E_DBM_NONE, info.BayerPattern, frame, data);
+            Assert.Equal(width * height, data.DataRows[0].PixelCount);
+            return data;
+        }
+        finally
+        {
+            camera.Close();
+        }
+    }
+
+    [Fact]
+    public void Histogram_IsComputedFromMonoAndRawBayerFrames()
+    {
+        foreach (var source in new[] { Tuple.Create(SimulatedCameras.Mono, enUniColorCode.ColorCode_MONO16),
+            Tuple.Create(SimulatedCameras.Color, enUniColorCode.ColorCode_RAW12) })
+        {
+            UniTransportFormatInfo info;
+            HistogramHelper.HistogramData data = Calculate(source.Item1, source.Item2, out info);
+
+            HistogramDataRow row = Assert.Single(data.DataRows);
+            Assert.Equal(4096u, row.ValueCount);
+            uint[] bins = Enumerable.Range(0, 4096).Select(i => row.ValueAt((uint)i)).ToArray();
+            Assert.Equal(row.PixelCount, (uint)bins.Sum(b => (long)b));
+            // The scene has 256 levels a sensor colour; a misread sample lands between them.
+            Assert.InRange(bins.Count(b => b > 0), 200, 3 * 256);
+            Assert.Equal(data.MaxYValue, bins.Max());
+
+            using (HistogramForm form = new HistogramForm("Histogram"))
+            {
+                form.HistogramControl.FormatInfo = info;
+                form.HistogramControl.UpdateDataRows(data.DataRows, data.MaxYValue);
+                Assert.Equal(4095, form.HistogramControl.MaxX);
+                Assert.Equal((int)data.MaxYValue, form.HistogramControl.MaxY);
+            }
+        }
+    }
+
+    [Fact]
+    public void Histogram_IsSavedThroughItsFileDialog()
+    {
+        UniTransportFormatInfo info;
+        HistogramHelper.HistogramData data = Calculate(SimulatedCameras.Mono, enUniColorCode.ColorCode_MONO8, out info);
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+        using (HistogramForm form = new HistogramForm("Histogram"))
+        using (Timer user = new Timer())
+        {
+            form.Show();
+            form.HistogramControl.FormatInfo = info;
+            form.HistogramControl.UpdateDataRows(data.DataRows, data.MaxYValue);
+
+            // The user types the file name into the file dialog and confirms it, then confirms
+            // the separator panel with its defaults.
+            user.Interval = 200;
+            user.Tick += delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().Last();
+                if (dialog == form)
+                    return;
+                foreach (ComboBox fileName in dialog.Controls.OfType<ComboBox>().Where(c => c.Text == "Histogram"))
+                    fileName.Text = path;
+                dialog.AcceptButton.PerformClick();
+            };
+            user.Start();
+            ((Button)form.Controls.Find("m_btnSave", true).Single()).PerformClick();
+        }
+
+        string[] lines = File.ReadAllText(path).Split(new[] { "\r\n" }, StringSplitOptions.None);
+        File.Delete(path);
+        Assert.Equal(257, lines.Length);
+        Assert.Equal("Index,Y", lines[0]);
+        for (uint i = 0; i < 256; i++)
+            Assert.Equal(i + "," + data.DataRows[0].ValueAt(i), lines[i + 1]);
+    }
+}
