@@ -138,19 +138,13 @@ public class DriverTests
     /// <summary>Runs action while a thread waits for the modal form it opens and ends it with result.</summary>
     private static void WithModal(Action action, DialogResult result, Action<Form> change = null)
     {
+        List<Form> before = OpenForms();
+        ManualResetEvent finished = new ManualResetEvent(false);
         Thread closer = new Thread(delegate ()
         {
-            for (int i = 0; i < 300; i++, Thread.Sleep(50))
+            while (!finished.WaitOne(50))
             {
-                Form form = null;
-                try
-                {
-                    form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
-                }
-                catch (InvalidOperationException)
-                {
-                    // the list changed meanwhile
-                }
+                Form form = OpenForms().FirstOrDefault(f => f.Modal && f.Visible && !before.Contains(f));
                 if (form != null)
                 {
                     if (change != null)
@@ -161,8 +155,27 @@ public class DriverTests
             }
         });
         closer.Start();
-        action();
-        closer.Join();
+        try
+        {
+            action();
+        }
+        finally
+        {
+            finished.Set();
+            closer.Join();
+        }
+    }
+
+    private static List<Form> OpenForms()
+    {
+        try
+        {
+            return Application.OpenForms.Cast<Form>().ToList();
+        }
+        catch (InvalidOperationException)
+        {
+            return new List<Form>();    // the list changed meanwhile
+        }
     }
 
     [Fact]

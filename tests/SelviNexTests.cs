@@ -51,7 +51,8 @@ public class SelviNexTests
     /// <summary>
     /// Answers the forms that show next, in order, from another thread, so that modal dialogs
     /// can be answered: each step waits for a new visible form whose type name or title starts
-    /// with its key and runs on that form's thread. The returned action joins and rethrows.
+    /// with its key and runs on that form's thread (a null action only waits for the form). The
+    /// returned action joins and rethrows.
     /// </summary>
     private static Action Answer(params (string key, Action<Form> act)[] steps)
     {
@@ -73,8 +74,13 @@ public class SelviNexTests
                         Thread.Sleep(50);
                     }
                     before = before.Concat(new[] { form }).ToArray();
-                    Thread.Sleep(200);
-                    form.Invoke(new MethodInvoker(() => step.act(form)));
+                    // A dialog may still be recreating its window when first seen.
+                    for (int tries = 0; step.act != null; tries++)
+                    {
+                        Thread.Sleep(200);
+                        try { form.Invoke(new MethodInvoker(() => step.act(form))); break; }
+                        catch (InvalidOperationException) when (tries < 20 && !form.IsHandleCreated) { }
+                    }
                 }
             }
             catch (Exception ex) { error = ex; }
@@ -167,14 +173,14 @@ public class SelviNexTests
     {
         Click(imageForm, action);
         // A finite shot stops by itself; free-run keeps going.
-        Pump(() => Counts(selviNexler)[0] >= frames && Item(imageForm, "Sto&p").Enabled == (action == "&Free-run"), 10000, line);
+        Pump(() => Good(selviNexler) >= frames && Item(imageForm, "Sto&p").Enabled == (action == "&Free-run"), 10000, line);
     }
 
-    private static uint[] Counts(SelviNexler selviNexler)
+    private static uint Good(SelviNexler selviNexler)
     {
         uint good, dropped;
         selviNexler.GetReceivedImagesCount(out good, out dropped);
-        return new[] { good, dropped };
+        return good;
     }
 
     private static string Temp(string name)
@@ -184,11 +190,13 @@ public class SelviNexTests
         return Path.Combine(dir, name);
     }
 
-    private static void SetColorCode(SelviNexler selviNexler, enUniColorCode colorCode)
+    /// <summary>Sets the colour code and returns the one before.</summary>
+    private static enUniColorCode SetColorCode(SelviNexler selviNexler, enUniColorCode colorCode)
     {
         AOI aoi; Size sensor; uint mode, busLoad; enUniColorCode old;
         selviNexler.GetCameraFormatParameter(out aoi, out sensor, out mode, out old, out busLoad);
         selviNexler.SetCameraFormatParameter(aoi, mode, colorCode, busLoad);
+        return old;
     }
 
     #endregion
@@ -211,10 +219,10 @@ public class SelviNexTests
             Pump(() => { selviNexler.GetImageData(out info, out size, out data); return data != null; });
             Assert.Equal(new Size(1024, 768), size);
             Assert.Equal(size.Width * size.Height * UniTransform.GetBitsPerPixel(info.ColorCode) / 8, data.Length);
-            Assert.Equal(1u, Counts(selviNexler)[0]);
+            Assert.Equal(1u, Good(selviNexler));
 
             selviNexler.StartContinuousGrabbing();
-            Pump(() => Counts(selviNexler)[0] >= 3);
+            Pump(() => Good(selviNexler) >= 3);
             selviNexler.StopGrabbing();
 
             AOI aoi; Size sensor; uint mode, busLoad; enUniColorCode colorCode;
@@ -223,6 +231,7 @@ public class SelviNexTests
             selviNexler.GetCameraFormatParameter(out aoi, out sensor, out mode, out colorCode, out busLoad);
             Assert.Equal(new Rectangle(8, 8, 640, 480), new Rectangle((int)aoi.Left, (int)aoi.Top, (int)aoi.Width, (int)aoi.Height));
             Assert.Equal(new Size(1024, 768), sensor);
+            selviNexler.SetCameraFormatParameter(new AOI(new Rectangle(Point.Empty, sensor)), mode, colorCode, busLoad);
 
             selviNexler.WriteRegister(0xF1000200, 0x1234);
             Assert.Equal(0x1234u, selviNexler.ReadRegister(0xF1000200));
@@ -244,7 +253,19 @@ public class SelviNexTests
             Exception ex = Assert.ThrowsAny<Exception>(() => selviNexler.Show());
             Assert.Equal("Creating camera for ID 42 failed.", ex.Message);
             Assert.Equal("Camera with ID 42 not found.", selviNexler.ErrorMessage);
-            Assert.False(selviNexler.ShowDialog());
+            // The dialog thread reports it too, and does not end the program.
+            Exception crash = null;
+            UnhandledExceptionEventHandler handler = (sender, e) => crash = (Exception)e.ExceptionObject;
+            AppDomain.CurrentDomain.UnhandledException += handler;
+            try
+            {
+                Assert.False(selviNexler.ShowDialog());
+            }
+            finally
+            {
+                AppDomain.CurrentDomain.UnhandledException -= handler;
+            }
+            Assert.Null(crash);
             Assert.Equal("Camera with ID 42 not found.", selviNexler.ErrorMessage);
         }
     }
@@ -255,9 +276,9 @@ public class SelviNexTests
         using (SelviNexler selviNexler = new SelviNexler(ColorCamera))
         {
             string original = selviNexler.CameraSettings;
-            Func<string, bool> shrinkAndAnswer = button =>
+            Func<string, string, bool> shrinkAndAnswer = (primaryForm, button) =>
             {
-                Action join = Answer(("CameraImageForm", form =>
+                Action join = Answer((primaryForm, form =>
                 {
                     AOI aoi; Size sensor; uint mode, busLoad; enUniColorCode colorCode;
                     selviNexler.GetCameraFormatParameter(out aoi, out sensor, out mode, out colorCode, out busLoad);
@@ -269,11 +290,13 @@ public class SelviNexTests
                 return result;
             };
 
-            Assert.False(shrinkAndAnswer("Cancel"));
+            Assert.False(shrinkAndAnswer("CameraImageForm", "Cancel"));
             selviNexler.UpdateSettingsFromCamera();
             Assert.Equal(original, selviNexler.CameraSettings);
 
-            Assert.True(shrinkAndAnswer("OK"));
+            // The settings window as the dialog, as the driver shows it.
+            selviNexler.PrimaryFormType = FormType.SettingsForm;
+            Assert.True(shrinkAndAnswer("CameraSettingsForm", "OK"));
             Assert.Contains("Width=\"320\"", selviNexler.CameraSettings);
 
             // The settings string set back is what the camera then holds.
@@ -302,7 +325,7 @@ public class SelviNexTests
 
             // Space starts and stops free-run.
             Press(form, Keys.Space, ' ');
-            Pump(() => Counts(selviNexler)[0] >= 3 && Item<ToolStripMenuItem>(form, "&Free-run").Checked);
+            Pump(() => Good(selviNexler) >= 3 && Item<ToolStripMenuItem>(form, "&Free-run").Checked);
             StatusStrip status = Find<StatusStrip>(form, s => true);
             Pump(() => System.Text.RegularExpressions.Regex.IsMatch(string.Join(" ", status.Items.Cast<ToolStripItem>().Select(i => i.Text)), @"Frame count: +\d+ Frame rate: +\d"));
             Click(form, "Sto&p");
@@ -321,8 +344,10 @@ public class SelviNexTests
             Assert.Equal(new Size(1024, 768), picture.Image.Size);
 
             Click(form, "&Histogram");
-            Assert.NotNull(FindForm("HistogramForm"));
+            Form histogram = FindForm("HistogramForm");
             Assert.False(Item(form, "&Histogram").Enabled);
+            histogram.Close();
+            Assert.True(Item(form, "&Histogram").Enabled);
             selviNexler.Close();
         }
     }
@@ -351,12 +376,10 @@ public class SelviNexTests
 
                 Click(form, "Record &video");
                 Grab(form, "&Free-run", selviNexler, 5);
-                bool progressShown = false;
-                join = Answer(("Recording video", dialog => progressShown = true));
+                join = Answer(("Recording video", null));   // the conversion's progress dialog
                 Click(form, "Sto&p");
                 Pump(() => log.Any(m => m.EndsWith("Recording video ended.")), 30000);
                 join();
-                Assert.True(progressShown);
             }
             finally
             {
@@ -373,12 +396,13 @@ public class SelviNexTests
     public void ImageForm_SavesEightBitImagesAndSixteenBitTiff()
     {
         string png = Temp("image.png"), tiff = Temp("image.tiff");
+        enUniColorCode original;
         File.Delete(png);
         File.Delete(tiff);
         using (SelviNexler selviNexler = new SelviNexler(MonoCamera))
         {
             selviNexler.Show();
-            SetColorCode(selviNexler, enUniColorCode.ColorCode_MONO8);
+            original = SetColorCode(selviNexler, enUniColorCode.ColorCode_MONO8);
             Form form = FindForm("CameraImageForm");
             Grab(form, "&One-shot", selviNexler, 1);
             Action join = Answer(("Save current image as", ChooseFile(png)));
@@ -405,7 +429,7 @@ public class SelviNexTests
             Assert.Equal(new byte[] { (byte)'I', (byte)'I', 42, 0 }, file.Take(4).ToArray());
             Assert.True(file.Length > 1024 * 768 * 2);
             Assert.Contains("SIM-F145B (#0016788017)", System.Text.Encoding.ASCII.GetString(file, 0, 512));
-            SetColorCode(selviNexler, enUniColorCode.ColorCode_MONO8);
+            SetColorCode(selviNexler, original);
             selviNexler.Close();
         }
     }
@@ -422,12 +446,21 @@ public class SelviNexTests
             Action join = Answer(("Save camera settings file", ChooseFile(file)), ("Save camera settings file - ", Accept));
             Click(form, "&Write settings");
             join();
-            Assert.Contains("SerialNumber=\"0016788017\"", File.ReadAllText(file));
+            string saved = File.ReadAllText(file);
+            Assert.Contains("SerialNumber=\"0016788017\"", saved);
 
-            join = Answer(("Load camera settings file", ChooseFile(file)), ("Load camera settings file - ", Accept));
-            Click(form, "&Read settings");
-            join();
-            Assert.Null(FindForm("Error"));
+            // Read back with the external trigger on: the status bar warns of it, until the
+            // settings as saved are read again.
+            ToolStripItem warning = Find<StatusStrip>(form, s => true).Items["m_warningsToolStripStatusLabel"];
+            foreach (bool trigger in new[] { true, false })
+            {
+                File.WriteAllText(file, saved.Replace("<Trigger Active=\"False\"", "<Trigger Active=\"" + trigger + "\""));
+                join = Answer(("Load camera settings file", ChooseFile(file)), ("Load camera settings file - ", Accept));
+                Click(form, "&Read settings");
+                join();
+                Assert.Null(FindForm("Error"));
+                Assert.Equal(trigger, warning.Visible);
+            }
             selviNexler.Close();
         }
 
@@ -440,6 +473,113 @@ public class SelviNexTests
             Click(form, "&Read settings");
             join();
             selviNexler.Close();
+        }
+    }
+
+
+    [Fact]
+    public void ImageForm_LinksSettingsResetsAndRemembersItsPlace()
+    {
+        List<string> log = new List<string>();
+        SelviNexler.LogMessageEventHandler logger = (time, message) => log.Add(message);
+        SelviNexler.LogMessageEvent += logger;
+        try
+        {
+            using (SelviNexler selviNexler = new SelviNexler(ColorCamera))
+            {
+                selviNexler.Show();
+                Form form = FindForm("CameraImageForm");
+                Click(form, "Rese&t");
+                Assert.Contains("Reset of camera 'SIM-G125C (#0033604855)' initiated.", log);
+
+                Click(form, "&Settings");
+                Form settings = FindForm("CameraSettingsForm");
+                Assert.Equal(form.Text, selviNexler.GetFormTitle(FormType.SettingsForm));
+                form.Location = new Point(150, 90);
+                selviNexler.Close();
+                Assert.True(settings.IsDisposed);
+            }
+            using (SelviNexler selviNexler = new SelviNexler(ColorCamera))
+            {
+                // Both come back: the image window where it was, the settings window as it was open.
+                selviNexler.AutoShow = true;
+                selviNexler.Show();
+                Assert.Equal(new Point(150, 90), FindForm("CameraImageForm").Location);
+                Assert.NotNull(FindForm("CameraSettingsForm"));
+                selviNexler.Close();
+            }
+        }
+        finally
+        {
+            SelviNexler.LogMessageEvent -= logger;
+        }
+    }
+
+    [Fact]
+    public void ImageForm_ClosesWhenTheCameraIsUnplugged()
+    {
+        string list = Path.Combine(Path.GetDirectoryName(typeof(UniControl).Assembly.Location), "UniApiCameras.xml");
+        string original = File.ReadAllText(list);
+        const uint serial = 0x0300BEEF;
+        try
+        {
+            File.WriteAllText(list, original.Replace("</UniApiCameras>",
+                "<Camera Serial=\"0x0300BEEF\" Model=\"SIM-F145B\" Interface=\"1394\" Width=\"640\" Height=\"480\" Depth=\"8\" Color=\"Mono\" FrameRate=\"30\" /></UniApiCameras>"));
+            Pump(() => UniControl.GetCameras().Any(c => c.SerialNumber == serial));
+            using (SelviNexler selviNexler = new SelviNexler(serial))
+            {
+                uint closedId = 0;
+                selviNexler.PrimaryFormClosed += id => closedId = id;
+                selviNexler.Show();
+                File.WriteAllText(list, original);
+                Pump(() => closedId == serial);
+                Assert.Null(FindForm("CameraImageForm"));
+            }
+        }
+        finally
+        {
+            File.WriteAllText(list, original);
+        }
+    }
+
+    #endregion
+
+    #region Rules
+
+    [Fact]
+    public void FormManager_PrimaryAndEnabledFormsDecideTheWindows()
+    {
+        using (SelviNexler selviNexler = new SelviNexler(MonoCamera))
+        {
+            selviNexler.PrimaryFormType = FormType.None;
+            Assert.Equal("Invalid type None for PrimaryFormType", Assert.ThrowsAny<Exception>(() => selviNexler.Show()).Message);
+        }
+        using (SelviNexler selviNexler = new SelviNexler(MonoCamera))
+        {
+            // Without the settings form the image window has no link to it.
+            selviNexler.EnabledFormTypes = FormType.ImageForm;
+            selviNexler.Show();
+            Assert.Null(Item(FindForm("CameraImageForm"), "&Settings"));
+            selviNexler.Close();
+        }
+        using (SelviNexler selviNexler = new SelviNexler(MonoCamera))
+        {
+            uint closedId = 0;
+            selviNexler.PrimaryFormClosed += id => closedId = id;
+            selviNexler.PrimaryFormType = FormType.SettingsForm;
+            selviNexler.Show();
+            Form settings = FindForm("CameraSettingsForm");
+            Assert.False(Find<Button>(settings, b => b.Text == "OK").Visible);
+            Click(settings, "Live &image");
+            Form image = FindForm("CameraImageForm");
+
+            // A secondary window only hides; closing the primary closes both.
+            image.Close();
+            Assert.False(image.Visible || image.IsDisposed);
+            Assert.Equal(0u, closedId);
+            settings.Close();
+            Pump(() => closedId == MonoCamera);
+            Assert.True(image.IsDisposed);
         }
     }
 

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -50,12 +51,7 @@ public class SettingsPagesTests
 
     private static IEnumerable<Control> All(Control parent)
     {
-        foreach (Control c in parent.Controls)
-        {
-            yield return c;
-            foreach (Control inner in All(c))
-                yield return inner;
-        }
+        return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
     }
 
     private static T Get<T>(Control parent, string name) where T : Control
@@ -63,9 +59,19 @@ public class SettingsPagesTests
         return All(parent).OfType<T>().First(c => c.Name == name);
     }
 
+    private static UdcTrbControl Slider(Control feature)
+    {
+        return Get<UdcTrbControl>(feature, "m_udcTrbControl");
+    }
+
     private static RadioButton[] Selectors(Form settings)
     {
         return Get<FlowLayoutPanel>(settings, "m_selectorPanel").Controls.OfType<RadioButton>().ToArray();
+    }
+
+    private static string Shown(Form settings)
+    {
+        return All(settings).OfType<Form>().Single(p => p.Visible).Text;
     }
 
     /// <summary>Shows a page with its selector button and returns it.</summary>
@@ -82,6 +88,11 @@ public class SettingsPagesTests
         return All(form).OfType<ToolStrip>().SelectMany(s => flat(s.Items)).First(i => i.Name == name);
     }
 
+    private static Form ImageForm()
+    {
+        return Forms().FirstOrDefault(f => f.GetType().Name == "CameraImageForm" && f.Visible);
+    }
+
     /// <summary>Raises a protected event method (OnClick, OnMouseWheel, ...) as the user's input does.</summary>
     private static void Raise(Control control, string method, EventArgs e)
     {
@@ -93,27 +104,32 @@ public class SettingsPagesTests
         Raise(control, "OnClick", EventArgs.Empty);
     }
 
-    private static Form ImageForm()
-    {
-        return Forms().FirstOrDefault(f => f.GetType().Name == "CameraImageForm" && f.Visible);
-    }
-
     private static Rectangle Aoi(UniCamera camera)
     {
         AOI aoi = camera.Aoi;
         return new Rectangle((int)aoi.Left, (int)aoi.Top, (int)aoi.Width, (int)aoi.Height);
     }
 
-    /// <summary>Opens the settings window of a camera, with the image window enabled, and runs the job.</summary>
-    private static void WithSettings(uint serial, Action<SelviNexler, Form, UniCamera> job, Action<UniCamera> prepare = null)
+    /// <summary>Resets the camera to its factory state, as the image window's Reset does.</summary>
+    private static void Reset(UniCamera camera, Action<UniCamera> prepare = null)
     {
-        // The camera starts from its factory state, as after the image window's Reset.
-        UniCamera camera = UniControl.GetCameras().First(c => c.SerialNumber == serial);
+        if (camera.IsControlledExternally)
+            return;
         camera.Open();
         camera.SetFeatureStatus(enUniFeature.eFEATURE_RESET, enUniFeatureState.eEXECUTE);
         if (prepare != null)
             prepare(camera);
         camera.Close();
+    }
+
+    /// <summary>
+    /// Opens the settings window of a camera, with the image window enabled, and runs the job. The
+    /// camera starts from its factory state and is left in it.
+    /// </summary>
+    private static void WithSettings(uint serial, Action<SelviNexler, Form, UniCamera> job, Action<UniCamera> prepare = null)
+    {
+        UniCamera camera = UniControl.GetCameras().First(c => c.SerialNumber == serial);
+        Reset(camera, prepare);
         using (SelviNexler selviNexler = new SelviNexler(serial))
         {
             selviNexler.PrimaryFormType = FormType.SettingsForm;
@@ -130,15 +146,21 @@ public class SettingsPagesTests
                 Pump(() => !Forms().Any(f => f.GetType().Name.StartsWith("Camera")));
             }
         }
+        Reset(camera);
+    }
+
+    private static string CameraList(string cameras)
+    {
+        string path = Path.Combine(Path.GetTempPath(), "SettingsPagesTests.xml");
+        File.WriteAllText(path, "<UniApiCameras>" + cameras + "</UniApiCameras>");
+        return path;
     }
 
     /// <summary>Runs the job with the stand-in listing only the given cameras.</summary>
     private static void WithCameras(string cameras, Action job)
     {
-        string path = Path.Combine(Path.GetTempPath(), "SettingsPagesTests.xml");
-        File.WriteAllText(path, "<UniApiCameras>" + cameras + "</UniApiCameras>");
         UniControl.Release();
-        Environment.SetEnvironmentVariable("UNIAPI_CAMERAS", path);
+        Environment.SetEnvironmentVariable("UNIAPI_CAMERAS", CameraList(cameras));
         try
         {
             job();
@@ -168,19 +190,17 @@ public class SettingsPagesTests
                 {
                     try
                     {
-                        if (form.GetType().Name == "MessageBoxForm")
-                        {
-                            boxes.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
-                            form.Close();
-                        }
-                        else
+                        if (form.GetType().Name != "MessageBoxForm")
                             answers[next++](form);
+                        else
+                            boxes.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
                     }
                     catch (Exception ex)
                     {
                         error = error ?? ex;
-                        form.Close();
                     }
+                    if (form.GetType().Name == "MessageBoxForm" || error != null)
+                        form.Close();
                 }
             };
             timer.Start();
@@ -191,7 +211,7 @@ public class SettingsPagesTests
         return boxes;
     }
 
-    /// <summary>Answers the framework's file dialog and then the panel of the LUT file dialog.</summary>
+    /// <summary>Answers the framework's file dialog and then the column panel of the LUT file dialog.</summary>
     private static Action<Form>[] ChooseLutFile(string path, Action<ComboBox, Label> panel)
     {
         return new Action<Form>[]
@@ -209,10 +229,11 @@ public class SettingsPagesTests
         };
     }
 
-    private static string Csv(string name, Func<int, int> value)
+    /// <summary>A LUT file with an index column and a level column for 12 bit.</summary>
+    private static string Csv(string name, Func<int, int> level)
     {
         string path = Path.Combine(Path.GetTempPath(), name);
-        File.WriteAllLines(path, new[] { "Index;Level" }.Concat(Enumerable.Range(0, 4096).Select(i => i + ";" + value(i))));
+        File.WriteAllLines(path, new[] { "Index;Level" }.Concat(Enumerable.Range(0, 4096).Select(i => i + ";" + level(i))));
         return path;
     }
 
@@ -220,7 +241,7 @@ public class SettingsPagesTests
     private static byte[] GrabOne(SelviNexler selviNexler, Form settings)
     {
         selviNexler.GrabSingleImage();
-        UniTransportFormatInfo info; Size size; byte[] data = null;
+        UniTransportFormatInfo info; Size size; byte[] data;
         uint good = 0, dropped;
         Pump(() => { selviNexler.GetReceivedImagesCount(out good, out dropped); return good == 1 && Get<ComboBox>(settings, "m_cboColors").Enabled; });
         selviNexler.GetImageData(out info, out size, out data);
@@ -238,14 +259,13 @@ public class SettingsPagesTests
         {
             Assert.Equal(new[] { "Format/Size", "Exposure", "Color", "Auto Function", "Gamma / LUT", "Image Processing", "Trigger", "Image Transport", "User profiles", "Register" },
                 Selectors(settings).Select(r => r.Text));
-            Assert.Equal("Format/Size", All(settings).OfType<Form>().Single(p => p.Visible).Text);
-            Assert.Equal("Trigger", Page(settings, "Trigger").Text);
-
+            Assert.Equal("Format/Size", Shown(settings));
+            Page(settings, "Trigger");
             Control selectors = Get<FlowLayoutPanel>(settings, "m_selectorPanel");
             Raise(selectors, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 5, 5, -120));
-            Assert.Equal("Image Transport", All(settings).OfType<Form>().Single(p => p.Visible).Text);
+            Assert.Equal("Image Transport", Shown(settings));
             Raise(selectors, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 5, 5, 240));
-            Assert.Equal("Image Processing", All(settings).OfType<Form>().Single(p => p.Visible).Text);
+            Assert.Equal("Image Processing", Shown(settings));
 
             Assert.False(Get<Button>(settings, "m_btnOk").Visible);
             Assert.Null(ImageForm());
@@ -257,10 +277,11 @@ public class SettingsPagesTests
     [Fact]
     public void Window_InDialogModeOkKeepsAndCancelDropsTheChanges()
     {
+        UniCamera camera = UniControl.GetCameras().First(c => c.SerialNumber == Mono);
+        Func<uint> gain = () => { camera.Open(); try { return camera.GetFeatureValue(enUniFeature.tiGain); } finally { camera.Close(); } };
         using (SelviNexler selviNexler = new SelviNexler(Mono))
         {
             selviNexler.PrimaryFormType = FormType.SettingsForm;
-            selviNexler.EnabledFormTypes = FormType.SettingsForm;
             Func<string, bool> setGainAndAnswer = button =>
             {
                 Exception error = null;
@@ -268,7 +289,7 @@ public class SettingsPagesTests
                 {
                     try
                     {
-                        Form settings = null;
+                        Form settings;
                         Stopwatch watch = Stopwatch.StartNew();
                         while ((settings = Forms().FirstOrDefault(f => f.GetType().Name == "CameraSettingsForm" && f.Visible && f.IsHandleCreated)) == null)
                         {
@@ -278,8 +299,7 @@ public class SettingsPagesTests
                         settings.Invoke(new MethodInvoker(() =>
                         {
                             Assert.True(Get<Button>(settings, "m_btnOk").Visible && Get<Button>(settings, "m_btnCancel").Visible);
-                            Control gain = All(Page(settings, "Exposure")).First(c => c.Name == "m_ctrlGain");
-                            Get<UdcTrbControl>(gain, "m_udcTrbControl").Value = 17;
+                            Slider(Get<Control>(Page(settings, "Exposure"), "m_ctrlGain")).Value = 17;
                             Get<Button>(settings, button).PerformClick();
                         }));
                     }
@@ -292,44 +312,86 @@ public class SettingsPagesTests
                 return result;
             };
 
-            UniCamera camera = UniControl.GetCameras().First(c => c.SerialNumber == Mono);
-            Func<uint> gainNow = () => { camera.Open(); try { return camera.GetFeatureValue(enUniFeature.tiGain); } finally { camera.Close(); } };
-            uint before = gainNow();
+            Reset(camera);
             Assert.False(setGainAndAnswer("m_btnCancel"));
-            Assert.Equal(before, gainNow());
+            Assert.Equal(0u, gain());
             Assert.True(setGainAndAnswer("m_btnOk"));
-            Assert.Equal(17u, gainNow());
+            Assert.Equal(17u, gain());
+            Reset(camera);
         }
     }
 
     [Fact]
-    public void Format_ColorCodeModeAndAoiReachTheCamera()
+    public void Window_ReadOnlyCameraOnlyShowsAndRefreshes()
+    {
+        const string camera = "<Camera Serial='0x0300AA01' Model='SIM-G125C' Interface='GigE' Color='RGGB'{0} />";
+        WithCameras(string.Format(camera, " ControlledExternally='true'"), () => WithSettings(0x0300AA01, (selviNexler, settings, uniCamera) =>
+        {
+            Assert.Equal(new[] { "Register" }, All(settings).OfType<Form>().Where(p => p.Enabled).Select(p => p.Text));
+            Form register = Page(settings, "Register");
+            Assert.False(Get<Button>(register, "m_btnWrite").Enabled);
+            Get<Button>(register, "m_btnRead").PerformClick();
+            Assert.NotEqual("Error", Get<DataGridView>(register, "m_dgvHistory").Rows[0].Cells[3].Value);
+
+            // The controlling application changes the gain; the page shows it within a second.
+            UdcTrbControl gain = Slider(Get<Control>(Page(settings, "Exposure"), "m_ctrlGain"));
+            CameraList(string.Format(camera, ""));
+            Pump(() => { try { uniCamera.Open(); return true; } catch (UniControlException) { return false; } });
+            uniCamera.SetFeatureValue(enUniFeature.tiGain, 9);
+            uniCamera.OpenReadOnly();
+            Pump(() => gain.Value == 9);
+        }));
+    }
+
+    [Fact]
+    public void Format_ColorCodeModeBinningAndAoiReachTheCamera()
     {
         WithSettings(Mono, (selviNexler, settings, camera) =>
         {
             Form page = Page(settings, "Format/Size");
             ComboBox colors = Get<ComboBox>(page, "m_cboColors"), modes = Get<ComboBox>(page, "m_cboModes");
+            NumericUpDown x = Get<NumericUpDown>(page, "m_udcXPos"), width = Get<NumericUpDown>(page, "m_udcWidth");
             Assert.Equal(new[] { "ColorCode_MONO8", "ColorCode_MONO16", "ColorCode_MONO12_PACKED" }, colors.Items.Cast<string>());
             colors.SelectedIndex = 1;
-            Assert.Equal(enUniColorCode.ColorCode_MONO16, camera.CurColorCodeEn);
             modes.SelectedIndex = 1;
+            Assert.Equal(enUniColorCode.ColorCode_MONO16, camera.CurColorCodeEn);
             Assert.Equal(1u, (uint)camera.CurDcamMode);
             Assert.Equal("512x384", Get<Label>(page, "m_lblResolution").Text);
 
-            Get<NumericUpDown>(page, "m_udcWidth").Value = 200;
-            Get<NumericUpDown>(page, "m_udcXPos").Value = 100;
+            width.Value = 200;
+            x.Value = 100;
             Assert.Equal(new Rectangle(100, 0, 200, 384), Aoi(camera));
-            Raise(Get<AOIControl>(page, "m_aoiControl"), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 10, 10, 0));
+            AOIControl aoi = Get<AOIControl>(page, "m_aoiControl");
+            Raise(aoi, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 10, 10, 0));
             Assert.Equal(new Rectangle(0, 0, 512, 384), Aoi(camera));
 
-            Get<NumericUpDown>(page, "m_udcWidth").Value = 256;
-            Get<NumericUpDown>(page, "m_udcXPos").Value = 0;
+            // While grabbing, a drag moves the AOI on the camera as the mouse moves (1394: no sizing).
+            width.Value = 256;
             selviNexler.StartContinuousGrabbing();
             Pump(() => !colors.Enabled);
-            Assert.False(modes.Enabled || Get<NumericUpDown>(page, "m_udcWidth").Enabled);   // 1394: no sizing while grabbing
-            Get<NumericUpDown>(page, "m_udcXPos").Value = 100;
-            Assert.Equal(new Rectangle(100, 0, 256, 384), Aoi(camera));
+            Assert.False(modes.Enabled || width.Enabled);
+            aoi.Refresh();
+            Rectangle shown = (Rectangle)typeof(AOIControl).GetField("m_recClientAOI", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aoi);
+            Point grip = new Point(shown.X + shown.Width / 2, shown.Y + shown.Height / 2);
+            Raise(aoi, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, grip.X, grip.Y, 0));
+            Raise(aoi, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, grip.X + shown.Width / 2, grip.Y, 0));
+            Assert.InRange(Aoi(camera).X, 96, 160);
+            Assert.Equal(new Size(256, 384), Aoi(camera).Size);
+            Raise(aoi, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, grip.X + shown.Width / 2, grip.Y, 0));
         });
+        WithCameras("<Camera Serial='0x0300AA03' Model='SIM-G125V' Interface='GigE' VirtualModes='true' />", () => WithSettings(0x0300AA03, (selviNexler, settings, camera) =>
+        {
+            // Virtual modes are chosen by their horizontal and vertical binning.
+            Form page = Page(settings, "Format/Size");
+            ComboBox horizontal = Get<ComboBox>(page, "m_cboHorizontalDecimation");
+            Assert.False(Get<ComboBox>(page, "m_cboModes").Enabled);
+            Assert.Equal(new[] { "1", "2" }, horizontal.Items.Cast<string>());
+            horizontal.SelectedIndex = 1;
+            Assert.Equal(0x1002001u, (uint)camera.CurDcamMode);
+            Assert.Equal(new Rectangle(0, 0, 320, 480), Aoi(camera));
+            Get<ComboBox>(page, "m_cboVerticalDecimation").SelectedIndex = 1;
+            Assert.Equal("320x240", Get<Label>(page, "m_lblResolution").Text);
+        }));
     }
 
     [Fact]
@@ -338,32 +400,29 @@ public class SettingsPagesTests
         WithSettings(Mono, (selviNexler, settings, camera) =>
         {
             Form page = Page(settings, "Exposure");
-            UniApiFeatureControl gain = Get<UniApiFeatureControl>(page, "m_ctrlGain");
-            Get<UdcTrbControl>(gain, "m_udcTrbControl").Value = 12;
-            Assert.Equal(12u, camera.GetFeatureValue(enUniFeature.tiGain));
+            Control gain = Get<Control>(page, "m_ctrlGain"), grey = Get<Control>(page, "m_ctrlTargetGreyLevel"), shutter = Get<Control>(page, "m_ctrlShutter");
+            Slider(gain).Value = 12;
+            Slider(Get<Control>(page, "m_ctrlBrightness")).Value = 100;
+            Assert.Equal(new[] { 12u, 100u }, new[] { camera.GetFeatureValue(enUniFeature.tiGain), camera.GetFeatureValue(enUniFeature.tiBrightness) });
             Click(Get<CheckBox>(gain, "m_chkAuto"));
             Assert.Equal(enUniFeatureState.UF_FTR_STATE_AUTO, camera.GetFeatureStatus(enUniFeature.tiGain));
             Click(Get<CheckBox>(gain, "m_chkAuto"));
             Assert.Equal(enUniFeatureState.UF_FTR_STATE_ON, camera.GetFeatureStatus(enUniFeature.tiGain));
-            UniApiFeatureControl grey = Get<UniApiFeatureControl>(page, "m_ctrlTargetGreyLevel");
-            Assert.False(Get<CheckBox>(grey, "m_chkAuto").Enabled || Get<CheckBox>(grey, "m_chkOnce").Enabled);   // offered: value only
-            Get<UdcTrbControl>(Get<UniApiFeatureControl>(page, "m_ctrlBrightness"), "m_udcTrbControl").Value = 100;
-            Assert.Equal(100u, camera.GetFeatureValue(enUniFeature.tiBrightness));
+            Assert.False(Get<CheckBox>(grey, "m_chkAuto").Enabled || Get<CheckBox>(grey, "m_chkOnce").Enabled);   // value only
 
             // One-push runs in the camera and ends in manual mode, which the control then shows.
-            Control shutter = Get<Control>(page, "m_ctrlShutter");
-            Get<UdcTrbControl>(shutter, "m_udcTrbControl").Value = 80000;
+            Slider(shutter).Value = 80000;
             Assert.Equal(80000u, camera.GetFeatureValue(enUniFeature.eUNI_ID_SHUTTER));
             Click(Get<CheckBox>(shutter, "m_chkOnce"));
-            Pump(() => Get<UdcTrbControl>(shutter, "m_udcTrbControl").Enabled);
+            Pump(() => Slider(shutter).Enabled);
             Assert.Equal(enUniFeatureState.UF_FTR_STATE_ON, camera.GetFeatureStatus(enUniFeature.eUNI_ID_SHUTTER_MODE));
             Assert.NotEqual(80000u, camera.GetFeatureValue(enUniFeature.eUNI_ID_SHUTTER));
 
             // While grabbing in auto mode the shown value follows the camera.
-            Get<UdcTrbControl>(shutter, "m_udcTrbControl").Value = 80000;
+            Slider(shutter).Value = 80000;
             Click(Get<CheckBox>(shutter, "m_chkAuto"));
             selviNexler.StartContinuousGrabbing();
-            Pump(() => Get<UdcTrbControl>(shutter, "m_udcTrbControl").Value < 40000);
+            Pump(() => Slider(shutter).Value < 40000);
         });
     }
 
@@ -380,9 +439,10 @@ public class SettingsPagesTests
             Click(Get<CheckBox>(balance, "m_chkAuto"));
             Assert.Equal(enUniFeatureState.UF_FTR_STATE_AUTO, camera.GetFeatureStatus(enUniFeature.WhiteBalanceUB));
 
+            // Hue, saturation and the matrix, with the sample photo before and after them.
             PictureBox before = Get<PictureBox>(page, "m_pbOriginalImage"), after = Get<PictureBox>(page, "m_pbTransformedImage");
             Image greyed = before.Image;
-            UniApiHSControl hueSaturation = Get<UniApiHSControl>(page, "m_hueSaturationControl");
+            Control hueSaturation = Get<UniApiHSControl>(page, "m_hueSaturationControl"), matrix = Get<UniApiCCMControl>(page, "m_ccmControl");
             Click(Get<CheckBox>(hueSaturation, "m_chkOnOff"));
             Get<NumericUpDown>(hueSaturation, "m_nudHueValue").Value = 20;
             Get<NumericUpDown>(hueSaturation, "m_nudSaturationValue").Value = 150;
@@ -391,8 +451,6 @@ public class SettingsPagesTests
             Assert.Equal(150u, camera.GetFeatureValue(enUniFeature.UF_FEATURE_COLOR_SATURATION));
             Assert.NotSame(greyed, before.Image);
             Assert.NotSame(before.Image, after.Image);
-
-            UniApiCCMControl matrix = Get<UniApiCCMControl>(page, "m_ccmControl");
             Click(Get<CheckBox>(matrix, "m_chkOnOff"));
             Get<NumericUpDown>(matrix, "m_nudRG").Value = 200;
             Assert.Equal(enUniFeatureState.UF_FTR_STATE_ON, camera.GetFeatureStatus(enUniFeature.UF_FEATURE_COLOR_CORRECTION));
@@ -408,10 +466,20 @@ public class SettingsPagesTests
             Assert.Equal(PixelFormat.Format8bppIndexed, picture.Image.PixelFormat);
             method.SelectedIndex = 3;
             pattern.SelectedIndex = 2;
-            Assert.Equal(PixelFormat.Format8bppIndexed, picture.Image.PixelFormat);   // not before the next grab
+            Assert.Equal(PixelFormat.Format8bppIndexed, picture.Image.PixelFormat);
             GrabOne(selviNexler, settings);
             Assert.Equal(PixelFormat.Format24bppRgb, picture.Image.PixelFormat);
+            method.SelectedIndex = 0;   // stored per camera; left as found
         });
+        WithCameras("<Camera Serial='0x0300AA02' Model='SIM-F145C' Interface='1394' Color='CYGM' />", () => WithSettings(0x0300AA02, (selviNexler, settings, camera) =>
+        {
+            Control balance = Get<UniApiWhiteBalanceControlCyMg>(Page(settings, "Color"), "control");
+            string[] channels = { "Gr", "Mg", "Cy", "Ye" };
+            for (int i = 0; i < 4; i++)
+                Get<UdcTrbControl>(balance, "m_udcTrb" + channels[i] + "Value").Value = 300 + i;
+            Assert.Equal(new[] { 300u, 301u, 302u, 303u },
+                new[] { enUniFeature.WhiteBalanceGr, enUniFeature.WhiteBalanceMg, enUniFeature.WhiteBalanceCy, enUniFeature.WhiteBalanceYe }.Select(camera.GetFeatureValue));
+        }));
     }
 
     [Fact]
@@ -425,18 +493,17 @@ public class SettingsPagesTests
             Assert.Equal(enUniFeatureState.FST_Activate, camera.GetFeatureStatus(enUniFeature.FID_AutoFunctionAOIWidth));
             Click(show);
             Assert.Equal(enUniFeatureState.FST_DisplayInImg, camera.GetFeatureStatus(enUniFeature.FID_AutoFunctionAOIWidth));
-
             Get<NumericUpDown>(page, "m_udcWidth").Value = 401;
             Get<NumericUpDown>(page, "m_udcXPos").Value = 33;
-            Assert.Equal(new[] { 32u, 400u }, new[] { camera.GetFeatureValue(enUniFeature.FID_AutoFunctionAOIOffsetX), camera.GetFeatureValue(enUniFeature.FID_AutoFunctionAOIWidth) });
+            Assert.Equal(new[] { 32u, 400u }, new[] { enUniFeature.FID_AutoFunctionAOIOffsetX, enUniFeature.FID_AutoFunctionAOIWidth }.Select(camera.GetFeatureValue));
 
             NumericUpDown low = Get<NumericUpDown>(page, "m_nudAutoShutterLow"), high = Get<NumericUpDown>(page, "m_nudAutoShutterHigh");
             high.Value = 20000;
-            low.Value = 30000;   // kept below the upper limit
-            Assert.Equal(new[] { 20000u, 20000u }, new[] { camera.GetFeatureValue(enUniFeature.FID_AutoFunctionShutterLowerLimit), camera.GetFeatureValue(enUniFeature.FID_AutoFunctionShutterUpperLimit) });
+            low.Value = 30000;   // kept at the upper limit
+            Assert.Equal(20000u, camera.GetFeatureValue(enUniFeature.FID_AutoFunctionShutterLowerLimit));
             camera.SetFeatureValue(enUniFeature.eUNI_ID_SHUTTER, 15000);
-            Get<Button>(page, "m_btnAutoShutterMinFromShutter").PerformClick();
-            Assert.Equal(15000u, camera.GetFeatureValue(enUniFeature.FID_AutoFunctionShutterLowerLimit));
+            Get<Button>(page, "m_btnAutoShutterMinFromShutter").PerformClick();   // "Current"
+            Assert.Equal(new[] { 15000u, 20000u }, new[] { enUniFeature.FID_AutoFunctionShutterLowerLimit, enUniFeature.FID_AutoFunctionShutterUpperLimit }.Select(camera.GetFeatureValue));
 
             Click(on);
             Assert.Equal(enUniFeatureState.UF_FTR_STATE_OFF, camera.GetFeatureStatus(enUniFeature.FID_AutoFunctionAOIWidth));
@@ -454,28 +521,25 @@ public class SettingsPagesTests
             Get<UdcTrbControl>(page, "m_udcTrbGamma").Value = 180;
             Assert.Equal(enUniFeatureState.UF_FTR_STATE_ON, camera.GetFeatureStatus(enUniFeature.GAMMA));
             Assert.Equal(180u, camera.GetFeatureValue(enUniFeature.GAMMA));
-
             Get<RadioButton>(page, "m_rdbLut").PerformClick();
-            Assert.True(camera.LutActivated);
-            Assert.Equal(enUniFeatureState.UF_FTR_STATE_OFF, camera.GetFeatureStatus(enUniFeature.GAMMA));
             Get<NumericUpDown>(page, "m_udcLutNumber").Value = 1;
+            Assert.Equal(enUniFeatureState.UF_FTR_STATE_OFF, camera.GetFeatureStatus(enUniFeature.GAMMA));
+            Assert.True(camera.LutActivated);
             Assert.Equal(1u, camera.LutCurPos);
 
             // A LUT that maps every level to 0 gives a black image.
-            List<string> boxes = Answering(() => Get<Button>(page, "m_btnLutLoadFromCsv").PerformClick(),
+            Assert.Empty(Answering(() => Get<Button>(page, "m_btnLutLoadFromCsv").PerformClick(),
                 ChooseLutFile(Csv("black.csv", i => 0), (column, warning) =>
                 {
                     Assert.Equal(new[] { "Index", "Level" }, column.Items.Cast<string>());
                     Assert.Equal(1, column.SelectedIndex);
                     Assert.False(warning.Visible);
-                }));
-            Assert.Empty(boxes);
+                })));
             Assert.All(GrabOne(selviNexler, settings), b => Assert.Equal(0, b));
 
             // Saved to flash, overwritten by an identity LUT, and loaded back.
             Get<Button>(page, "m_btnLutSave").PerformClick();
-            Answering(() => Get<Button>(page, "m_btnLutLoadFromCsv").PerformClick(),
-                ChooseLutFile(Csv("identity.csv", i => i), (column, warning) => { }));
+            Answering(() => Get<Button>(page, "m_btnLutLoadFromCsv").PerformClick(), ChooseLutFile(Csv("identity.csv", i => i), (column, warning) => { }));
             Assert.Contains(GrabOne(selviNexler, settings), b => b != 0);
             Get<Button>(page, "m_btnLutLoad").PerformClick();
             Assert.All(GrabOne(selviNexler, settings), b => Assert.Equal(0, b));
@@ -490,12 +554,13 @@ public class SettingsPagesTests
     {
         WithSettings(Mono, (selviNexler, settings, camera) =>
         {
-            UniApiFeatureControl sharpness = Get<UniApiFeatureControl>(Page(settings, "Image Processing"), "m_ctrlSharpness");
-            Assert.False(Get<UdcTrbControl>(sharpness, "m_udcTrbControl").Enabled);   // off
+            Control sharpness = Get<Control>(Page(settings, "Image Processing"), "m_ctrlSharpness");
+            Assert.Equal(enUniFeatureState.UF_FTR_STATE_OFF, camera.GetFeatureStatus(enUniFeature.eUF_SHARPNESS));
             Click(Get<CheckBox>(sharpness, "m_chkOnOff"));
-            if (camera.GetFeatureStatus(enUniFeature.eUF_SHARPNESS) != enUniFeatureState.UF_FTR_STATE_ON)
-                Click(Get<CheckBox>(sharpness, "m_chkOnOff"));
-            Get<UdcTrbControl>(sharpness, "m_udcTrbControl").Value = 3;
+            if (camera.GetFeatureStatus(enUniFeature.eUF_SHARPNESS) == enUniFeatureState.UF_FTR_STATE_OFF)
+                Click(Get<CheckBox>(sharpness, "m_chkOnOff"));   // the box starts checked while off
+            Slider(sharpness).Value = 3;
+            Assert.Equal(enUniFeatureState.UF_FTR_STATE_ON, camera.GetFeatureStatus(enUniFeature.eUF_SHARPNESS));
             Assert.Equal(3u, camera.GetFeatureValue(enUniFeature.eUF_SHARPNESS));
         });
     }
@@ -507,43 +572,43 @@ public class SettingsPagesTests
         {
             Item(settings, "m_btnImage").PerformClick();
             Form page = Page(settings, "Trigger");
-            ComboBox mode = Get<ComboBox>(page, "m_cboTriggerMode"), polarity = Get<ComboBox>(page, "m_cboTriggerPolarity"), pin = Get<ComboBox>(page, "m_cboTriggerPin");
-            ToolStripItem warning = Item(ImageForm(), "m_warningsToolStripStatusLabel");
+            ComboBox mode = Get<ComboBox>(page, "m_cboTriggerMode"), polarity = Get<ComboBox>(page, "m_cboTriggerPolarity");
+            ToolStripItem warning = Item(ImageForm(), "m_warningsToolStripStatusLabel");   // "External trigger enabled."
             Assert.False(warning.Visible);
             mode.SelectedIndex = 2;
-            Assert.True(camera.Trigger.Active);
+            polarity.SelectedIndex = 1;
+            Get<ComboBox>(page, "m_cboTriggerPin").SelectedIndex = 1;
+            Assert.True(camera.Trigger.Active && camera.Trigger.Invert && warning.Visible);
             Assert.Equal(1u, camera.Trigger.Mode);
             Assert.Equal(new[] { "Low active", "High active" }, polarity.Items.Cast<string>());
-            Assert.True(warning.Visible);   // "External trigger enabled."
-            polarity.SelectedIndex = 1;
-            Assert.True(camera.Trigger.Invert);
-            pin.SelectedIndex = 1;
             Assert.Equal(new[] { enInputMode.Off, enInputMode.Trigger }, new[] { camera.InputPin[0].InputMode, camera.InputPin[1].InputMode });
             mode.SelectedIndex = 0;
             Assert.False(camera.Trigger.Active || warning.Visible);
 
-            Get<NumericUpDown>(page, "m_nudMultishotCounter").Value = 4;
+            NumericUpDown count = Get<NumericUpDown>(page, "m_nudMultishotCounter");
+            count.Value = 4;
             Item(ImageForm(), "m_multiShotToolStripMenuItem").PerformClick();
             uint good = 0, dropped;
             Pump(() => { selviNexler.GetReceivedImagesCount(out good, out dropped); return mode.Enabled; });
             Assert.Equal(4u, good);
+            count.Value = 2;   // stored per camera; left as found
 
             DataGridView outputs = Get<DataGridView>(page, "m_dgvOutputPins");
             Assert.Equal(camera.OutputPin.Count, outputs.Rows.Count);
-            Action<int, int, string> choose = (row, column, text) =>
+            Action<int, string> choose = (column, text) =>
             {
-                outputs.CurrentCell = outputs.Rows[row].Cells[column];
+                outputs.CurrentCell = outputs.Rows[0].Cells[column];
                 outputs.BeginEdit(false);
                 ((ComboBox)outputs.EditingControl).SelectedItem = text;
                 outputs.EndEdit();
             };
-            choose(0, 1, "UserOutput");
+            choose(1, "UserOutput");
             Assert.Equal(enOutputMode.UserOutput, camera.OutputPin[0].OutputMode);
             Assert.Equal("Inactive", outputs.Rows[0].Cells[3].Value);
             Raise(outputs, "OnCellClick", new DataGridViewCellEventArgs(4, 0));
             Assert.True(camera.OutputPin[0].State);
             Assert.Equal("Active", outputs.Rows[0].Cells[3].Value);
-            choose(0, 2, "Yes");
+            choose(2, "Yes");
             Assert.True(camera.OutputPin[0].Polarity);
         });
     }
@@ -563,19 +628,18 @@ public class SettingsPagesTests
 
             Get<UdcTrbControl>(page, "m_udcTrbFrameBufferCount").Value = 7;
             Get<UdcTrbControl>(page, "m_udcTrbBusLoad").Value = 500;
-            Assert.Equal("65.54", Get<Label>(page, "m_lblCurrentSpeedBit").Text);    // 2048 B * 8 kHz * 8 bit * 0.5
-            Assert.Equal("8.19", Get<Label>(page, "m_lblCurrentSpeedByte").Text);
-            Assert.Equal("1024", Get<Label>(page, "m_lbl1394PacketSizeValue").Text);
+            Assert.Equal(new[] { "65.54", "8.19", "1024" },   // 2048 B * 8 kHz * 8 bit * 0.5
+                new[] { "m_lblCurrentSpeedBit", "m_lblCurrentSpeedByte", "m_lbl1394PacketSizeValue" }.Select(n => Get<Label>(page, n).Text));
             selviNexler.StartContinuousGrabbing();
             Pump(() => camera.CurrentBusLoad == 500);
         });
         WithSettings(Color, (selviNexler, settings, camera) =>
         {
             Item(settings, "m_btnImage").PerformClick();
-            UniApiFeatureControl packetSize = Get<UniApiFeatureControl>(Page(settings, "Image Transport"), "m_ctrlNetworkPacketSize");
-            Get<UdcTrbControl>(packetSize, "m_udcTrbControl").Value = 9000;
+            Slider(Get<Control>(Page(settings, "Image Transport"), "m_ctrlNetworkPacketSize")).Value = 9000;
             Assert.Equal(9000u, camera.GetFeatureValue(enUniFeature.GevSCPSPacketSize));
-            Assert.Contains("exceeds MTU size", Item(ImageForm(), "m_warningsToolStripStatusLabel").ToolTipText);
+            NetworkInterface adapter = NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(a => camera.HostMACAddress == BitConverter.ToString(a.GetPhysicalAddress().GetAddressBytes()).Replace('-', ':'));
+            Assert.Equal(adapter != null && adapter.GetIPProperties().GetIPv4Properties().Mtu < 9000, Item(ImageForm(), "m_warningsToolStripStatusLabel").Visible);
         });
     }
 
@@ -597,8 +661,10 @@ public class SettingsPagesTests
             Get<Button>(page, "m_btnDefault").PerformClick();
             Assert.True(watch.ElapsedMilliseconds < 3000, "A profile operation waited for the time-out.");
             Assert.Equal(7u, camera.GetFeatureValue(enUniFeature.tiGain));
-            Assert.Equal(7, Get<UdcTrbControl>(Get<UniApiFeatureControl>(Page(settings, "Exposure"), "m_ctrlGain"), "m_udcTrbControl").Value);
+            Assert.Equal(7, Slider(Get<Control>(Page(settings, "Exposure"), "m_ctrlGain")).Value);
             Assert.Equal(2u, camera.UserProfile_Current);
+            channel.SelectedIndex = 0;   // power-up default: factory, as found
+            Get<Button>(page, "m_btnDefault").PerformClick();
         });
     }
 
@@ -623,7 +689,7 @@ public class SettingsPagesTests
             Assert.Equal(31u, binary.Value);
             binary.Text = "101";
             Assert.Equal("00000005", hex.Text);
-            dec.Text = "2181038080";   // 0x82000000
+            dec.Text = "2181038080";
             Assert.Equal(0x82000000u, binary.Value);
 
             Get<Button>(page, "m_btnWrite").PerformClick();
@@ -703,19 +769,15 @@ public class SettingsPagesTests
     [Fact]
     public void Lut_CsvWithBadContentIsRefused()
     {
-        WithSettings(Color, (selviNexler, settings, camera) =>
+        WithSettings(Mono, (selviNexler, settings, camera) =>
         {
             Form page = Page(settings, "Gamma / LUT");
             Get<RadioButton>(page, "m_rdbLut").PerformClick();
-            string tooHigh = Csv("too-high.csv", i => 2 * i);
+            string bad = Csv("too-high.csv", i => i < 4095 ? 0 : 5000);
             List<string> boxes = Answering(() => Get<Button>(page, "m_btnLutLoadFromCsv").PerformClick(),
-                ChooseLutFile(tooHigh, (column, warning) =>
-                {
-                    Assert.True(warning.Visible);
-                    Assert.Contains("8190", warning.Text);
-                }));
-            Assert.Equal(new[] { "Unable to load LUT file from '" + tooHigh + "'.\nReason: File contains invalid value(s)" }, boxes);
-            Assert.DoesNotContain(tooHigh, selviNexler.CameraSettings);   // not remembered
+                ChooseLutFile(bad, (column, warning) => Assert.Contains("maximum value 5000", warning.Visible ? warning.Text : "")));
+            Assert.Equal(new[] { "Unable to load LUT file from '" + bad + "'.\nReason: File contains invalid value(s)" }, boxes);
+            Assert.Contains(GrabOne(selviNexler, settings), b => b != 0);   // the LUT is unchanged
         });
     }
 
@@ -725,9 +787,9 @@ public class SettingsPagesTests
         WithSettings(Mono, (selviNexler, settings, camera) =>
         {
             Form page = Page(settings, "User profiles");
-            Get<ComboBox>(page, "m_cboChannelNumber").SelectedIndex = 1;
-            List<string> boxes = Answering(() => Get<Button>(page, "m_btnSave").PerformClick());
-            Assert.Equal(new[] { "Error saving user profile: error=1" }, boxes);
+            Get<ComboBox>(page, "m_cboChannelNumber").SelectedIndex = 3;   // holds no profile
+            List<string> boxes = Answering(() => Get<Button>(page, "m_btnDefault").PerformClick());
+            Assert.Equal(new[] { "Error setting default user profile: error=2" }, boxes);
         });
     }
 

@@ -92,12 +92,6 @@ namespace AlliedVisionTech.UniFoundationNet
         BAYER_PATTERN_MGCY = 7,
     }
 
-    /// <summary>The "auto" menu entry of the pattern setting: the sensor's own pattern.</summary>
-    public enum UCC_BayerPattern : int
-    {
-        enMenu_Default = -1,
-    }
-
     public enum enUniInterfaceType
     {
         IFC_1394 = 1,

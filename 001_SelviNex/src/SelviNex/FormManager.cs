@@ -62,8 +62,8 @@ namespace SelviNex
             set
             {
                 // Existing forms were built with the current camera, so replacing it while they
-                // exist is refused.
-                if (m_cameraForms != null)
+                // exist is refused; setting the same camera again, as a repeated Show does, is not.
+                if (m_cameraForms != null && value != m_camera)
                     throw new Exception("Camera must not be set while forms are open.");
                 
                 m_camera = value;

@@ -34,42 +34,57 @@ namespace SelviNex
             this.m_lblMessage = new Label();
             this.m_progressBar = new ProgressBar();
             this.m_btnAbort = new Button();
+            TableLayoutPanel table = new TableLayoutPanel();
+            table.SuspendLayout();
             this.SuspendLayout();
             // 
             // m_lblMessage
             // 
-            this.m_lblMessage.Location = new Point(12, 9);
+            this.m_lblMessage.AutoSize = true;
             this.m_lblMessage.Name = "m_lblMessage";
-            this.m_lblMessage.Size = new Size(336, 36);
             // 
             // m_progressBar
             // 
-            this.m_progressBar.Location = new Point(12, 50);
+            this.m_progressBar.Dock = DockStyle.Fill;
             this.m_progressBar.Name = "m_progressBar";
             this.m_progressBar.Size = new Size(336, 20);
             // 
             // m_btnAbort
             // 
+            this.m_btnAbort.Anchor = AnchorStyles.None;
             this.m_btnAbort.DialogResult = DialogResult.Abort;
-            this.m_btnAbort.Location = new Point(142, 80);
             this.m_btnAbort.Name = "m_btnAbort";
             this.m_btnAbort.Size = new Size(75, 23);
             this.m_btnAbort.Text = "&Abort";
             this.m_btnAbort.UseVisualStyleBackColor = true;
             // 
+            // table
+            // 
+            table.AutoSize = true;
+            table.ColumnCount = 1;
+            table.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 340F));
+            table.Controls.Add(this.m_lblMessage, 0, 0);
+            table.Controls.Add(this.m_progressBar, 0, 1);
+            table.Controls.Add(this.m_btnAbort, 0, 2);
+            table.Dock = DockStyle.Fill;
+            table.Padding = new Padding(8);
+            table.RowCount = 3;
+            // 
             // ProgressForm
             // 
+            this.AutoSize = true;
+            this.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.CancelButton = this.m_btnAbort;
-            this.ClientSize = new Size(360, 112);
             this.ControlBox = false;
-            this.Controls.Add(this.m_lblMessage);
-            this.Controls.Add(this.m_progressBar);
-            this.Controls.Add(this.m_btnAbort);
+            this.Controls.Add(table);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.Name = "ProgressForm";
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterParent;
+            table.ResumeLayout(false);
+            table.PerformLayout();
             this.ResumeLayout(false);
+            this.PerformLayout();
         }
     }
 }

@@ -320,7 +320,8 @@ namespace SelviNex
             bool cameraOpen = true;
             if ( m_camera == null )
             {
-                CreateAndOpenCamera();
+                if ( !CreateAndOpenCamera() )
+                    throw new Exception( m_errorMessage );
                 cameraOpen = false;
             }
             string filename = Path.GetTempFileName();
@@ -339,7 +340,8 @@ namespace SelviNex
             bool cameraOpen = true;
             if ( m_camera == null )
             {
-                CreateAndOpenCamera();
+                if ( !CreateAndOpenCamera() )
+                    throw new Exception( m_errorMessage );
                 cameraOpen = false;
             }
             // Same temporary-open pattern as the read. LoadSettings takes a file name, so the
@@ -361,12 +363,13 @@ namespace SelviNex
         /// </summary>
         private void DialogMain()
         {
-            // Save settings before modification so we can restore them if aborted
-            string oldSettings = CameraSettings;
+            string oldSettings = null;
             try
             {
                 m_configDialogSuccess = false;
                 m_errorMessage = null;
+                // Save settings before modification so we can restore them if aborted
+                oldSettings = CameraSettings;
                 // This opens a fresh camera object for the dialog, separate from the temporary one
                 // the getter above may have opened and disposed.
                 if ( !CreateAndOpenCamera() )
