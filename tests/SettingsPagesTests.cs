@@ -661,10 +661,10 @@ public class SettingsPagesTests
             Get<Button>(page, "m_btnDefault").PerformClick();
             Assert.True(watch.ElapsedMilliseconds < 3000, "A profile operation waited for the time-out.");
             Assert.Equal(7u, camera.GetFeatureValue(enUniFeature.tiGain));
-            Assert.Equal(7, Slider(Get<Control>(Page(settings, "Exposure"), "m_ctrlGain")).Value);
             Assert.Equal(2u, camera.UserProfile_Current);
             channel.SelectedIndex = 0;   // power-up default: factory, as found
             Get<Button>(page, "m_btnDefault").PerformClick();
+            Assert.Equal(7, Slider(Get<Control>(Page(settings, "Exposure"), "m_ctrlGain")).Value);
         });
     }
 

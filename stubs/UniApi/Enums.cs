@@ -112,6 +112,10 @@ namespace AlliedVisionTech.UniFoundationNet
     /// <summary>1394 rates are 0..3 (S100..S800); the named values are other interfaces.</summary>
     public enum enUniDataBitRate
     {
+        S100 = 0,
+        S200 = 1,
+        S400 = 2,
+        S800 = 3,
         PI_FB_2G4 = 0x64,
         PI_U3V_2G5 = 0x65,
     }

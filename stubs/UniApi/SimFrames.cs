@@ -117,7 +117,7 @@ namespace AlliedVisionTech.UniControlNet
             layout.Height = m_aoi.Height;
             layout.Depth = SampleDepth(m_colorCode);
             int w = (int)m_aoi.Width, h = (int)m_aoi.Height;
-            int bin = (int)m_binning;
+            int hBin = m_format == 7 ? (int)Binning(m_mode, false) : 1, vBin = m_format == 7 ? (int)Binning(m_mode, true) : 1;
             int depth = (int)m_config.Depth;
             ushort[][] tables = { BuildLevelTable(0), BuildLevelTable(1), BuildLevelTable(2) };
             int maxLevel = (1 << depth) - 1;
@@ -149,10 +149,10 @@ namespace AlliedVisionTech.UniControlNet
             for (int y = 0; y < h; y++)
             {
                 int row = !interlaced ? y : y < h / 2 ? 2 * y : 2 * (y - h / 2) + 1;
-                int sy = ((int)m_aoi.Top + row) * bin;
+                int sy = ((int)m_aoi.Top + row) * vBin;
                 for (int x = 0; x < w; x++)
                 {
-                    int sx = ((int)m_aoi.Left + x) * bin;
+                    int sx = ((int)m_aoi.Left + x) * hBin;
                     int k = (sx + sy + shift) & 255;
                     if (sx >= barX && sx < barX + barWidth)
                         k = 255 - k;

@@ -85,7 +85,6 @@ namespace AlliedVisionTech.UniControlNet
         // format
         private uint m_format = 7;
         private uint m_mode;
-        private uint m_binning = 1;
         private enUniColorCode m_colorCode;
         private AOI m_aoi;
         private uint m_bufferCount = 3;
@@ -154,7 +153,7 @@ namespace AlliedVisionTech.UniControlNet
             lock (Lock)
             {
                 bool sensorChanged = config.Width != m_config.Width || config.Height != m_config.Height ||
-                    config.Depth != m_config.Depth || config.Pattern != m_config.Pattern || config.GigE != m_config.GigE;
+                    config.Depth != m_config.Depth || config.Pattern != m_config.Pattern || config.GigE != m_config.GigE || config.VirtualModes != m_config.VirtualModes;
                 m_config = config;
                 m_plugged = true;
                 if (sensorChanged)
@@ -281,16 +280,35 @@ namespace AlliedVisionTech.UniControlNet
                 return BitmapFormat(m_colorCode);
         }
 
-        /// <summary>Format-7 modes: 0 = full sensor, 1 = 2x2 binning; each with its colour codes.</summary>
+        /// <summary>
+        /// Format-7 modes: 0 = full sensor, 1 = 2x2 binning; or, on a camera listed with
+        /// VirtualModes="true", the virtual modes 0x1000000 | h &lt;&lt; 12 | v of h x v binning (1 or 2 each).
+        /// </summary>
+        private uint[] Modes
+        {
+            get { return m_config.VirtualModes ? new[] { 0x1001001u, 0x1001002u, 0x1002001u, 0x1002002u } : new[] { 0u, 1u }; }
+        }
+
+        private static uint Binning(uint mode, bool vertical)
+        {
+            return (mode & 0x1000000u) == 0 ? mode + 1 : vertical ? mode & 0xFFFu : mode >> 12 & 0xFFFu;
+        }
+
+        private FreeMode ModeOf(uint mode, enUniColorCode code, uint width, uint height)
+        {
+            bool isVirtual = (mode & 0x1000000u) != 0;
+            return new FreeMode(mode, code, width, height, isVirtual ? Binning(mode, false) : 1, isVirtual ? Binning(mode, true) : 1);
+        }
+
+        /// <summary>The Format-7 modes, each with its colour codes.</summary>
         public FreeMode[] FreeModes
         {
             get
             {
                 List<FreeMode> modes = new List<FreeMode>();
-                foreach (enUniColorCode code in ModeColorCodes(0))
-                    modes.Add(new FreeMode(0, code, m_config.Width, m_config.Height));
-                foreach (enUniColorCode code in ModeColorCodes(1))
-                    modes.Add(new FreeMode(1, code, m_config.Width / 2 & ~3u, m_config.Height / 2 & ~1u));
+                foreach (uint mode in Modes)
+                    foreach (enUniColorCode code in ModeColorCodes(mode))
+                        modes.Add(ModeOf(mode, code, ModeWidthF7(mode), ModeHeightF7(mode)));
                 return modes.ToArray();
             }
         }
@@ -300,7 +318,7 @@ namespace AlliedVisionTech.UniControlNet
             get
             {
                 lock (Lock)
-                    return new FreeMode(m_mode, m_colorCode, ModeWidth(m_mode), ModeHeight(m_mode));
+                    return ModeOf(m_mode, m_colorCode, ModeWidth(m_mode), ModeHeight(m_mode));
             }
         }
 
@@ -339,12 +357,12 @@ namespace AlliedVisionTech.UniControlNet
 
         private uint ModeWidth(uint mode)
         {
-            return m_format != 7 ? m_aoi.Width : mode == 1 ? m_config.Width / 2 & ~3u : m_config.Width;
+            return m_format != 7 ? m_aoi.Width : ModeWidthF7(mode);
         }
 
         private uint ModeHeight(uint mode)
         {
-            return m_format != 7 ? m_aoi.Height : mode == 1 ? m_config.Height / 2 & ~1u : m_config.Height;
+            return m_format != 7 ? m_aoi.Height : ModeHeightF7(mode);
         }
 
         public uint FreeUnitPosH { get { return 4; } }
@@ -462,7 +480,7 @@ namespace AlliedVisionTech.UniControlNet
         {
             CheckOpen(true);
             CheckIdle();
-            if (mode > 1)
+            if (Array.IndexOf(Modes, mode) < 0)
                 throw Refuse(UniReturnCode.OutOfRange, "Format 7 mode " + mode + " not available");
             List<enUniColorCode> codes = ModeColorCodes(mode);
             if (!codes.Contains(colorCode))
@@ -475,12 +493,11 @@ namespace AlliedVisionTech.UniControlNet
                 m_aoi = new AOI(new Rectangle(0, 0, (int)ModeWidthF7(mode), (int)ModeHeightF7(mode)));
             m_format = 7;
             m_mode = mode;
-            m_binning = mode + 1;
             m_colorCode = colorCode;
         }
 
-        private uint ModeWidthF7(uint mode) { return mode == 1 ? m_config.Width / 2 & ~3u : m_config.Width; }
-        private uint ModeHeightF7(uint mode) { return mode == 1 ? m_config.Height / 2 & ~1u : m_config.Height; }
+        private uint ModeWidthF7(uint mode) { return m_config.Width / Binning(mode, false) & ~3u; }
+        private uint ModeHeightF7(uint mode) { return m_config.Height / Binning(mode, true) & ~1u; }
 
         /// <summary>Format 0 modes of the IIDC standard: width, height, colour code.</summary>
         private static readonly object[][] s_format0 =
@@ -512,7 +529,6 @@ namespace AlliedVisionTech.UniControlNet
                     throw Refuse(UniReturnCode.OutOfRange, "frame rate " + rate + " not available");
                 m_format = 0;
                 m_mode = mode;
-                m_binning = 1;
                 m_colorCode = cc;
                 m_fixedRate = fps;
                 m_aoi = new AOI(new Rectangle((int)(m_config.Width - w) / 2 & ~3, (int)(m_config.Height - h) / 2 & ~1, w, h));
@@ -902,6 +918,9 @@ namespace AlliedVisionTech.UniControlNet
                     case enUniFeatureState.enFeatureState_ReadOnly:
                         if (feature == enUniFeature.enUCC_FEAT_UserProfile)
                         {
+                            m_profileError = f.Value != 0 && m_profiles[f.Value] == null ? 2u : 0u;
+                            if (m_profileError != 0)
+                                throw Refuse(UniReturnCode.NotAvailable, "user profile " + f.Value + " holds no settings");
                             m_profileDefault = f.Value;   // power-up channel
                             return;
                         }
@@ -1168,9 +1187,8 @@ namespace AlliedVisionTech.UniControlNet
         {
             ResetFeatures();
             m_format = 7;
-            m_mode = 0;
-            m_binning = 1;
-            m_colorCode = ModeColorCodes(0)[0];
+            m_mode = Modes[0];
+            m_colorCode = ModeColorCodes(m_mode)[0];
             m_aoi = new AOI(new Rectangle(0, 0, (int)m_config.Width, (int)m_config.Height));
             m_busLoad = 1000;
             m_dataBitRate = 2;

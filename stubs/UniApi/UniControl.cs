@@ -81,7 +81,9 @@ namespace AlliedVisionTech.UniControlNet
                 }
                 if (s_reloadTimer != null)
                 {
-                    s_reloadTimer.Dispose();
+                    // Called from a finalizer at exit, Mono can no longer start the timers' thread.
+                    if (!Environment.HasShutdownStarted)
+                        s_reloadTimer.Dispose();
                     s_reloadTimer = null;
                 }
                 foreach (UniCamera camera in s_known.Values)
@@ -214,6 +216,7 @@ namespace AlliedVisionTech.UniControlNet
         public bool Reachable;
         public bool ControlledExternally;
         public string HostMac;
+        public bool VirtualModes;
 
         private static readonly string[] s_patternNames = { "RGGB", "GBRG", "GRBG", "BGGR", "CYGM", "GMCY", "CYMG", "MGCY" };
 
@@ -243,6 +246,7 @@ namespace AlliedVisionTech.UniControlNet
                 config.Reachable = Attr(el, "Reachable", "true") != "false";
                 config.ControlledExternally = Attr(el, "ControlledExternally", "false") == "true";
                 config.HostMac = el.GetAttribute("HostMac");
+                config.VirtualModes = Attr(el, "VirtualModes", "false") == "true";
                 list.Add(config);
             }
             return list;

@@ -13,7 +13,7 @@ namespace MiviRio
       private AlliedVisionTech.UniControlNet.UniCamera m_camera;
       /// <summary>
       /// True only when the camera has both hue and saturation. Every camera write below checks it,
-      /// so with no camera attached, edits stay in the control.
+      /// and Enabled, so with no camera attached, or on a disabled (read-only) page, edits stay in the control.
       /// </summary>
       private bool m_hasFeature;
       /// <summary>
@@ -98,7 +98,7 @@ namespace MiviRio
       {
          AlliedVisionTech.UniFoundationNet.enUniFeatureState newState = this.IsOn ? AlliedVisionTech.UniFoundationNet.enUniFeatureState.UF_FTR_STATE_ON
             : AlliedVisionTech.UniFoundationNet.enUniFeatureState.UF_FTR_STATE_OFF;
-         if (m_hasFeature)
+         if (m_hasFeature && this.Enabled)
          {
             // Both features get the same state so they stay in step. UpdateValuesFromCamera
             // reports on only when both are ON.
@@ -110,7 +110,7 @@ namespace MiviRio
 
       protected override void OnHueValueChanged()
       {
-         if (m_hasFeature)
+         if (m_hasFeature && this.Enabled)
          {
             m_camera.HueValue = this.HueValue;
             // Read back so the control shows what the camera holds after the write.
@@ -121,7 +121,7 @@ namespace MiviRio
 
       protected override void OnSaturationValueChanged()
       {
-         if (m_hasFeature)
+         if (m_hasFeature && this.Enabled)
          {
             m_camera.SetFeatureValue(AlliedVisionTech.UniFoundationNet.enUniFeature.UF_FEATURE_COLOR_SATURATION, SaturationControlToUniApi(SaturationValue));
          }

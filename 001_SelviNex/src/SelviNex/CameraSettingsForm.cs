@@ -158,6 +158,8 @@ namespace SelviNex
             };
             foreach (CameraPageBase page in pages)
             {
+                // The page fills the content panel, which scrolls down to the page's MinimumSize.
+                page.Dock = DockStyle.Fill;
                 m_featureTabControl.AddPage(page, page.Image as Bitmap);
             }
             m_featureTabControl.SelectedPage = 0;

@@ -84,11 +84,12 @@ namespace SelviNex
                     info.Mode != (uint)TriggerMode.BulkMode )
                 {
                     info.Active = false;
-                    m_camera.Trigger = info;
+                    if( !m_camera.ReadOnly )
+                        m_camera.Trigger = info;
                 }
                 // int.MaxValue means no trigger pin has been found yet. The first input pin in
                 // Trigger mode becomes the trigger pin and any later ones are switched Off, so at
-                // most one pin stays a trigger input.
+                // most one pin stays a trigger input. A read-only camera is only shown, never written.
                 m_triggerPin = int.MaxValue;
                 for( int i = 0;i < m_camera.UniCamera.InputPin.Count;i++ ) {
                     InputCtrlInfo ipci = m_camera.UniCamera.InputPin[i];
@@ -102,7 +103,8 @@ namespace SelviNex
                         // Input polarity is reset on every trigger pin, so trigger polarity is set
                         // only through TriggerCtrlInfo.Invert.
                         ipci.Polarity = false;
-                        m_camera.UniCamera.InputPin[ i ] = ipci;
+                        if( !m_camera.ReadOnly )
+                            m_camera.UniCamera.InputPin[ i ] = ipci;
                     }
                 }
                 // No input pin was in Trigger mode, so pin 0 is made the trigger pin. This keeps
@@ -112,7 +114,8 @@ namespace SelviNex
                     m_triggerPin = 0;
                     InputCtrlInfo ipci = m_camera.UniCamera.InputPin[ m_triggerPin ];
                     ipci.InputMode = enInputMode.Trigger;
-                    m_camera.UniCamera.InputPin[ m_triggerPin ] = ipci;
+                    if( !m_camera.ReadOnly )
+                        m_camera.UniCamera.InputPin[ m_triggerPin ] = ipci;
                 }
             }
 
