@@ -43,7 +43,6 @@ namespace LorbeVia
 
             m_udcValue.Dock      = DockStyle.Left;
             m_udcValue.Width     = 80;
-            m_udcValue.TextAlign = HorizontalAlignment.Right;
             m_udcValue.ValueChanged += new EventHandler(OnUdcValueChanged);
 
             m_lblUnit.Dock      = DockStyle.Left;
