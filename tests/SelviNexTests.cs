@@ -56,7 +56,7 @@ public class SelviNexTests
     /// </summary>
     private static Action Answer(params (string key, Action<Form> act)[] steps)
     {
-        Form[] before = OpenForms();
+        Form[] before = OpenForms(), initial = before;
         Exception error = null;
         Thread thread = new Thread(() =>
         {
@@ -77,13 +77,19 @@ public class SelviNexTests
                     // A dialog may still be recreating its window when first seen.
                     for (int tries = 0; step.act != null; tries++)
                     {
-                        Thread.Sleep(200);
+                        Thread.Sleep(500);
                         try { form.Invoke(new MethodInvoker(() => step.act(form))); break; }
                         catch (InvalidOperationException) when (tries < 20 && !form.IsHandleCreated) { }
                     }
                 }
             }
-            catch (Exception ex) { error = ex; }
+            catch (Exception ex)
+            {
+                error = ex;
+                // End the modal loops left open, so that the failure is reported instead of hanging.
+                foreach (Form open in OpenForms().Where(f => !initial.Contains(f) && f.IsHandleCreated))
+                    open.BeginInvoke(new MethodInvoker(open.Close));
+            }
         });
         thread.IsBackground = true;
         thread.Start();

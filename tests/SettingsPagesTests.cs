@@ -282,20 +282,23 @@ public class SettingsPagesTests
         using (SelviNexler selviNexler = new SelviNexler(Mono))
         {
             selviNexler.PrimaryFormType = FormType.SettingsForm;
+            Form previous = null;
             Func<string, bool> setGainAndAnswer = button =>
             {
                 Exception error = null;
                 Thread answer = new Thread(() =>
                 {
+                    Form settings = null;
                     try
                     {
-                        Form settings;
                         Stopwatch watch = Stopwatch.StartNew();
-                        while ((settings = Forms().FirstOrDefault(f => f.GetType().Name == "CameraSettingsForm" && f.Visible && f.IsHandleCreated)) == null)
+                        while ((settings = Forms().FirstOrDefault(f => f.GetType().Name == "CameraSettingsForm" && f != previous && f.Visible && f.IsHandleCreated)) == null)
                         {
                             Assert.True(watch.ElapsedMilliseconds < 10000, "No settings window.");
                             Thread.Sleep(50);
                         }
+                        previous = settings;
+                        Thread.Sleep(300);   // the dialog may still be laying out when first seen
                         settings.Invoke(new MethodInvoker(() =>
                         {
                             Assert.True(Get<Button>(settings, "m_btnOk").Visible && Get<Button>(settings, "m_btnCancel").Visible);
@@ -303,7 +306,12 @@ public class SettingsPagesTests
                             Get<Button>(settings, button).PerformClick();
                         }));
                     }
-                    catch (Exception ex) { error = ex; }
+                    catch (Exception ex)
+                    {
+                        error = ex;
+                        if (settings != null)   // end the modal loop, so the failure is reported
+                            settings.BeginInvoke(new MethodInvoker(settings.Close));
+                    }
                 });
                 answer.Start();
                 bool result = selviNexler.ShowDialog();

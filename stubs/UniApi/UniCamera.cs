@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Net.NetworkInformation;
 using System.Threading;
 using AlliedVisionTech.UniDataNet;
 using AlliedVisionTech.UniFoundationNet;
@@ -219,7 +220,22 @@ namespace AlliedVisionTech.UniControlNet
         /// <summary>0x4000 under the 0xC000 mask marks a GigE camera.</summary>
         public uint ExtraInfo { get { return m_config.GigE ? 0x4000u : 0x8000u; } }
         public string ModelName { get { return m_config.Model; } }
-        public string HostMACAddress { get { return m_config.GigE ? m_config.HostMac : null; } }
+        /// <summary>The adapter named in the camera list, else the host's first network adapter that is up.</summary>
+        public string HostMACAddress
+        {
+            get
+            {
+                if (!m_config.GigE || !string.IsNullOrEmpty(m_config.HostMac))
+                    return m_config.GigE ? m_config.HostMac : null;
+                foreach (NetworkInterface adapter in NetworkInterface.GetAllNetworkInterfaces())
+                {
+                    byte[] mac = adapter.GetPhysicalAddress().GetAddressBytes();
+                    if (adapter.OperationalStatus == OperationalStatus.Up && adapter.NetworkInterfaceType != NetworkInterfaceType.Loopback && mac.Length == 6)
+                        return BitConverter.ToString(mac).Replace('-', ':');
+                }
+                return null;
+            }
+        }
 
         public string GetInfoString(enUniCameraInfo info)
         {
