@@ -36,10 +36,7 @@ namespace Dalvador.Controls
             set
             {
                 FText = value;
-                foreach (ToolStripItem item in FItems)
-                {
-                    item.Text = value;
-                }
+                ApplyToItems(item => item.Text = value);
             }
         }
 
@@ -50,10 +47,7 @@ namespace Dalvador.Controls
             set
             {
                 FImage = value;
-                foreach (ToolStripItem item in FItems)
-                {
-                    item.Image = value;
-                }
+                ApplyToItems(item => item.Image = value);
             }
         }
 
@@ -63,10 +57,7 @@ namespace Dalvador.Controls
             set
             {
                 FImageTransparentColor = value;
-                foreach (ToolStripItem item in FItems)
-                {
-                    item.ImageTransparentColor = value;
-                }
+                ApplyToItems(item => item.ImageTransparentColor = value);
             }
         }
 
@@ -77,10 +68,7 @@ namespace Dalvador.Controls
             set
             {
                 FEnabled = value;
-                foreach (ToolStripItem item in FItems)
-                {
-                    item.Enabled = value;
-                }
+                ApplyToItems(item => item.Enabled = value);
             }
         }
 
@@ -91,10 +79,7 @@ namespace Dalvador.Controls
             set
             {
                 FChecked = value;
-                foreach (ToolStripItem item in FItems)
-                {
-                    SetChecked(item, value);
-                }
+                ApplyToItems(item => SetChecked(item, value));
             }
         }
 
@@ -126,6 +111,17 @@ namespace Dalvador.Controls
         internal void RemoveItem(ToolStripItem item)
         {
             FItems.Remove(item);
+        }
+
+        /// <summary>
+        /// Passes a changed property on to every linked item.
+        /// </summary>
+        private void ApplyToItems(System.Action<ToolStripItem> apply)
+        {
+            foreach (ToolStripItem item in FItems)
+            {
+                apply(item);
+            }
         }
 
         internal void DoExecute(object sender)
