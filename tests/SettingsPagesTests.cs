@@ -261,10 +261,15 @@ public class SettingsPagesTests
                 Selectors(settings).Select(r => r.Text));
             Assert.Equal("Format/Size", Shown(settings));
             Page(settings, "Trigger");
-            Control selectors = Get<FlowLayoutPanel>(settings, "m_selectorPanel");
-            Raise(selectors, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 5, 5, -120));
+            // The wheel reaches the whole tab control, as from a focused page; only over the selectors does it switch.
+            Control selectors = Get<FlowLayoutPanel>(settings, "m_selectorPanel"), tabs = Get<FeatureTabControl>(settings, "m_featureTabControl");
+            Cursor.Position = selectors.PointToScreen(new Point(5, 5));
+            Raise(tabs, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 5, 5, -120));
             Assert.Equal("Image Transport", Shown(settings));
-            Raise(selectors, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 5, 5, 240));
+            Raise(tabs, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 5, 5, 240));
+            Assert.Equal("Image Processing", Shown(settings));
+            Cursor.Position = selectors.PointToScreen(new Point(selectors.Width + 20, 5));
+            Raise(tabs, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 5, 5, -120));
             Assert.Equal("Image Processing", Shown(settings));
 
             Assert.False(Get<Button>(settings, "m_btnOk").Visible);

@@ -13,9 +13,10 @@ namespace LorbeVia
         {
             InitializeComponent();
 
-            // MouseWheel is hooked here because the selector panel only gets focus-free wheel
-            // events through this handler.
-            m_selectorPanel.MouseWheel += this.OnSelectorPanelMouseWheel;
+            // MouseWheel is hooked on the whole control: Windows passes a wheel event over the
+            // selector panel up to it, and Mono sends wheel events to the focused control and its
+            // parents, which leaves the panel out while a page holds the focus.
+            this.MouseWheel += this.OnSelectorPanelMouseWheel;
         }
 
         [Browsable(false),
@@ -190,7 +191,7 @@ namespace LorbeVia
         {
             // This method scrolls the selected pages when the user actuates the wheel
             // of the mouse over the selector panel which contains no scroll bars.
-            if (m_currPageIx >= 0)
+            if ((m_currPageIx >= 0) && m_selectorPanel.ClientRectangle.Contains(m_selectorPanel.PointToClient(Cursor.Position)))
             {
                 // Calculate the relative speed of mouse scroll
                 int relativeWheelDelta;
