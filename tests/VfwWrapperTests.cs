@@ -57,6 +57,25 @@ namespace Tests
             Assert.Equal("idx1", Encoding.ASCII.GetString(avi, pos, 4));
         }
 
+        [Fact]
+        public void VideoCompressor_ListsSelectsAndRestoresTheInstalledCompressor()
+        {
+            Assert.Single(VideoCompressor.ListAvailable(PixelFormat.Format24bppRgb));
+            Assert.Empty(VideoCompressor.ListAvailable(PixelFormat.Format8bppIndexed));
+
+            using (VideoCompressor compressor = VideoCompressor.Select("SNST", PixelFormat.Format24bppRgb))
+            {
+                byte[] configuration = compressor.Configuration;
+                configuration[configuration.Length - 1] ^= 0x5A;
+                using (VideoCompressor restored = VideoCompressor.Create(configuration))
+                {
+                    Assert.Equal("SNST", restored.FourCC);
+                    Assert.Equal(configuration, restored.Configuration);
+                }
+            }
+            Assert.Throws<VfwWrapperException>(() => VideoCompressor.Select("ZZZZ", PixelFormat.Format24bppRgb));
+        }
+
         private static int IndexOf(byte[] data, string fourCC)
         {
             return Encoding.ASCII.GetString(data).IndexOf(fourCC, StringComparison.Ordinal);
