@@ -399,6 +399,27 @@ public class SelviNexTests
     }
 
     [Fact]
+    public void ImageForm_RecordingOptionsRefuseABlankVideoFile()
+    {
+        using (SelviNexler selviNexler = new SelviNexler(MonoCamera))
+        {
+            selviNexler.Show();
+            DialogResult result = DialogResult.Abort;
+            Action join = Answer(("Recording options", dialog =>
+            {
+                Find<TextBox>(dialog, t => t.Text.EndsWith(".avi")).Text = " ";
+                ClickButton(dialog, "OK");
+                result = dialog.DialogResult;
+                ClickButton(dialog, "Cancel");
+            }));
+            Click(FindForm("CameraImageForm"), "Recording options");
+            join();
+            Assert.Equal(DialogResult.None, result);
+            selviNexler.Close();
+        }
+    }
+
+    [Fact]
     public void ImageForm_SavesEightBitImagesAndSixteenBitTiff()
     {
         string png = Temp("image.png"), tiff = Temp("image.tiff");

@@ -60,6 +60,14 @@ namespace SelviNex
             }
         }
 
+        /// <summary>
+        /// OK stays disabled while the video file is blank, which has no full path.
+        /// </summary>
+        private void OnFilePathChanged(object sender, EventArgs e)
+        {
+            m_btnOk.Enabled = !string.IsNullOrWhiteSpace(FilePath);
+        }
+
         private void OnBrowseDirectory(object sender, EventArgs e)
         {
             using (FolderBrowserDialog dlg = new FolderBrowserDialog())
@@ -114,6 +122,7 @@ namespace SelviNex
             AddRow(1, "&Temporary folder", this.m_tbTemporaryDirectory, this.m_btnBrowseDirectory);
             AddRow(2, "&Max. temporary file size (MB)", this.m_nudMaxTemporaryFileSize, null);
             this.m_btnBrowseFile.Click += new EventHandler(this.OnBrowseFile);
+            this.m_tbFilePath.TextChanged += new EventHandler(this.OnFilePathChanged);
             this.m_btnBrowseDirectory.Click += new EventHandler(this.OnBrowseDirectory);
             this.m_nudMaxTemporaryFileSize.Minimum = 1;
             this.m_nudMaxTemporaryFileSize.Maximum = 1024 * 1024;
