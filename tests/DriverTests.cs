@@ -335,6 +335,22 @@ public class DriverTests
     }
 
     [Fact]
+    public void Settings_ThatFailToLoadLeaveTheNextReadWorking()
+    {
+        int id = Open(Mono);
+        try
+        {
+            Assert.False(Ok(id, C.DeviceInit, "<IIDCConfig><broken"));
+            Assert.Equal(NcDeviceDriverError.CommandFailed, LastError());
+            Assert.True(Ok(id, C.DeviceSettingsString));
+        }
+        finally
+        {
+            Drv.CloseDevice(id);
+        }
+    }
+
+    [Fact]
     public void Timeout_IsReadAndSetThroughTheParameterCodes()
     {
         int id = Open(Mono);

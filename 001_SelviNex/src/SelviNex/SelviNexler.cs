@@ -311,9 +311,9 @@ namespace SelviNex
         }
 
         /// <summary>
-        /// If no camera is open, one is opened only for this read and disposed afterwards, leaving
-        /// m_camera null as before. The settings pass through a temporary file because SaveSettings
-        /// takes a file name.
+        /// If no camera is open, one is opened only for this read and disposed afterwards, also when
+        /// the read throws, leaving m_camera null as before. The settings pass through a temporary
+        /// file because SaveSettings takes a file name.
         /// </summary>
         private void ReadSettingsFromCamera()
         {
@@ -325,13 +325,19 @@ namespace SelviNex
                 cameraOpen = false;
             }
             string filename = Path.GetTempFileName();
-            m_camera.UniCamera.SaveSettings( filename, enUniSaveSettingsMode.UNI_SAVE_MODE_ALWAYS );
-            m_cameraSettings = File.ReadAllText( filename );
-            File.Delete( filename );
-            if ( !cameraOpen )
+            try
             {
-                m_camera.Dispose();
-                m_camera = null;
+                m_camera.UniCamera.SaveSettings( filename, enUniSaveSettingsMode.UNI_SAVE_MODE_ALWAYS );
+                m_cameraSettings = File.ReadAllText( filename );
+            }
+            finally
+            {
+                File.Delete( filename );
+                if ( !cameraOpen )
+                {
+                    m_camera.Dispose();
+                    m_camera = null;
+                }
             }
         }
 
@@ -347,13 +353,19 @@ namespace SelviNex
             // Same temporary-open pattern as the read. LoadSettings takes a file name, so the
             // string is written to a temporary file first.
             string filename = Path.GetTempFileName();
-            File.WriteAllText( filename, m_cameraSettings );
-            m_camera.UniCamera.LoadSettings( filename, enUniSaveSettingsMode.UNI_SAVE_MODE_ALWAYS );
-            File.Delete( filename );
-            if ( !cameraOpen )
+            try
             {
-                m_camera.Dispose();
-                m_camera = null;
+                File.WriteAllText( filename, m_cameraSettings );
+                m_camera.UniCamera.LoadSettings( filename, enUniSaveSettingsMode.UNI_SAVE_MODE_ALWAYS );
+            }
+            finally
+            {
+                File.Delete( filename );
+                if ( !cameraOpen )
+                {
+                    m_camera.Dispose();
+                    m_camera = null;
+                }
             }
         }
 
