@@ -682,6 +682,24 @@ public class SettingsPagesTests
     }
 
     [Fact]
+    public void Profiles_LoadShowsTheLoadedTrigger()
+    {
+        WithSettings(Mono, (selviNexler, settings, camera) =>
+        {
+            Item(settings, "m_btnImage").PerformClick();
+            ComboBox mode = Get<ComboBox>(Page(settings, "Trigger"), "m_cboTriggerMode");
+            Form page = Page(settings, "User profiles");
+            mode.SelectedIndex = 1;   // Edge mode
+            Get<ComboBox>(page, "m_cboChannelNumber").SelectedIndex = 1;
+            Get<Button>(page, "m_btnSave").PerformClick();
+            mode.SelectedIndex = 0;   // Internal
+            Get<Button>(page, "m_btnLoad").PerformClick();
+            Assert.Equal(1, mode.SelectedIndex);
+            Assert.True(Item(ImageForm(), "m_warningsToolStripStatusLabel").Visible);   // "External trigger enabled."
+        });
+    }
+
+    [Fact]
     public void Register_PickEditReadWriteAndReuse()
     {
         WithSettings(Mono, (selviNexler, settings, camera) =>

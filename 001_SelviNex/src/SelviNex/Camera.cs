@@ -774,10 +774,15 @@ namespace SelviNex
 			finally
 			{
 				// Raised even when loading failed, so listeners re-read whatever state the camera
-				// is now in.
+				// is now in. As in LoadSettings, the trigger cache is cleared first.
+				m_triggerInfo = null;
 				if (m_settingsLoaded != null)
 				{
 					m_settingsLoaded();
+				}
+				if (m_triggerConfigurationChanged != null)
+				{
+					m_triggerConfigurationChanged(Trigger);
 				}
 			}
 		}
