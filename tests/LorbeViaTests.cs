@@ -42,6 +42,23 @@ public class LorbeViaTests
     }
 
     [Fact]
+    public void HexUpDown_AddressTypedAndLeftSnapsToStepSize()
+    {
+        using (Form form = new Form())
+        {
+            HexUpDown address = new HexUpDown { DecimalPlaces = 8, Maximum = uint.MaxValue - 3, StepSize = 4 };
+            Button next = new Button();
+            form.Controls.AddRange(new Control[] { address, next });
+            form.Show();
+            address.Focus();
+            address.Controls.OfType<TextBox>().Single().Text = "F0F08046";   // typed, then the field is left
+            next.Select();
+            Assert.Equal((decimal)0xF0F08044u, address.Value);
+            Assert.Equal("F0F08044", address.Text);
+        }
+    }
+
+    [Fact]
     public void UdcTrbControl_KeepsNumberAndSliderInStepAndRaisesValueChanged()
     {
         UdcTrbControl control = new UdcTrbControl();

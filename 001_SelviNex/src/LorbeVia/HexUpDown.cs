@@ -18,9 +18,11 @@ namespace LorbeVia
 
         protected override void UpdateEditText()
         {
+            // Under Mono, leaving the field comes here rather than through ValidateEditText.
             if (UserEdit)
             {
                 ParseHexText();
+                SnapToStepSize();
             }
             string text = ((uint)Value).ToString("X" + DecimalPlaces, CultureInfo.InvariantCulture);
             // Only a real change raises TextChanged, which clears ChangingText again.
