@@ -60,6 +60,34 @@ public class HistogramTests
     }
 
     [Fact]
+    public void Histogram_ShownDiagramIsRepaintedWithNewData()
+    {
+        UniTransportFormatInfo info;
+        HistogramHelper.HistogramData data = Calculate(SimulatedCameras.Mono, enUniColorCode.ColorCode_MONO8, out info);
+        using (HistogramForm form = new HistogramForm("Histogram"))
+        {
+            form.Show();
+            form.HistogramControl.FormatInfo = info;
+            form.HistogramControl.UpdateDataRows(new HistogramDataRow[0], 0);
+            for (int i = 0; i < 30; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            bool painted = false;
+            form.Controls.Find("m_lineDiagram", true).Single().Paint += delegate { painted = form.HistogramControl.HasDataRows; };
+
+            form.HistogramControl.UpdateDataRows(data.DataRows, data.MaxYValue);
+            for (int i = 0; i < 100 && !painted; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.True(painted);
+        }
+    }
+
+    [Fact]
     public void Histogram_IsSavedThroughItsFileDialog()
     {
         UniTransportFormatInfo info;

@@ -463,6 +463,14 @@ namespace HistogramControl
             Invalidate(true);
         }
 
+        protected override void OnInvalidated(InvalidateEventArgs e)
+        {
+            // Under Mono, Refresh() and Invalidate(true) reach only the direct children, so the
+            // diagram and the axes inside m_tlpMain are invalidated here.
+            m_tlpMain.Invalidate(true);
+            base.OnInvalidated(e);
+        }
+
         private void OnLineDiagram_SizeChanged(object sender, EventArgs e)
         {
             SizeF newClientSize = m_lineDiagram.ClientSize;
