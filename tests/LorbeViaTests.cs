@@ -93,6 +93,27 @@ public class LorbeViaTests
     }
 
     [Fact]
+    public void UdcTrbControl_ShownTakesWideRange()
+    {
+        using (Form form = new Form())
+        {
+            UdcTrbControl control = new UdcTrbControl();
+            control.Maximum = 10;
+            control.Value = 5;
+            form.Controls.Add(control);
+            form.Show();
+            // Mono's slider redraws at once on each change; ticks far under a pixel apart hang it.
+            TrackBar slider = control.Controls.OfType<TrackBar>().Single();
+            InvalidateEventHandler ticks = delegate { Assert.InRange((long)slider.Maximum - slider.Minimum, 0, 100L * slider.TickFrequency); };
+            slider.Invalidated += ticks;
+            try { control.Maximum = int.MaxValue; }
+            finally { slider.Invalidated -= ticks; }
+            Application.DoEvents();
+            Assert.Equal(5, control.Value);
+        }
+    }
+
+    [Fact]
     public void HSLColor_WrapsHueAndClampsSaturation()
     {
         // HSControl draws its wheel from hue degrees and saturation up to 2.0.

@@ -151,7 +151,9 @@ namespace LorbeVia
             int newValue = Math.Min(Math.Max(oldValue, minimum), maximum);
 
             m_syncing = true;
-            // Widen first so that neither part ever holds a value outside its range.
+            // Widen first so that neither part ever holds a value outside its range. Mono's
+            // TrackBar redraws at once, so its ticks are first spaced for the widened range.
+            m_trbValue.TickFrequency = (int)Math.Max(1, ((long)Math.Max(maximum, m_trbValue.Maximum) - Math.Min(minimum, m_trbValue.Minimum)) / 20);
             m_udcValue.Minimum = Math.Min(minimum, m_udcValue.Minimum);
             m_udcValue.Maximum = Math.Max(maximum, m_udcValue.Maximum);
             m_trbValue.Minimum = Math.Min(minimum, m_trbValue.Minimum);
