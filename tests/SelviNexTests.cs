@@ -314,6 +314,24 @@ public class SelviNexTests
     }
 
     [Fact]
+    public void Api_ShowDialogFirstPageCanBeEdited()
+    {
+        using (SelviNexler selviNexler = new SelviNexler(MonoCamera))
+        {
+            selviNexler.PrimaryFormType = FormType.SettingsForm;
+            bool enabled = false;
+            Action join = Answer(("CameraSettingsForm", form =>
+            {
+                enabled = Find<ComboBox>(form, c => c.Name == "m_cboColors").Enabled;
+                ClickButton(form, "Cancel");
+            }));
+            selviNexler.ShowDialog();
+            join();
+            Assert.True(enabled);
+        }
+    }
+
+    [Fact]
     public void ImageForm_GrabModesViewsAndStatusBar()
     {
         using (SelviNexler selviNexler = new SelviNexler(MonoCamera))

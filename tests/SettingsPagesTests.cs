@@ -471,7 +471,7 @@ public class SettingsPagesTests
 
             // RAW8: the image window shows the raw image, or colour with a debayer method, from the next grab.
             Item(settings, "m_btnImage").PerformClick();
-            PictureBox picture = Get<PictureBox>(ImageForm(), "m_pbCameraImage");
+            PictureBoxEx picture = Get<PictureBoxEx>(ImageForm(), "m_pbCameraImage");
             ComboBox method = Get<ComboBox>(page, "m_cboDebayerMethod"), pattern = Get<ComboBox>(page, "m_cboDebayerPattern");
             method.SelectedIndex = 0;
             Assert.False(pattern.Enabled);
@@ -493,6 +493,28 @@ public class SettingsPagesTests
             Assert.Equal(new[] { 300u, 301u, 302u, 303u },
                 new[] { enUniFeature.WhiteBalanceGr, enUniFeature.WhiteBalanceMg, enUniFeature.WhiteBalanceCy, enUniFeature.WhiteBalanceYe }.Select(camera.GetFeatureValue));
         }));
+    }
+
+    [Fact]
+    public void Color_DebayeredFramesArePaintedInTheImageWindow()
+    {
+        WithSettings(Color, (selviNexler, settings, camera) =>
+        {
+            ComboBox method = Get<ComboBox>(Page(settings, "Color"), "m_cboDebayerMethod");
+            method.SelectedIndex = 3;
+            Item(settings, "m_btnImage").PerformClick();
+            PictureBox picture = Get<PictureBox>(ImageForm(), "m_pbCameraImage");
+            GrabOne(selviNexler, settings);
+            method.SelectedIndex = 0;   // stored per camera; left as found
+            picture.Refresh();
+            // The screen shows the frame, not the box's light grey.
+            using (Bitmap screen = new Bitmap(1, 1))
+            {
+                using (Graphics graphics = Graphics.FromImage(screen))
+                    graphics.CopyFromScreen(picture.PointToScreen(new Point(8, 8)), Point.Empty, screen.Size);
+                Assert.NotEqual(picture.BackColor.ToArgb(), screen.GetPixel(0, 0).ToArgb());
+            }
+        });
     }
 
     [Fact]
@@ -762,6 +784,17 @@ public class SettingsPagesTests
     }
 
     [Fact]
+    public void Color_HueSaturationLeavesTheMatrixUncovered()
+    {
+        WithSettings(Color, (selviNexler, settings, camera) =>
+        {
+            Form page = Page(settings, "Color");
+            Control hueSaturation = Get<UniApiHSControl>(page, "m_hueSaturationControl"), matrix = Get<UniApiCCMControl>(page, "m_ccmControl");
+            Assert.True(hueSaturation.Bottom <= matrix.Top, hueSaturation.Bounds + " covers " + matrix.Bounds);
+        });
+    }
+
+    [Fact]
     public void Trigger_OnlyOneInputStaysATriggerInput()
     {
         WithSettings(Mono, (selviNexler, settings, camera) =>
@@ -809,6 +842,21 @@ public class SettingsPagesTests
                 ChooseLutFile(bad, (column, warning) => Assert.Contains("maximum value 5000", warning.Visible ? warning.Text : "")));
             Assert.Equal(new[] { "Unable to load LUT file from '" + bad + "'.\nReason: File contains invalid value(s)" }, boxes);
             Assert.Contains(GrabOne(selviNexler, settings), b => b != 0);   // the LUT is unchanged
+        });
+    }
+
+    [Fact]
+    public void Lut_NumberBoxHasAUsableSize()
+    {
+        WithSettings(Mono, (selviNexler, settings, camera) =>
+        {
+            Form page = Page(settings, "Gamma / LUT");
+            Get<RadioButton>(page, "m_rdbLut").PerformClick();
+            NumericUpDown number = Get<NumericUpDown>(page, "m_udcLutNumber");
+            Assert.True(number.Width >= 40 && number.Height >= number.PreferredHeight, number.Size.ToString());
+            // The spin buttons leave the number in view.
+            Control text = number.Controls.OfType<TextBox>().Single();
+            Assert.True(text.Right <= number.Controls.Cast<Control>().Single(c => c != text).Left);
         });
     }
 

@@ -163,6 +163,9 @@ namespace SelviNex
                 m_featureTabControl.AddPage(page, page.Image as Bitmap);
             }
             m_featureTabControl.SelectedPage = 0;
+            // Showing the first page gives it a window, and Mono's modal loop disables every other
+            // form that has one when ShowDialog starts; in dialog mode it is enabled again.
+            this.Shown += delegate { if (this.Modal) pages[0].Enabled = !m_camera.ReadOnly; };
 
             this.PrepareModalDialog(false);
             this.EnableFormLink(FormType.None, false);

@@ -317,6 +317,10 @@ namespace SelviNex
             : base(camera)
         {
             InitializeComponent();
+            // Mono gives the whole height of m_paImages, which spans rows 1 and 2, to row 2, and
+            // row 1 shrinks below the hue/saturation control; row 2 keeps the matrix's height.
+            if (Type.GetType("Mono.Runtime") != null)
+                m_tlpContentPanel.RowStyles[2] = new RowStyle(SizeType.Absolute, m_ccmControl.Height + m_ccmControl.Margin.Vertical);
 
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SettingsColorPage));
             m_originalImageBitmap = (Bitmap)resources.GetObject("m_pbOriginalImage.Image");
