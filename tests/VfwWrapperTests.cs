@@ -60,11 +60,13 @@ namespace Tests
         [Fact]
         public void VideoCompressor_ListsSelectsAndRestoresTheInstalledCompressor()
         {
-            Assert.Single(VideoCompressor.ListAvailable(PixelFormat.Format24bppRgb));
+            VideoCompressorInfo listed = Assert.Single(VideoCompressor.ListAvailable(PixelFormat.Format24bppRgb));
+            Assert.NotEmpty(listed.ShortName);
             Assert.Empty(VideoCompressor.ListAvailable(PixelFormat.Format8bppIndexed));
 
-            using (VideoCompressor compressor = VideoCompressor.Select("SNST", PixelFormat.Format24bppRgb))
+            using (VideoCompressor compressor = VideoCompressor.Select(listed.FourCC, PixelFormat.Format24bppRgb))
             {
+                Assert.Equal("SNST", compressor.FourCC);
                 byte[] configuration = compressor.Configuration;
                 configuration[configuration.Length - 1] ^= 0x5A;
                 using (VideoCompressor restored = VideoCompressor.Create(configuration))

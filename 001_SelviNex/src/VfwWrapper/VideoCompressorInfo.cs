@@ -20,6 +20,57 @@ namespace VfwWrapper
 
         #endregion
 
+        #region Public properties
+
+        /// <summary>
+        /// FourCC of this video compressor.
+        /// </summary>
+        public string FourCC
+        {
+            get
+            {
+                return Win32.decode_mmioFOURCC(m_info.fccHandler);
+            }
+        }
+
+
+        /// <summary>
+        /// Short name of this video compressor.
+        /// </summary>
+        public string ShortName
+        {
+            get
+            {
+                return m_info.name;
+            }
+        }
+
+
+        /// <summary>
+        /// Long name of this video compressor.
+        /// </summary>
+        public string LongName
+        {
+            get
+            {
+                return m_info.description;
+            }
+        }
+
+
+        /// <summary>
+        /// Path of driver for this video compressor.
+        /// </summary>
+        public string DriverPath
+        {
+            get
+            {
+                return m_info.driver;
+            }
+        }
+
+        #endregion
+
         #region Private data members
 
         /// <summary>
