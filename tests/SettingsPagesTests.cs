@@ -784,6 +784,18 @@ public class SettingsPagesTests
     }
 
     [Fact]
+    public void Format_ColorListShowsEachEntryInFull()
+    {
+        WithSettings(Mono, (selviNexler, settings, camera) =>
+        {
+            ComboBox colors = Get<ComboBox>(Page(settings, "Format/Size"), "m_cboColors");
+            int longest = colors.Items.Cast<string>().Max(item => TextRenderer.MeasureText(item, colors.Font).Width);
+            Assert.True(colors.Width - SystemInformation.VerticalScrollBarWidth >= longest, colors.Width + " < " + longest);
+            Assert.True(colors.DropDownWidth >= longest, colors.DropDownWidth + " < " + longest);
+        });
+    }
+
+    [Fact]
     public void Color_HueSaturationLeavesTheMatrixUncovered()
     {
         WithSettings(Color, (selviNexler, settings, camera) =>

@@ -301,7 +301,7 @@ namespace SelviNex
             this.m_cboColors.FormattingEnabled = true;
             this.m_cboColors.Location = new System.Drawing.Point(166, 3);
             this.m_cboColors.Name = "m_cboColors";
-            this.m_cboColors.Size = new System.Drawing.Size(84, 21);
+            this.m_cboColors.Size = new System.Drawing.Size(192, 21);
             this.m_cboColors.TabIndex = 0;
             this.m_cboColors.SelectedIndexChanged += new System.EventHandler(this.OnColorCodeChanged);
             // 
