@@ -94,10 +94,10 @@ namespace LorbeVia
         private IContainer        components = null;
         private Label             m_lblHueMaximum;
         private Label             m_lblHueMinimum;
-        private NumericUpDown     m_nudHueValue;
+        private NumericUpDownEx   m_nudHueValue;
         private Label             m_lblHue;
         private TrackBar          m_trbSaturationValue;
-        private NumericUpDown     m_nudSaturationValue;
+        private NumericUpDownEx   m_nudSaturationValue;
         private TableLayoutPanel  m_tlpSaturation;
         private Label             m_lblSaturation;
         private Label             m_lblSaturationMaximum;
@@ -791,10 +791,10 @@ namespace LorbeVia
         {
             this.m_lblHueMaximum = new System.Windows.Forms.Label();
             this.m_lblHueMinimum = new System.Windows.Forms.Label();
-            this.m_nudHueValue = new System.Windows.Forms.NumericUpDown();
+            this.m_nudHueValue = new NumericUpDownEx();
             this.m_lblHue = new System.Windows.Forms.Label();
             this.m_trbSaturationValue = new System.Windows.Forms.TrackBar();
-            this.m_nudSaturationValue = new System.Windows.Forms.NumericUpDown();
+            this.m_nudSaturationValue = new NumericUpDownEx();
             this.m_lblSaturation = new System.Windows.Forms.Label();
             this.m_lblSaturationMaximum = new System.Windows.Forms.Label();
             this.m_tlpSaturation = new System.Windows.Forms.TableLayoutPanel();
