@@ -60,6 +60,17 @@ public class HistogramTests
     }
 
     [Fact]
+    public void Histogram_Rgb8RowsFollowTheBytesColours()
+    {
+        byte[] frame = Enumerable.Repeat(new byte[] { 200, 100, 50 }, 4).SelectMany(p => p).ToArray();
+        UniTransportFormatInfo info = new UniTransportFormatInfo(enUniColorCode.ColorCode_RGB8, enUniAlignment.LsbAligned, 8, enUniEndianness.BigEndian, (enUniBayerPattern)(-1));
+        HistogramHelper.HistogramData data = new HistogramHelper.HistogramData();
+        HistogramHelper.CalculateHistogram(2, 2, info, DebayerMethod.E_DBM_NONE, info.BayerPattern, frame, data);
+        Assert.Equal(200u, data.DataRows.Single(r => r.Name == "Red").MaximumIndex);
+        Assert.Equal(50u, data.DataRows.Single(r => r.Name == "Blue").MaximumIndex);
+    }
+
+    [Fact]
     public void Histogram_ShownDiagramIsRepaintedWithNewData()
     {
         UniTransportFormatInfo info;

@@ -142,7 +142,9 @@ namespace HistogramControl
 					// MaxYValue is the highest single bin count across all channels.
 					histogramData.MaxYValue = 0;
 
-					CalculateRgb8Histogram(debayeredImageData, histogramData.DataRows);
+					// RGB8 pixels are R, G, B, so its first byte goes to the Red row and its third to Blue.
+					CalculateRgb8Histogram(debayeredImageData, formatInfo.ColorCode == enUniColorCode.ColorCode_RGB8 ?
+						new HistogramDataRow[] { histogramData.DataRows[2], histogramData.DataRows[1], histogramData.DataRows[0] } : histogramData.DataRows);
 
 					for (int i = 0; i < colorArray.Length; i++)
 					{
@@ -281,9 +283,9 @@ namespace HistogramControl
 		}
 
 		/// <summary>
-		/// Expects tightly packed interleaved B, G, R bytes: i % 3 gives 0 = Blue, 1 = Green, 2 =
-		/// Red, matching the row order. A length that is not a multiple of 3 counts the leftover
-		/// bytes into Blue and Green.
+		/// Expects tightly packed interleaved 3-byte pixels: byte i is counted into row i % 3, so the
+		/// rows must be given in the pixel's byte order. A length that is not a multiple of 3 counts
+		/// the leftover bytes into the first two rows.
 		/// </summary>
 		private static void CalculateRgb8Histogram(byte[] imageData, HistogramDataRow[] histogramDataRows)
 		{
