@@ -1,6 +1,8 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using AlliedVisionTech.UniControlNet;
 using AlliedVisionTech.UniFoundationNet;
@@ -95,6 +97,27 @@ public class HistogramTests
                 System.Threading.Thread.Sleep(10);
             }
             Assert.True(painted);
+        }
+    }
+
+    [Fact]
+    public void Histogram_WheelOverTheXAxisZoomsIt()
+    {
+        UniTransportFormatInfo info;
+        HistogramHelper.HistogramData data = Calculate(SimulatedCameras.Mono, enUniColorCode.ColorCode_MONO8, out info);
+        using (HistogramForm form = new HistogramForm("Histogram"))
+        {
+            form.Show();
+            form.HistogramControl.FormatInfo = info;
+            form.HistogramControl.UpdateDataRows(data.DataRows, data.MaxYValue);
+            float zoom = form.HistogramControl.ZoomX;
+
+            // As Mono gives it: the wheel reaches the histogram control with e.Location relative to the x axis under the pointer.
+            Control xAxis = form.Controls.Find("m_xAxisControl", true).Single();
+            Cursor.Position = xAxis.PointToScreen(new Point(xAxis.Width / 2, 5));
+            typeof(Control).GetMethod("OnMouseWheel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.HistogramControl,
+                new object[] { new MouseEventArgs(MouseButtons.None, 0, xAxis.Width / 2, 5, 120) });
+            Assert.Equal(zoom * 1.5, form.HistogramControl.ZoomX, 3);
         }
     }
 

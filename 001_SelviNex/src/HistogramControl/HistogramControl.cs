@@ -671,8 +671,9 @@ namespace HistogramControl
             base.OnMouseWheel(e);
 
             // Wheel messages reach this control rather than the child under the cursor. The child
-            // is found by hit testing and receives the tracked modifier keys.
-            Control wndMousePosition = GetChildAtPointRecursive(e.Location);
+            // is found by hit testing and receives the tracked modifier keys. The cursor is taken
+            // relative to this control, since under Mono e.Location is relative to the child.
+            Control wndMousePosition = GetChildAtPointRecursive(PointToClient(Cursor.Position));
 
             if (wndMousePosition == m_lineDiagram)
                 m_lineDiagram.HandleMouseWheel(e.Delta, m_keyModifiers);
