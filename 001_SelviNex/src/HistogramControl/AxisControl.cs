@@ -106,7 +106,7 @@ namespace HistogramControl
 			int clientSize = GetClientSize();
 
 			// make as many markers as there are rows of  the LabelPosition constant in Client (screen) space
-			smallMarkerCount = (int)Math.Round(clientSize / (double)LabelPosition);
+			smallMarkerCount = Math.Max(1, (int)Math.Round(clientSize / (double)LabelPosition));
 
 			// calculate the number of values between one small and one large marker
 			smallMarkerValueIncrement = (int)(GetViewSize() / smallMarkerCount) + 1;
