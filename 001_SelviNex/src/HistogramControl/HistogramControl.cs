@@ -370,6 +370,8 @@ namespace HistogramControl
         public void FitToWindow()
         {
             PointF lowerRightDiagramPoint = Translate(new PointF(MaxX, MaxY));
+            m_viewSize = SizeF.Empty;
+            m_viewOrigin = PointF.Empty;
             this.ViewOrigin = Translate(new PointF(0, 0));
             this.ViewSize = new SizeF(lowerRightDiagramPoint.X, lowerRightDiagramPoint.Y);
         }
@@ -926,6 +928,8 @@ namespace HistogramControl
                 strData.Append("Index");
                 for (int i = 0; i < m_dataRows.Length; i++)
                 {
+                    if (!m_dataRows[i].Visible)
+                        continue;
                     strData.Append(fieldSeparator);
                     strData.Append(m_dataRows[i].Name);
                 }
