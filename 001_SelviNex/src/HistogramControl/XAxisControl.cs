@@ -58,9 +58,9 @@ namespace HistogramControl
 			{
 				string resGetPreferredSize;
 
-				if( IsInDesignMode )
+				if( IsInDesignMode || m_dataProvider == null )
 				{
-					// Placeholder label text, because the designer has no data provider to ask.
+					// Placeholder label text, because there is no data provider to ask.
 					resGetPreferredSize = "100"; //be careful! make it longer then expected
 				}
 				else
