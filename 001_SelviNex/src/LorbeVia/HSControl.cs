@@ -59,8 +59,8 @@ namespace LorbeVia
         private List<Color>  m_innerRingColors= new List<Color>();
         private int          m_outerRingWidth = 20;
         /// <summary>
-        /// The number box keeps its designer range of -180 to 180 until the HueMinimum and
-        /// HueMaximum setters run.
+        /// The constructor applies these defaults to the number box range, and the HueMinimum and
+        /// HueMaximum setters keep it in step.
         /// </summary>
         private float        m_hueMinimum     = -60.0f;
         private float        m_hueMaximum     = 60.0f;
@@ -121,6 +121,9 @@ namespace LorbeVia
             m_nudSaturationValue.Increment = 1;
             m_nudSaturationValue.Minimum   = SaturationMinimum;
             m_nudSaturationValue.Maximum   = SaturationMaximum;
+
+            m_nudHueValue.Minimum = (decimal)m_hueMinimum;
+            m_nudHueValue.Maximum = (decimal)m_hueMaximum;
             m_lblSaturationMinimum.Text    = SaturationMinimum.ToString("N2") + "%";
 			m_lblSaturationMaximum.Text    = SaturationMaximum.ToString("N2") + "%";
 
