@@ -39,7 +39,7 @@ namespace LorbeVia
                 }
                 else
                 {
-                    string valString = m_tbByte0.Text + "." + m_tbByte1.Text + "." + m_tbByte2.Text + "." + m_tbByte3.Text;
+                    string valString = DecimalGroup(m_tbByte0.Text) + "." + DecimalGroup(m_tbByte1.Text) + "." + DecimalGroup(m_tbByte2.Text) + "." + DecimalGroup(m_tbByte3.Text);
 
                     try
                     {
@@ -152,6 +152,13 @@ namespace LorbeVia
             {
                 ValueChanged(this, EventArgs.Empty);
             }
+        }
+
+        private static string DecimalGroup(string text)
+        {
+            // Reads the group as decimal so that leading zeros do not change its value.
+            string digits = text.Replace(" ", "");
+            return digits.Length == 0 ? "" : int.Parse(digits).ToString();
         }
     }
 }
