@@ -311,8 +311,11 @@ namespace LorbeVia
                 // A change at any depth stamps the immediate subkey that owns it, so deep edits
                 // also refresh its age; the key is opened writable for SetValue.
                 RegistryKey subKey = m_hive.OpenSubKey(m_parentKeyPath + "\\" + subKeyName, true);
-                UpdateModificationTime(subKey);
-                subKey.Close();
+                if (subKey != null)
+                {
+                    UpdateModificationTime(subKey);
+                    subKey.Close();
+                }
                 m_internalRegistryChange = false;
             }
         }
