@@ -249,6 +249,10 @@ namespace LorbeVia
                 components.Dispose();
                 Application.RemoveMessageFilter(this);
             }
+            if (disposing) {
+                this.m_initialTimer.Stop();
+                this.m_initialTimer.Dispose();
+            }
             base.Dispose(disposing);
         }
     
