@@ -63,8 +63,6 @@ namespace MiviRio
          // m_chkOnOff
          // 
          this.m_chkOnOff.Anchor = System.Windows.Forms.AnchorStyles.Left;
-         this.m_chkOnOff.Checked = true;
-         this.m_chkOnOff.CheckState = System.Windows.Forms.CheckState.Checked;
          this.m_chkOnOff.Location = new System.Drawing.Point(5, 18);
          this.m_chkOnOff.Margin = new System.Windows.Forms.Padding(5);
          this.m_chkOnOff.Name = "m_chkOnOff";
@@ -178,6 +176,10 @@ namespace MiviRio
       public CameraFeatureControl()
       {
          InitializeComponent();
+         // The parts start as in the initial OFF state.
+         m_udcTrbControl.Enabled = false;
+         m_chkAuto.Enabled = false;
+         m_chkOnce.Enabled = false;
       }
       [Category("Property Changed")]
       public event StateChangedHandler StateChanged;
@@ -198,6 +200,9 @@ namespace MiviRio
             {
                AlliedVisionTech.UniFoundationNet.enUniFeatureState eOldState = m_eState;
                m_eState = value;
+               m_chkOnOff.CheckedChanged -= this.OnOnOffCheckedChanged;
+               m_chkOnOff.Checked = (m_eState != AlliedVisionTech.UniFoundationNet.enUniFeatureState.UF_FTR_STATE_OFF);
+               m_chkOnOff.CheckedChanged += this.OnOnOffCheckedChanged;
                switch (m_eState)
                {
                   // OFF leaves only the on/off box usable.
