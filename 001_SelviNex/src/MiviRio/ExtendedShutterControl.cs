@@ -27,6 +27,11 @@ public class ExtendedShutterControl : System.Windows.Forms.UserControl
         m_cbUnits.Items.AddRange(UNIT_STRINGS as object[]);
         //Init to first unit entry "absolute"
         m_cbUnits.SelectedIndex = 0;
+        //Parts start as in the initial OFF state
+        m_cbUnits.Enabled = false;
+        m_udcTrbControl.Enabled = false;
+        m_chkAuto.Enabled = false;
+        m_chkOnce.Enabled = false;
     }
 
     //Fields
@@ -100,8 +105,8 @@ public class ExtendedShutterControl : System.Windows.Forms.UserControl
         //m_chkOnOff
         //
         this.m_chkOnOff.Anchor = System.Windows.Forms.AnchorStyles.Left;
-        this.m_chkOnOff.Checked = true;
-        this.m_chkOnOff.CheckState = System.Windows.Forms.CheckState.Checked;
+        this.m_chkOnOff.Checked = false;
+        this.m_chkOnOff.CheckState = System.Windows.Forms.CheckState.Unchecked;
         this.m_chkOnOff.Location = new System.Drawing.Point(5, 18);
         this.m_chkOnOff.Margin = new System.Windows.Forms.Padding(5);
         this.m_chkOnOff.Name = "m_chkOnOff";
@@ -230,6 +235,9 @@ public class ExtendedShutterControl : System.Windows.Forms.UserControl
                 if (!(value == m_eState)) {
                     enUniFeatureState eTempState = m_eState;
                     m_eState = value;
+                    m_chkOnOff.CheckedChanged -= this.OnOnOffCheckedChanged;
+                    m_chkOnOff.Checked = (m_eState != enUniFeatureState.UF_FTR_STATE_OFF);
+                    m_chkOnOff.CheckedChanged += this.OnOnOffCheckedChanged;
                     switch (m_eState) {
                         case enUniFeatureState.UF_FTR_STATE_OFF:
                             m_cbUnits.Enabled = false;
