@@ -170,7 +170,7 @@ namespace MiviRio
 
       protected override void RequestStateChange(AlliedVisionTech.UniFoundationNet.enUniFeatureState eNewState)
       {
-         if (Enabled)
+         if (m_camera != null && Enabled)
          {
             m_camera.SetFeatureStatus(m_eFeature, eNewState);
             // In AUTO or ONCE the local state is left unchanged. The timer picks up the camera's
@@ -187,7 +187,7 @@ namespace MiviRio
       {
          // Writes only when the camera differs, so states just read from the camera are not sent
          // back.
-         if (m_camera.GetFeatureStatus(m_eFeature) != this.State)
+         if (m_camera != null && m_camera.GetFeatureStatus(m_eFeature) != this.State)
          {
             m_camera.SetFeatureStatus(m_eFeature, this.State);
          }
