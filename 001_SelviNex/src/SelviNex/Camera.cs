@@ -727,8 +727,15 @@ namespace SelviNex
 				if (m_videoManager.Enabled)
 					m_videoManager.StopRecording();
 			}
-			catch (Exception)
-			{ }
+			catch (Exception ex)
+			{
+				Trace.WriteLine(GetType().Name + "[" + GetHashCode() + "]." + MethodBase.GetCurrentMethod().Name + "\n" + ex);
+				if (GrabbingState == GrabbingState.Stopping)
+				{
+					GrabbingState = GrabbingState.Off;
+					m_expectedFramesCount = 0;
+				}
+			}
 		}
 
 		private delegate void StopGrabDelegate();
@@ -868,9 +875,10 @@ namespace SelviNex
 				}
 			}
 
-			// Clearing the cache makes the Trigger getter below re-read the configuration from the
-			// camera.
+			// Clearing the caches makes the Trigger and DataBitRate getters below re-read the
+			// configuration from the camera.
 			m_triggerInfo = null;
+			m_dataBitRate = (enUniDataBitRate)0x69;
 
 			if (m_settingsLoaded != null)
 			{
@@ -1142,8 +1150,6 @@ namespace SelviNex
 						m_videoManager.AddFrame(m_imageBuffer.WriteData, m_imageBuffer.WriteFormatInfo);
 					}
 				}
-				catch (UniControlException)
-				{ }
 				finally
 				{
 					m_imageBuffer.WriteMutex.Release(bufferLock);
