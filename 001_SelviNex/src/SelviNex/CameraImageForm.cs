@@ -376,6 +376,8 @@ namespace SelviNex
             m_camera.DataBitRateChangedEvent -= new Camera.DataBitRateChangedHandler(OnDataBitRateChangedEvent);
             m_camera.TriggerConfigurationChangedEvent -= new Camera.TriggerConfigurationChangedHandler(OnTriggerConfigurationChangedEvent);
             m_camera.NetworkPacketSizeChangedEvent -= new Camera.NetworkPacketSizeChangedHandler(OnNetworkPacketSizeChangedEvent);
+            m_camera.VideoManager.EnabledChanged -= new EventHandler(OnVideoManager_EnabledChanged);
+            m_camera.VideoManager.RecordingStateChanged -= new EventHandler(OnVideoManager_RecordingStateChanged);
             if (!m_closed)
             {
                 m_closed = true;
