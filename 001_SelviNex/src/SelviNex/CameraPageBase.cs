@@ -75,7 +75,7 @@ namespace SelviNex
       {
         // The handler is queued onto the form's thread, because the form and its timer may only be
         // touched there.
-        BeginInvoke(new Camera.GrabbingStateChangedHandler(OnGrabbingStateChangedEvent), new object[] { state });
+        BeginInvoke(new Camera.GrabbingStateChangedHandler(OnGrabbingStateChangedEventInternal), new object[] { state });
         return;
       }
       EnableUpdateTimer();
@@ -129,6 +129,11 @@ namespace SelviNex
     {
       if (disposing)
       {
+        if (m_camera != null)
+        {
+          m_camera.GrabbingStateChangedEvent -= new Camera.GrabbingStateChangedHandler(OnGrabbingStateChangedEventInternal);
+          m_camera.SettingsLoadedEvent -= new Camera.SettingsLoadedHandler(OnSettingsLoadedEvent);
+        }
         if (components != null)
         {
           components.Dispose();
