@@ -213,6 +213,7 @@ namespace SelviNex
                     }
                 }
                 catch (IOException) { }
+                catch (UnauthorizedAccessException) { }
             }
             return columnNames.ToArray();
         }
@@ -280,15 +281,20 @@ namespace SelviNex
             List<string> terms = new List<string>();
 
             var res = regEx.Match(line);
-            // Group 0 is the whole match, so the fields start at group 1. Fields come back grouped
-            // by capture group rather than in line order: a quoted field is listed before unquoted
-            // ones in the first position.
+            // Group 0 is the whole match, so the fields start at group 1. The captures of all
+            // groups are sorted by position so the fields come back in line order.
+            var captures = new List<Capture>();
             for (var n = 1; n < res.Groups.Count; ++n)
             {
                 foreach (Capture capture in res.Groups[n].Captures)
                 {
-                    terms.Add(capture.Value);
+                    captures.Add(capture);
                 }
+            }
+            captures.Sort((a, b) => a.Index.CompareTo(b.Index));
+            foreach (Capture capture in captures)
+            {
+                terms.Add(capture.Value);
             }
 
             return terms.ToArray();
