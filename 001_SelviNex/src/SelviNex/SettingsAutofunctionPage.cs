@@ -10,6 +10,10 @@ namespace SelviNex
   {
       protected override void Dispose(bool disposing)
       {
+          if (disposing)
+          {
+              m_camera.ImageFormatChangedEvent -= OnFormatChanged;
+          }
           if (disposing && (components != null))
           {
               components.Dispose();
