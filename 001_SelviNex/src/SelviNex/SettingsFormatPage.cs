@@ -776,6 +776,8 @@ namespace SelviNex
                                 {
                                     // try smaller mode
                                     m_cboColors.SelectedIndex--;
+                                    FillFormatComboBoxes(GetSelectedColorCode());
+                                    SelectModeAndBinning(GetSelectedColorCode(), mode);
                                     setDefaultSettings = false;
                                 }
                             }
@@ -791,6 +793,8 @@ namespace SelviNex
                                 {
                                     // try smaller mode
                                     m_cboColors.SelectedIndex--;
+                                    FillFormatComboBoxes(GetSelectedColorCode());
+                                    SelectModeAndBinning(GetSelectedColorCode(), mode);
                                     setDefaultSettings = false;
                                 }
                             }
@@ -807,6 +811,7 @@ namespace SelviNex
                             // The first camera mode is taken as the default, because it decides
                             // the working mode in the constructor.
                             m_cboColors.SelectedIndex = m_colorCodes.IndexOf(m_freeModes[0].ColorCode);
+                            FillFormatComboBoxes(m_freeModes[0].ColorCode);
                             if (m_workingMode == WorkingMode.RealOnly)
                             {
                                 m_cboModes.SelectedIndex = m_modes.IndexOf(m_freeModes[0].Mode);
