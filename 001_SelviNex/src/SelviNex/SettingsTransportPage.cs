@@ -124,9 +124,9 @@ namespace SelviNex
         private void OnImageFormatChanged(enUniColorCode colorCode, uint mode, uint width, uint height, uint bufferCount, uint xOffset, uint yOffset, uint busLoad)
         {
             // Setting the value fires OnBusLoadChanged, which stores the value in
-            // AdditionalSettings again. Values below the control's minimum are not clamped here,
-            // unlike in UpdateValuesFromCamera.
-            m_udcTrbBusLoad.Value = (int)busLoad;
+            // AdditionalSettings again. Values below the control's minimum are raised to it,
+            // as in UpdateValuesFromCamera.
+            m_udcTrbBusLoad.Value = (busLoad < m_udcTrbBusLoad.Minimum) ? (int)m_udcTrbBusLoad.Minimum : (int)busLoad;
 
             UpdateCurrentSpeed();
         }
