@@ -110,7 +110,7 @@ namespace SelviNex
                 // No input pin was in Trigger mode, so pin 0 is made the trigger pin. This keeps
                 // m_triggerPin a valid index for the pin combo and for
                 // OnTriggerPin_SelectedIndexChanged.
-                if( m_triggerPin >= m_camera.UniCamera.InputPin.Count ) {
+                if( m_triggerPin >= m_camera.UniCamera.InputPin.Count && m_camera.UniCamera.InputPin.Count > 0 ) {
                     m_triggerPin = 0;
                     InputCtrlInfo ipci = m_camera.UniCamera.InputPin[ m_triggerPin ];
                     ipci.InputMode = enInputMode.Trigger;
