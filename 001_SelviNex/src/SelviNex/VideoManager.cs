@@ -378,10 +378,15 @@ namespace SelviNex
             if (m_recordingState == VideoManagerRecordingState.Recording)
             {
                 // Holding the lock across the whole conversion makes a frame that arrives during
-                // conversion block until conversion finishes. The state check above the lock runs
-                // before the lock is taken.
+                // conversion block until conversion finishes. The state is checked again under the
+                // lock, because conversion may have begun while this frame waited for it.
                 lock (this)
                 {
+                    if (m_recordingState != VideoManagerRecordingState.Recording)
+                    {
+                        return;
+                    }
+
                     // The first frame fixes the frame size and transport format for the whole
                     // recording. Later frames of a different length are skipped, because the
                     // converter reads the file back in chunks of exactly this size.
@@ -491,7 +496,10 @@ namespace SelviNex
 
             // The state is set before the flag is cleared. An abort that comes in before this line
             // has its flag reset here.
-            RecordingState = VideoManagerRecordingState.Converting;
+            lock (this)
+            {
+                RecordingState = VideoManagerRecordingState.Converting;
+            }
             m_abortConversion = false;
             
             try
