@@ -794,6 +794,8 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 				// determine what buffer index to use as target
 				int			nTargetBufferIndex = (m_nTargetBufferIndex + 1) % m_nFrameBufferCount;
 
+				m_Timer.Enabled = false;
+
 				try
 				{
 					// get the image data
@@ -845,10 +847,11 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni
 
 					strMessage = "Caught Exception during image acquisition: " + ex.GetType().Name + " (" + ex.Message + ") - image is dropped";
 					m_LogTarget.SendLogMessage(LogLevel.Error, strMessage);
+					return;
 				}
 
-				// This also runs after the error path above, so a dropped image still ends with
-				// state Completed.
+				// This runs only when the image was fetched, so a dropped image keeps state
+				// Error.
 				m_eDigitizeState					= NcCameraDeviceDigitizeAsynchronousStateInfo.Completed;
 
 				// update output image
