@@ -46,6 +46,10 @@ namespace SelviNex
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                m_camera.ImageFormatChangedEvent -= new Camera.ImageFormatChangedHandler(OnImageFormatChangedHandler);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

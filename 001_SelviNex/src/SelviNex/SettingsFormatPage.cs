@@ -51,6 +51,10 @@ namespace SelviNex
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                m_camera.ImageFormatChangedEvent -= OnCameraImageFormatChangedEvent;
+            }
             if (disposing && components != null)
             {
                 components.Dispose();

@@ -10,6 +10,9 @@ namespace SelviNex {
         /// </summary>
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing) {
+            if (disposing) {
+                m_camera.ImageFormatChangedEvent -= new Camera.ImageFormatChangedHandler(OnImageFormatChanged);
+            }
             if (disposing && (components != null)) {
                 components.Dispose();
             }
