@@ -65,10 +65,7 @@ namespace LorbeVia
                     screens.Add(tmpScreens[i]);
                 }
             }
-            ReadOnlyCollection<Screen> asss = new ReadOnlyCollection<Screen>(screens);
-
-
-            return asss;
+            return new ReadOnlyCollection<Screen>(screens);
           }
         /// <summary>
         /// Gets a windows screens based on a windows form.
