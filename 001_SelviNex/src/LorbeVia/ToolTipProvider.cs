@@ -664,10 +664,10 @@ namespace LorbeVia
                 return currNode;
             } else {
                 foreach (TreeNode tn in currNode.Nodes) {
-                    TreeNode returnedTreeView = GetTreeNodeAtPoint(tn,
+                    TreeNode returnedTreeNode = GetTreeNodeAtPoint(tn,
                         clientPos);
-                    if (returnedTreeView != null) {
-                        return returnedTreeView;
+                    if (returnedTreeNode != null) {
+                        return returnedTreeNode;
                     }
                 }
                 return null;
