@@ -885,7 +885,7 @@ namespace VfwWrapper
 
             // Backwards copy ...
             long src = data.Scan0.ToInt64() + switchBufferByteWidth * (frameImage.Size.Height - 1);
-            long dst = ((IntPtr)m_frameBuffer).ToInt64();
+            long dst = m_frameBuffer.ToInt64();
             for (int i = 0; i < frameImage.Size.Height; i++)
             {
                 Win32.memcpy(new IntPtr(dst), new IntPtr(src), switchBufferByteWidth);
