@@ -247,7 +247,7 @@ namespace HistogramControl
 		protected override float GetZoomFactor( PointF mouseViewPos )
 		{
 			if ( mouseViewPos.X > 0 )
-				return (float)mouseViewPos.X / (float)m_mouseDownViewPos.X;
+				return mouseViewPos.X / m_mouseDownViewPos.X;
 			else
 				return 1;
 		}
