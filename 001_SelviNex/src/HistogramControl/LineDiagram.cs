@@ -54,7 +54,7 @@ namespace HistogramControl
 			{
 				switch (keyModifiers)
 				{
-					case 0:
+					case KeyModifiers.None:
 						// Each notch scrolls by one twentieth of the view. Example: a view height
 						// of 200 moves the origin by 10.
 						m_dataProvider.ViewOrigin = new PointF(m_dataProvider.ViewOrigin.X, m_dataProvider.ViewOrigin.Y + Math.Sign(delta) * m_dataProvider.ViewSize.Height / 20);
