@@ -74,7 +74,7 @@ namespace HistogramControl
 				System.Drawing.SizeF textSize = g.MeasureString( resGetPreferredSize, Font );
 				// Labels are drawn at y = 20, below ticks of up to 15 px, so the height must cover
 				// 20 plus the text height.
-				size.Height = Math.Max(size.Height, 20+(int)textSize.Height);
+				size.Height = Math.Max(size.Height, LabelPosition+(int)textSize.Height);
 			}
 			// CreateGraphics can fail, for example when no window handle can be created yet; a
 			// zero size is then reported instead of throwing out of layout.
@@ -97,13 +97,13 @@ namespace HistogramControl
 						{
 							g.DrawLine( pen,
 								x, 0,
-								x, 15);
+								x, LargeMarkerLength);
 						}
 						else
 						{
 							g.DrawLine( pen,
 								x, 0,
-								x, 10);
+								x, SmallMarkerLength);
 						}
 
 						if (x % 100 == 0)
@@ -112,7 +112,7 @@ namespace HistogramControl
 							string stVal = val.ToString();
 						
 							SizeF textSize = g.MeasureString( stVal, Font );
-							PointF pos = new PointF(x - textSize.Width / 2, 20);
+							PointF pos = new PointF(x - textSize.Width / 2, LabelPosition);
 							// Keeps the label inside the client area at both ends.
 							if (pos.X < 0) 
 								pos.X = 0;
@@ -148,11 +148,11 @@ namespace HistogramControl
 						// Only multiples of greaterMarkerInterval get the long tick and a label.
 						if( i % greaterMarkerInterval != 0 )
 						{
-							DrawMarker( g, pen, pos, 10 );
+							DrawMarker( g, pen, pos, SmallMarkerLength );
 						}
 						else
 						{
-							DrawMarker( g, pen, pos, 15 );
+							DrawMarker( g, pen, pos, LargeMarkerLength );
 
 							//Draw Text
 							string stNumber = m_dataProvider.GetXAxisLabelText( i );
@@ -194,7 +194,7 @@ namespace HistogramControl
 		{
 			System.Drawing.SizeF textExtension = g.MeasureString( text, Font );
 			// The label is centred under its tick and drawn below the longest tick.
-			PointF textPos = new PointF( clientPoint.X - textExtension.Width / 2, 20 );
+			PointF textPos = new PointF( clientPoint.X - textExtension.Width / 2, LabelPosition );
 			
 			bool paint;
 			if ( textPos.X < 0 )
