@@ -546,10 +546,8 @@ namespace VfwWrapper
             // uncompressed input format.
             if (this.CanCompress)
             {
-                Win32.BITMAPINFOHEADER outputBitmapInfoHeader = Win32.ICCompressGetFormat(
+                return Win32.ICCompressGetFormat(
                     m_compVars.handle, ref bitmapInfoHeader);
-
-                return outputBitmapInfoHeader;
             }
             else
                 return bitmapInfoHeader;
