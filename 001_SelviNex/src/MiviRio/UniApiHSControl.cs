@@ -132,16 +132,14 @@ namespace MiviRio
       {
          // Adding 0.5 before truncating rounds to nearest. With range 0..400, camera value 201
          // gives 201*200/400 + 0.5 = 101 after truncation.
-         int controlValue = (int)(((float)(uniApiValue - m_saturationMin)) * 200.0f / (float)(m_saturationMax - m_saturationMin) + 0.5f);
-         return controlValue;
+         return (int)(((float)(uniApiValue - m_saturationMin)) * 200.0f / (float)(m_saturationMax - m_saturationMin) + 0.5f);
       }
 
       private uint SaturationControlToUniApi(float controlValue)
       {
          // Inverse of the mapping above. With range 0..400, control value 100 gives 100*400/200 +
          // 0.5 = 200.5, truncated to 200, plus the minimum 0.
-         uint uniApiValue = (uint)(controlValue * (float)(m_saturationMax - m_saturationMin) / 200.0f + 0.5f) + m_saturationMin;
-         return uniApiValue;
+         return (uint)(controlValue * (float)(m_saturationMax - m_saturationMin) / 200.0f + 0.5f) + m_saturationMin;
       }
 
       /// <summary>
