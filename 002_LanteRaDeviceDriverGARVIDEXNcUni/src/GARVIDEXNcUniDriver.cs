@@ -408,8 +408,6 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
         throw new Exception("Invalid call to ControDevice - GARVIDEXNcUniDriver is already disposed");
       }
       
-      // SN-7003: parse is ending with exception , if alias is not containing "_0xUSER_SPE"
-      //          we must use "LastIndexOf"
       uint nId;
       uint.TryParse(alias.Substring(alias.LastIndexOf("_")+1), out nId);
       // ensure it's not already opened
