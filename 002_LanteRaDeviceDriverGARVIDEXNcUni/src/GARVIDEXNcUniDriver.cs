@@ -124,7 +124,7 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
           // closed again. OpenDevice later wraps it in GARVIDEXNcUniCam.
           cam.Open();
           acamdat.Camera = cam;
-          acamdat.nId = (uint)cam.SerialNumber;
+          acamdat.nId = cam.SerialNumber;
           acamdat.strName = cam.GetInfoString(AlliedVisionTech.UniFoundationNet.enUniCameraInfo.CAMERA_INFO_MODEL_NAME)
                                           + " " + cam.GetInfoString(AlliedVisionTech.UniFoundationNet.enUniCameraInfo.CAMERA_INFO_INTERFACE_TYPE);
           // Example: a name "A B" and serial 1234 give the alias "A_B_1234". OpenDevice relies on
@@ -140,8 +140,8 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
         }
         // A camera whose info read failed never reaches this line, so it is not listed at all. A
         // duplicate serial overwrites the earlier entry.
-        m_dictAvailableCameras[(uint)cam.SerialNumber] = acamdat;
-        m_dictCameras[(uint)cam.SerialNumber] = acamdat;
+        m_dictAvailableCameras[cam.SerialNumber] = acamdat;
+        m_dictCameras[cam.SerialNumber] = acamdat;
       }
       // NodeList relies on both dictionaries being filled before the first change notification
       // arrives.
