@@ -592,8 +592,7 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
             }
             else {
               // property not known
-              NcDeviceDriverError nde = NcDeviceDriverError.UnknownDeviceProperty;
-              LastErrorCode = nde;
+              LastErrorCode = NcDeviceDriverError.UnknownDeviceProperty;
               bRes = false;
             }
           }
@@ -605,8 +604,7 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
             }
             else {
               // property not known
-              NcDeviceDriverError nde = NcDeviceDriverError.UnknownDeviceProperty;
-              LastErrorCode = nde;
+              LastErrorCode = NcDeviceDriverError.UnknownDeviceProperty;
               bRes = false;
             }
           }
@@ -618,8 +616,7 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
             }
             else {
               // property not known
-              NcDeviceDriverError nde = NcDeviceDriverError.UnknownDeviceProperty;
-              LastErrorCode = nde;
+              LastErrorCode = NcDeviceDriverError.UnknownDeviceProperty;
               bRes = false;
             }
           }
@@ -633,8 +630,7 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
             }
             else {
               // property not known
-              NcDeviceDriverError nde = NcDeviceDriverError.UnknownDeviceProperty;
-              LastErrorCode = nde;
+              LastErrorCode = NcDeviceDriverError.UnknownDeviceProperty;
               bRes = false;
             }
           }
