@@ -958,9 +958,8 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
             String strMessage = "Caught exception during camera enumeration : " + e.GetType().Name + " (" + e.Message + ") - device will not be listed";
             SendLogMessage(LogLevel.Error, strMessage);
             if (m_NcPnpEventListener != null) {
-              var ev = NcDeviceDriverPnPEventIdentifier.TerminateEvent;
               // On a failed read, the error text is sent in place of an alias.
-              m_NcPnpEventListener.PnPEventProcessed(this, ev, strMessage);
+              m_NcPnpEventListener.PnPEventProcessed(this, NcDeviceDriverPnPEventIdentifier.TerminateEvent, strMessage);
             }
             continue;
           }
