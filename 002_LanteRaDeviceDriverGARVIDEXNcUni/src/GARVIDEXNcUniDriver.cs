@@ -778,9 +778,8 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
       }
       // Every sub-device request succeeds without doing anything, once the disposed check has
       // passed.
-      bool bRes = true;
       // if we get here, return whether it failed or not
-      return bRes;
+      return true;
     }
 
     #endregion device specific functions
