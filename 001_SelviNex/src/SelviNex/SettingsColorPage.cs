@@ -571,7 +571,7 @@ namespace SelviNex
 
         private void UpdateControls()
         {
-            bool debayerAvailable = m_camera.CurrentImageColorCode == (enUniColorCode)9 || m_camera.CurrentImageColorCode == (enUniColorCode)136 || m_camera.CurrentImageColorCode == (enUniColorCode)10;
+            bool debayerAvailable = m_camera.CurrentImageColorCode == enUniColorCode.ColorCode_RAW8 || m_camera.CurrentImageColorCode == enUniColorCode.ColorCode_RAW12 || m_camera.CurrentImageColorCode == enUniColorCode.ColorCode_RAW16;
 
             // Debayer settings can be changed only while grabbing is off and the current colour
             // code is one of the three listed.
