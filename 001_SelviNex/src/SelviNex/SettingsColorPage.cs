@@ -696,7 +696,7 @@ namespace SelviNex
 
                     // The On/Off is applied and set, but for interpretation here the correction matrix is needed, in the right orientation!
                     // For BMP transposing is intended!
-                    if (m_camera.InterfaceType == (enUniInterfaceType)1)
+                    if (m_camera.InterfaceType == enUniInterfaceType.IFC_1394)
                     {
                         // For this interface type the coefficients are used as given. For every
                         // other type the matrix is transposed.
