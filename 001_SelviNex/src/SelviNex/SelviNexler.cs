@@ -458,7 +458,7 @@ namespace SelviNex
             // through WMI, which only Windows provides.
             if ( null == _settingsRegSubKeyLimiter && Environment.OSVersion.Platform == PlatformID.Win32NT )
             {
-                _settingsRegSubKeyLimiter = new LorbeVia.RegistrySubKeyLimiter( RegistryHelper.Hive, RegistryHelper.CamerasSettingsKeyName, 10u );
+                _settingsRegSubKeyLimiter = new LorbeVia.RegistrySubKeyLimiter( RegistryHelper.Hive, RegistryHelper.CamerasSettingsKeyName, RegistryHelper.MaxCameraInfosInRegistry );
             }
             bool bIsMultiCam = false;
             // If the external-control query fails, the camera is opened as not externally
