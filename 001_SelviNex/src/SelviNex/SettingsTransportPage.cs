@@ -75,9 +75,9 @@ namespace SelviNex
                 m_udcTrbFrameBufferCount.Value = (int)m_camera.AdditionalSettings.BufferCount;
 
                 // bus load
-                if (((uint)m_camera.AdditionalSettings.BusLoad < m_udcTrbBusLoad.Minimum))  // avoid exceptions for "too small" values (can happen with 8 bit camera & I420
+                if ((m_camera.AdditionalSettings.BusLoad < m_udcTrbBusLoad.Minimum))  // avoid exceptions for "too small" values (can happen with 8 bit camera & I420
                 {
-                    m_udcTrbBusLoad.Value = (int)m_udcTrbBusLoad.Minimum;
+                    m_udcTrbBusLoad.Value = m_udcTrbBusLoad.Minimum;
                 }
                 else
                 {
@@ -126,7 +126,7 @@ namespace SelviNex
             // Setting the value fires OnBusLoadChanged, which stores the value in
             // AdditionalSettings again. Values below the control's minimum are raised to it,
             // as in UpdateValuesFromCamera.
-            m_udcTrbBusLoad.Value = (busLoad < m_udcTrbBusLoad.Minimum) ? (int)m_udcTrbBusLoad.Minimum : (int)busLoad;
+            m_udcTrbBusLoad.Value = (busLoad < m_udcTrbBusLoad.Minimum) ? m_udcTrbBusLoad.Minimum : (int)busLoad;
 
             UpdateCurrentSpeed();
         }
