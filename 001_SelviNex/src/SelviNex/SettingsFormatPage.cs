@@ -955,7 +955,7 @@ namespace SelviNex
                 // no selection when the list is empty.
                 if (m_modes.Contains(mode))
                 {
-                    m_cboModes.SelectedIndex = m_modes.IndexOf((uint)mode);
+                    m_cboModes.SelectedIndex = m_modes.IndexOf(mode);
                 }
                 else
                 {
