@@ -379,21 +379,21 @@ namespace SelviNex
                 Trace.WriteLine(this.GetType().Name + "[" + this.GetHashCode() + "]." + System.Reflection.MethodInfo.GetCurrentMethod().Name);
 
                 // only inform primary form because closing it will also close any secondary forms.
-                bool cameraIsLost = false;
+                bool cameraFound = false;
 
                 AlliedVisionTech.UniControlNet.UniCamera[] cameras = AlliedVisionTech.UniControlNet.UniControl.GetCameras();
                 foreach (AlliedVisionTech.UniControlNet.UniCamera camera in cameras)
                 {
                     if (camera.SerialNumber == serial)
                     {
-                        cameraIsLost = true;
+                        cameraFound = true;
                         break;
                     }
                 }
 
                 // The flag is set when the camera's serial number is still listed, so the primary
                 // form is told the camera is lost only when no listed camera matches it.
-                if (!cameraIsLost && m_cameraForms != null && m_cameraForms[0] != null)
+                if (!cameraFound && m_cameraForms != null && m_cameraForms[0] != null)
                     m_cameraForms[0].OnCameraLost();
 
             }
