@@ -141,7 +141,7 @@ namespace SelviNex
         /// Number of frame-ready calls posted to the UI thread and not yet run, 0 or 1.
         /// </summary>
         private uint m_nFrameReadyGuiEventCount = 0;
-        private uint m_nFrameDroppedGuiEventCount = 0;
+        private uint m_nFrameCounterGuiEventCount = 0;
         private FormLocationHandler m_formLocationHandler;
         private FormLocationHandler m_histogramFormLocationHandler;
         /// <summary>
@@ -321,15 +321,15 @@ namespace SelviNex
         {
             if (InvokeRequired)
             {
-                if (m_nFrameDroppedGuiEventCount == 0)
+                if (m_nFrameCounterGuiEventCount == 0)
                 {
-                    m_nFrameDroppedGuiEventCount++;
+                    m_nFrameCounterGuiEventCount++;
                     BeginInvoke(new Camera.FrameCounterChangedHandler(this.OnFrameCounterChanged));
                 }
                 return;
             }
             UpdateFrameCounter();
-            m_nFrameDroppedGuiEventCount--;
+            m_nFrameCounterGuiEventCount--;
         }
 
         /// <summary>
@@ -775,7 +775,7 @@ namespace SelviNex
                 default:
                     // after grabbing started
                     m_nFrameReadyGuiEventCount = 0;
-                    m_nFrameDroppedGuiEventCount = 0;
+                    m_nFrameCounterGuiEventCount = 0;
                     // The size mode is re-applied because the camera's image size may have changed
                     // with the new acquisition.
                     ChangeSizeMode(m_pbCameraImage.SizeMode); // re-size image if necessary
