@@ -177,7 +177,7 @@ namespace SelviNex
 
                             if (entries.Length > 1)
                             {
-                                bool bfloat = false;
+                                bool isHeaderLine = false;
                                 foreach (var entree in entries)
                                 {
                                     double tempfloat;
@@ -186,12 +186,12 @@ namespace SelviNex
                                     if (!double.TryParse(entree, NumberStyles.Float, CultureInfo.CurrentCulture, out tempfloat)
                                      && !double.TryParse(entree, NumberStyles.Float, new CultureInfo("en-US"), out tempfloat))
                                     {
-                                        bfloat = true;
+                                        isHeaderLine = true;
                                         break;
                                     }
                                 }
 
-                                if (bfloat)
+                                if (isHeaderLine)
                                 {
                                     foreach (string terms in entries)
                                     {
