@@ -460,17 +460,17 @@ namespace SelviNex
             {
                 _settingsRegSubKeyLimiter = new LorbeVia.RegistrySubKeyLimiter( RegistryHelper.Hive, RegistryHelper.CamerasSettingsKeyName, RegistryHelper.MaxCameraInfosInRegistry );
             }
-            bool bIsMultiCam = false;
+            bool bIsControlledExternally = false;
             // If the external-control query fails, the camera is opened as not externally
             // controlled.
             try
             {
-                bIsMultiCam = m_camera.UniCamera.IsControlledExternally;
+                bIsControlledExternally = m_camera.UniCamera.IsControlledExternally;
             }
             catch ( Exception )
             {
             }
-            m_camera.Open( bIsMultiCam );
+            m_camera.Open( bIsControlledExternally );
 
             Microsoft.Win32.RegistryKey key = RegistryHelper.OpenCameraSettingsKey( m_camera );
             // Stored settings are applied only when a key already exists for this camera.
