@@ -60,8 +60,7 @@ namespace SelviNex
         {
             if (m_updateAddress)
             {
-                uint address = m_camera.GetRegisterAddress(m_cboName.Text);
-                RegisterAddress = address;
+                RegisterAddress = m_camera.GetRegisterAddress(m_cboName.Text);
             }
         }
 
