@@ -343,8 +343,7 @@ namespace SelviNex
             Microsoft.Win32.RegistryKey key = RegistryHelper.Hive.OpenSubKey(name);
             if (key != null)
             {
-                bool value = Convert.ToBoolean(key.GetValue("Open", false));
-                if (value)
+                if (Convert.ToBoolean(key.GetValue("Open", false)))
                 {
                     OpenHistogramForm();
                 }
