@@ -1073,10 +1073,9 @@ namespace SelviNex
                 m_internalFormatChange = true;
 
                 FreeMode curFreeMode = m_camera.UniCamera.CurFreeMode;
-                int colorCodeIndex = m_colorCodes.IndexOf(curFreeMode.ColorCode);
                 // The color is selected before the lists are filled, so that FillFormatComboBoxes
                 // and SelectModeAndBinning see the camera's current color.
-                m_cboColors.SelectedIndex = colorCodeIndex;
+                m_cboColors.SelectedIndex = m_colorCodes.IndexOf(curFreeMode.ColorCode);
                 FillFormatComboBoxes(curFreeMode.ColorCode);
                 SelectModeAndBinning(curFreeMode.ColorCode, curFreeMode.Mode);
 
