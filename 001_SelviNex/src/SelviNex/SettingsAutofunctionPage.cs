@@ -604,8 +604,7 @@ namespace SelviNex
         m_lblPosition.Enabled = aoiEnabled;
         m_lblSize.Enabled = aoiEnabled;
 
-        var toolTip = aoiEnabled ? maxText : String.Empty;
-        m_toolTipProvider.SetToolTip(m_aoiControl, toolTip);
+        m_toolTipProvider.SetToolTip(m_aoiControl, aoiEnabled ? maxText : String.Empty);
       }
       else
       {
