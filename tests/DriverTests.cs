@@ -292,6 +292,16 @@ public class DriverTests
             Assert.Equal(S.Invalid, Dev(id, C.CameraAsynchronousState));
             Async(id);
             Assert.Equal(S.Invalid, Dev(id, C.CameraAsynchronousState));
+
+            // A completed grab stays Completed when the caller looks after the timeout.
+            object name = "Timeout", value = 300;
+            Assert.True(Drv.ControlDevice(id, C.SetDeviceProperyValue, ref name, ref value));
+            Assert.True(Ok(id, C.CameraBeginDigitizeAsynchronous));
+            for (int i = 0; i < 200 && (S)Dev(id, C.CameraAsynchronousState) == S.Active; i++)
+                Thread.Sleep(10);
+            Thread.Sleep(600);
+            Assert.Equal(S.Completed, Dev(id, C.CameraAsynchronousState));
+            Assert.True(Ok(id, C.CameraCompleteDigitizeAsynchronous));
         }
         finally
         {
