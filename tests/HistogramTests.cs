@@ -156,5 +156,19 @@ public class HistogramTests
         Assert.Equal("Index,Y", lines[0]);
         for (uint i = 0; i < 256; i++)
             Assert.Equal(i + "," + data.DataRows[0].ValueAt(i), lines[i + 1]);
+
+        // With the green row hidden, the header names only the rows whose values follow.
+        data = Calculate(SimulatedCameras.Color, enUniColorCode.ColorCode_RGB8, out info);
+        using (HistogramForm form = new HistogramForm("Histogram"))
+        {
+            form.Show();
+            form.HistogramControl.FormatInfo = info;
+            form.HistogramControl.UpdateDataRows(data.DataRows, data.MaxYValue);
+            ((CheckBox)form.Controls.Find("m_chbGreen", true).Single()).Checked = false;
+            ((Button)form.Controls.Find("m_btnCopy", true).Single()).PerformClick();
+            lines = Clipboard.GetText().Split(new[] { "\r\n" }, StringSplitOptions.None);
+        }
+        Assert.Equal("Index\tBlue\tRed", lines[0]);
+        Assert.Equal(3, lines[1].Split('\t').Length);
     }
 }
