@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Net;
 using System.Windows.Forms;
 using LorbeVia;
 using Xunit;
@@ -127,6 +128,25 @@ public class LorbeViaTests
         hsl.Saturation = hsl.Saturation * 4.0;
         Assert.Equal(1.0, hsl.Saturation);
         Assert.Equal(Color.FromArgb(0, 150, 0), hsl.Color);
+    }
+
+    [Fact]
+    public void HSControl_HueBoxStopsAtTheDefaultLimits()
+    {
+        HSControl control = new HSControl();
+        NumericUpDown hue = (NumericUpDown)control.Controls.Find("m_nudHueValue", true).Single();
+        hue.Value = 60;
+        hue.UpButton();
+        Assert.Equal(60f, control.HueValue);
+    }
+
+    [Fact]
+    public void IPv4AddressControl_ReadsAGroupWithLeadingZerosAsDecimal()
+    {
+        IPv4AddressControl address = new IPv4AddressControl();
+        address.Value = IPAddress.Parse("169.254.1.20");
+        address.Controls.Find("m_tbByte2", true).Single().Text = "010";
+        Assert.Equal(IPAddress.Parse("169.254.10.20"), address.Value);
     }
 
     [Fact]
