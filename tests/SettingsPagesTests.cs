@@ -591,9 +591,11 @@ public class SettingsPagesTests
         {
             Control sharpness = Get<Control>(Page(settings, "Image Processing"), "m_ctrlSharpness");
             Assert.Equal(enUniFeatureState.UF_FTR_STATE_OFF, camera.GetFeatureStatus(enUniFeature.eUF_SHARPNESS));
+            // The box shows the feature off, so one click switches it on.
+            Assert.False(Get<CheckBox>(sharpness, "m_chkOnOff").Checked);
+            Assert.False(Slider(sharpness).Enabled);
             Click(Get<CheckBox>(sharpness, "m_chkOnOff"));
-            if (camera.GetFeatureStatus(enUniFeature.eUF_SHARPNESS) == enUniFeatureState.UF_FTR_STATE_OFF)
-                Click(Get<CheckBox>(sharpness, "m_chkOnOff"));   // the box starts checked while off
+            Assert.Equal(enUniFeatureState.UF_FTR_STATE_ON, camera.GetFeatureStatus(enUniFeature.eUF_SHARPNESS));
             Slider(sharpness).Value = 3;
             Assert.Equal(enUniFeatureState.UF_FTR_STATE_ON, camera.GetFeatureStatus(enUniFeature.eUF_SHARPNESS));
             Assert.Equal(3u, camera.GetFeatureValue(enUniFeature.eUF_SHARPNESS));
