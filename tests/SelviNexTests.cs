@@ -5,6 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using AlliedVisionTech.UniControlNet;
@@ -505,6 +506,26 @@ public class SelviNexTests
                 join();
                 Assert.Null(FindForm("Error"));
                 Assert.Equal(trigger, warning.Visible);
+            }
+            selviNexler.Close();
+        }
+
+        // Without the settings window to re-read the camera, the status bar still shows the bus
+        // speed of each file read, not the one before it.
+        using (SelviNexler selviNexler = new SelviNexler(MonoCamera))
+        {
+            selviNexler.EnabledFormTypes = FormType.ImageForm;
+            selviNexler.Show();
+            Form form = FindForm("CameraImageForm");
+            ToolStripItem speed = Find<StatusStrip>(form, s => true).Items["m_speedGradeToolStripStatusValue"];
+            string saved = File.ReadAllText(file);
+            foreach (int rate in new[] { 1, 2 })
+            {
+                File.WriteAllText(file, Regex.Replace(saved, "DataBitRate=\"\\d\"", "DataBitRate=\"" + rate + "\""));
+                Action join = Answer(("Load camera settings file", ChooseFile(file)), ("Load camera settings file - ", Accept));
+                Click(form, "&Read settings");
+                join();
+                Assert.Equal(rate == 1 ? "S200" : "S400", speed.Text);
             }
             selviNexler.Close();
         }
