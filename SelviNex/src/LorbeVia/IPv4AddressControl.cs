@@ -43,9 +43,7 @@ namespace LorbeVia
 
                     try
                     {
-                        // The prompt character is a space, so unfilled mask positions come back as
-                        // spaces and are stripped before parsing.
-                        return IPAddress.Parse(valString.Replace(" ", ""));
+                        return IPAddress.Parse(valString);
                     }
                     catch (FormatException)
                     {
@@ -156,7 +154,9 @@ namespace LorbeVia
 
         private static string DecimalGroup(string text)
         {
-            // Reads the group as decimal so that leading zeros do not change its value.
+            // Reads the group as decimal so that leading zeros do not change its value. The prompt
+            // character is a space, so unfilled mask positions come back as spaces and are
+            // stripped first.
             string digits = text.Replace(" ", "");
             return digits.Length == 0 ? "" : int.Parse(digits).ToString();
         }
