@@ -241,6 +241,8 @@ public class SelviNexTests
             selviNexler.SetCameraFormatParameter(new AOI(new Rectangle(Point.Empty, sensor)), mode, colorCode, busLoad);
 
             selviNexler.WriteRegister(0xF1000200, 0x1234);
+            // The dialog is refused while the shown camera is open, and that camera stays in use.
+            Assert.Equal("Configuration dialog can not be shown while the camera is open.", Assert.ThrowsAny<Exception>(() => selviNexler.ShowDialog()).Message);
             Assert.Equal(0x1234u, selviNexler.ReadRegister(0xF1000200));
 
             selviNexler.Hide();

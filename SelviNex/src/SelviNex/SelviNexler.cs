@@ -166,12 +166,15 @@ namespace SelviNex
         /// <summary>
         /// Runs the dialog on a separate STA thread, because Windows Forms dialogs need a
         /// single-threaded apartment, and blocks the caller until it ends. Only one dialog may run
-        /// at a time. The field is cleared after Join so the next call can start again.
+        /// at a time, and none while Show's camera is open. The field is cleared after Join so the
+        /// next call can start again.
         /// </summary>
         public bool ShowDialog()
         {
             if ( m_configDialogThread != null )
                 throw new Exception( "Configuration dialog already running." );
+            if ( m_camera != null )
+                throw new Exception( "Configuration dialog can not be shown while the camera is open." );
 
             m_configDialogThread = new Thread( DialogMain );
             m_configDialogThread.SetApartmentState( ApartmentState.STA );
