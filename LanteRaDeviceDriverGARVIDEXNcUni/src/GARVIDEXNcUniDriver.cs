@@ -334,9 +334,11 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
     public bool GetDeviceCount(out int deviceCount) {
       // This count follows m_dictAvailableCameras, so it rises and falls as NodeList adds or
       // removes cameras.
-      bool bRes = m_dictAvailableCameras.Count > 0;
-      deviceCount = m_dictAvailableCameras.Count;
-      return bRes;
+      lock (this) {
+        bool bRes = m_dictAvailableCameras.Count > 0;
+        deviceCount = m_dictAvailableCameras.Count;
+        return bRes;
+      }
     }
 
     /// <summary>
@@ -359,12 +361,14 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
       int i = 0;
       // nIndex is a position in the dictionary's enumeration order, not a serial. The camera at a
       // given index can change after NodeList adds or removes entries.
-      foreach (KeyValuePair<uint, CameraData> pair in m_dictAvailableCameras) {
-        if (nIndex == i) {
-          acamdat = pair.Value;
-          break;
+      lock (this) {
+        foreach (KeyValuePair<uint, CameraData> pair in m_dictAvailableCameras) {
+          if (nIndex == i) {
+            acamdat = pair.Value;
+            break;
+          }
+          ++i;
         }
-        ++i;
       }
       // A negative index, or one equal to or above the count, ends here.
       if (acamdat == null) {
@@ -410,47 +414,49 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
       
       uint nId;
       uint.TryParse(alias.Substring(alias.LastIndexOf("_")+1), out nId);
-      // ensure it's not already opened
-      if (m_dictOpenedCameras.ContainsKey(nId)) {
-        // A second open of the same camera returns true with the existing id, but still sets
-        // CommandFailed and logs an error. Callers that check LastErrorCode will see a failure.
-        tempDeviceId = 0;
-        //
-        // Set LastError (optional, not mandated by the base class)
-        //
-        LastErrorCode = NcDeviceDriverError.CommandFailed;
-        LastErrorMessage = "camera has already been opened";
-        SendLogMessage(LogLevel.Error, "OpenDevice called on an already opened camera");
-        // driver says it's OK
-        tempDeviceId = (int)nId;	// allow return
+      lock (this) {
+        // ensure it's not already opened
+        if (m_dictOpenedCameras.ContainsKey(nId)) {
+          // A second open of the same camera returns true with the existing id, but still sets
+          // CommandFailed and logs an error. Callers that check LastErrorCode will see a failure.
+          tempDeviceId = 0;
+          //
+          // Set LastError (optional, not mandated by the base class)
+          //
+          LastErrorCode = NcDeviceDriverError.CommandFailed;
+          LastErrorMessage = "camera has already been opened";
+          SendLogMessage(LogLevel.Error, "OpenDevice called on an already opened camera");
+          // driver says it's OK
+          tempDeviceId = (int)nId;	// allow return
+          return true;
+        }
+        // A serial missing from m_dictAvailableCameras, e.g. a camera NodeList has removed, throws
+        // KeyNotFoundException here and returns false.
+        try {
+          //	attempt to open camera - this has to work since we already have an API pointer!
+          GARVIDEXNcUniCam cam = new GARVIDEXNcUniCam(m_dictAvailableCameras[nId].Camera, this);
+          m_dictOpenedCameras[nId]
+            = cam;
+          // The entry in m_dictUsedCameras stays after CloseDevice. NodeList only checks its keys to
+          // report a returning camera as AddDevice.
+          m_dictUsedCameras[nId]
+            = cam;
+          //
+          tempDeviceId = (int)nId;
+        }
+        catch (Exception e) {
+          tempDeviceId = 0;
+          //
+          // Set LastError (optional, not mandated by the base class)
+          //
+          LastErrorCode = NcDeviceDriverError.CommandFailed;
+          LastErrorMessage = "could not open camera, caught exception: " + e.ToString();
+          SendLogMessage(LogLevel.Error, LastErrorMessage);
+          // driver says it's not OK
+          return false;
+        }
         return true;
       }
-      // A serial missing from m_dictAvailableCameras, e.g. a camera NodeList has removed, throws
-      // KeyNotFoundException here and returns false.
-      try {
-        //	attempt to open camera - this has to work since we already have an API pointer!
-        GARVIDEXNcUniCam cam = new GARVIDEXNcUniCam(m_dictAvailableCameras[nId].Camera, this);
-        m_dictOpenedCameras[nId]
-          = cam;
-        // The entry in m_dictUsedCameras stays after CloseDevice. NodeList only checks its keys to
-        // report a returning camera as AddDevice.
-        m_dictUsedCameras[nId]
-          = cam;
-        //
-        tempDeviceId = (int)nId;
-      }
-      catch (Exception e) {
-        tempDeviceId = 0;
-        //
-        // Set LastError (optional, not mandated by the base class)
-        //
-        LastErrorCode = NcDeviceDriverError.CommandFailed;
-        LastErrorMessage = "could not open camera, caught exception: " + e.ToString();
-        SendLogMessage(LogLevel.Error, LastErrorMessage);
-        // driver says it's not OK
-        return false;
-      }
-      return true;
     }
 
     /// <summary>
@@ -462,21 +468,23 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
       // The id is the serial cast to int, so serials above int.MaxValue come in negative. This
       // cast restores them, since the default context is unchecked.
       uint nId = (uint)tempDeviceId;
-      if (!m_dictOpenedCameras.ContainsKey(nId)) {
-        //
-        // Set LastError (optional, not mandated by the base class)
-        //
-        LastErrorCode = NcDeviceDriverError.CommandFailed;
-        LastErrorMessage = "camera has not been opened";
-        SendLogMessage(LogLevel.Error, "CloseDevice called on an not opened camera");
-        //
-        return false;
-      }
+      lock (this) {
+        if (!m_dictOpenedCameras.ContainsKey(nId)) {
+          //
+          // Set LastError (optional, not mandated by the base class)
+          //
+          LastErrorCode = NcDeviceDriverError.CommandFailed;
+          LastErrorMessage = "camera has not been opened";
+          SendLogMessage(LogLevel.Error, "CloseDevice called on an not opened camera");
+          //
+          return false;
+        }
 
-      // Only the opened entry is removed. The camera stays available and stays marked as used.
-      m_dictOpenedCameras[nId].Dispose();
-      m_dictOpenedCameras.Remove(nId);
-      return true;
+        // Only the opened entry is removed. The camera stays available and stays marked as used.
+        m_dictOpenedCameras[nId].Dispose();
+        m_dictOpenedCameras.Remove(nId);
+        return true;
+      }
     }
 
     /// <summary>
@@ -496,14 +504,17 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
       LastErrorCode = NcDeviceDriverError.NoError;
       bool bRes = true;
 
-      // Verify the camera is open.
-      if (!m_dictOpenedCameras.ContainsKey((uint)tempDeviceId)) {
-        // Unlike most failures, this one is not logged.
-        LastErrorCode = NcDeviceDriverError.DeviceNotOpen;
-        LastErrorMessage = "access failed, camera is not open";
-        return false;
+      GARVIDEXNcUniCam cam;
+      lock (this) {
+        // Verify the camera is open.
+        if (!m_dictOpenedCameras.ContainsKey((uint)tempDeviceId)) {
+          // Unlike most failures, this one is not logged.
+          LastErrorCode = NcDeviceDriverError.DeviceNotOpen;
+          LastErrorMessage = "access failed, camera is not open";
+          return false;
+        }
+        cam = m_dictOpenedCameras[(uint)tempDeviceId];
       }
-      GARVIDEXNcUniCam cam = m_dictOpenedCameras[(uint)tempDeviceId];
 
       switch (selCode) {
         //***************************************************************************
@@ -787,13 +798,16 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
     public bool ShowDevicePropertyDialog(int tempDeviceId, int subDeviceIndex, out bool isDialogCancelled) {
       bool isOk = false;
       LastErrorCode = NcDeviceDriverError.NoError;
-      if (!m_dictOpenedCameras.ContainsKey((uint)tempDeviceId)) {
-        LastErrorCode = NcDeviceDriverError.DeviceNotOpen;
-        LastErrorMessage = "property dialog can only be shown for opened devices";
-        isDialogCancelled = false;
-        return false;
+      GARVIDEXNcUniCam showCam;
+      lock (this) {
+        if (!m_dictOpenedCameras.ContainsKey((uint)tempDeviceId)) {
+          LastErrorCode = NcDeviceDriverError.DeviceNotOpen;
+          LastErrorMessage = "property dialog can only be shown for opened devices";
+          isDialogCancelled = false;
+          return false;
+        }
+        showCam = m_dictOpenedCameras[(uint)tempDeviceId];
       }
-      GARVIDEXNcUniCam showCam = m_dictOpenedCameras[(uint)tempDeviceId];
       try {
         isOk = showCam.ShowPropertyDialog();
         // Cancelling still returns true. Only a closed device or an exception gives false.
@@ -827,16 +841,18 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
     #region INcDeviceDriverInterface Members
 
     public void Dispose() {
-      // Only opened cameras are disposed. The available lists stay filled, and the change
-      // subscription stays active until the finalizer runs.
-      foreach (KeyValuePair<uint, GARVIDEXNcUniCam> a in m_dictOpenedCameras) {
-        a.Value.Dispose();
+      lock (this) {
+        // Only opened cameras are disposed. The available lists stay filled, and the change
+        // subscription stays active until the finalizer runs.
+        foreach (KeyValuePair<uint, GARVIDEXNcUniCam> a in m_dictOpenedCameras) {
+          a.Value.Dispose();
+        }
+        m_dictOpenedCameras.Clear();
+        // After this, a camera that reconnects is reported with TerminateEvent rather than
+        // AddDevice, because no serial is remembered as used.
+        m_dictUsedCameras.Clear();
+        m_NcPnpEventListener = null;
       }
-      m_dictOpenedCameras.Clear();
-      // After this, a camera that reconnects is reported with TerminateEvent rather than
-      // AddDevice, because no serial is remembered as used.
-      m_dictUsedCameras.Clear();
-      m_NcPnpEventListener = null;
     }
 
     /// <summary>
@@ -878,60 +894,31 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
     /// Worker function for triggering NC PnP events, this way we don't hog the camera library API callback
     /// </summary>
     private void NodeList() {
-      // Cameras are matched by serial number only.
-      UniCamera[] arrAliveCams = AlliedVisionTech.UniControlNet.UniControl.GetCameras();
-      List<uint> lstDeadCams = new List<uint>();
-      // look for cameras that disappeared
-      foreach (KeyValuePair<uint, CameraData> a in m_dictAvailableCameras) {
-        bool bFoundCam = false;
-        uint nCam = a.Key;
-        for (int i = 0; i < arrAliveCams.Length; ++i) {
-          if (arrAliveCams[i].SerialNumber == nCam) {
-            bFoundCam = true;
-            break;
+      lock (this) {
+        // Cameras are matched by serial number only.
+        UniCamera[] arrAliveCams = AlliedVisionTech.UniControlNet.UniControl.GetCameras();
+        List<uint> lstDeadCams = new List<uint>();
+        // look for cameras that disappeared
+        foreach (KeyValuePair<uint, CameraData> a in m_dictAvailableCameras) {
+          bool bFoundCam = false;
+          uint nCam = a.Key;
+          for (int i = 0; i < arrAliveCams.Length; ++i) {
+            if (arrAliveCams[i].SerialNumber == nCam) {
+              bFoundCam = true;
+              break;
+            }
+          }
+          if (bFoundCam == false) {
+            // camera isn't there any longer
+            lstDeadCams.Add(nCam);
           }
         }
-        if (bFoundCam == false) {
-          // camera isn't there any longer
-          lstDeadCams.Add(nCam);
-        }
-      }
-      // first remove all the cameras that we couldn't find
-      foreach (uint nCam in lstDeadCams) {
-        if (m_NcPnpEventListener != null) {
-          // The open-camera list is built before the lost camera is removed, so it still contains
-          // that camera if it was open. m_dictCameras is never pruned, so every open serial
-          // resolves to an alias.
-          string[] arrOpenList = new string[m_dictOpenedCameras.Count];
-          // send the list of cameras we had opened until now 
-          int i = 0;
-          foreach (KeyValuePair<uint, GARVIDEXNcUniCam> a in m_dictOpenedCameras) {
-            arrOpenList[i] = m_dictCameras[a.Key].strNcAlias;
-            ++i;
-          }
-          m_NcPnpEventListener.PnPEventInProgress(this, "NodeListChange", arrOpenList);
-        }
-        // The alias is read before removal, because the TerminateEvent below needs it.
-        string strTerminatedAlias = m_dictAvailableCameras[nCam].strNcAlias;
-        m_dictAvailableCameras.Remove(nCam);
-        // An open camera that disappears is disposed and closed here. CloseDevice with its id will
-        // then fail.
-        if (m_dictOpenedCameras.ContainsKey(nCam)) {
-          m_dictOpenedCameras[nCam].Dispose();
-          m_dictOpenedCameras.Remove(nCam);
-        }
-        if (m_NcPnpEventListener != null) {
-          m_NcPnpEventListener.PnPEventProcessed(this, NcDeviceDriverPnPEventIdentifier.TerminateEvent, strTerminatedAlias);
-        }
-      }
-
-      // now all the new cameras that have appeared
-      foreach (UniCamera cam in arrAliveCams) {
-        // Cameras removed above, or never listed because their info read failed, are handled again
-        // here as new ones.
-        if (!m_dictAvailableCameras.ContainsKey(cam.SerialNumber)) {
-          // notify NC about camera loading issues - needs time
+        // first remove all the cameras that we couldn't find
+        foreach (uint nCam in lstDeadCams) {
           if (m_NcPnpEventListener != null) {
+            // The open-camera list is built before the lost camera is removed, so it still contains
+            // that camera if it was open. m_dictCameras is never pruned, so every open serial
+            // resolves to an alias.
             string[] arrOpenList = new string[m_dictOpenedCameras.Count];
             // send the list of cameras we had opened until now 
             int i = 0;
@@ -941,50 +928,81 @@ namespace LanteRa.DeviceDriver.GARVIDEXNcUni {
             }
             m_NcPnpEventListener.PnPEventInProgress(this, "NodeListChange", arrOpenList);
           }
-
-          CameraData acamdat;
-          try {
-            // read data about the new camera
-            cam.Open();
-            acamdat.Camera = cam;
-            acamdat.nId = cam.SerialNumber;
-            acamdat.strName = cam.GetInfoString(AlliedVisionTech.UniFoundationNet.enUniCameraInfo.CAMERA_INFO_MODEL_NAME)
-                                            + " " + cam.GetInfoString(AlliedVisionTech.UniFoundationNet.enUniCameraInfo.CAMERA_INFO_INTERFACE_TYPE);
-            acamdat.strNcAlias = acamdat.strName.Replace(' ', '_') + "_" + acamdat.nId;
-            cam.Close();
+          // The alias is read before removal, because the TerminateEvent below needs it.
+          string strTerminatedAlias = m_dictAvailableCameras[nCam].strNcAlias;
+          m_dictAvailableCameras.Remove(nCam);
+          // An open camera that disappears is disposed and closed here. CloseDevice with its id will
+          // then fail.
+          if (m_dictOpenedCameras.ContainsKey(nCam)) {
+            m_dictOpenedCameras[nCam].Dispose();
+            m_dictOpenedCameras.Remove(nCam);
           }
-          catch (Exception e) {
-            String strMessage = "Caught exception during camera enumeration : " + e.GetType().Name + " (" + e.Message + ") - device will not be listed";
-            SendLogMessage(LogLevel.Error, strMessage);
-            if (m_NcPnpEventListener != null) {
-              // On a failed read, the error text is sent in place of an alias.
-              m_NcPnpEventListener.PnPEventProcessed(this, NcDeviceDriverPnPEventIdentifier.TerminateEvent, strMessage);
-            }
-            continue;
-          }
-          try {
-            m_dictAvailableCameras.Add(cam.SerialNumber, acamdat);
-            // m_dictCameras keeps the first CameraData recorded for a serial, so an alias once
-            // issued stays the same across reconnects. OpenDevice uses the fresh camera object
-            // from m_dictAvailableCameras.
-            if (!(m_dictCameras.ContainsKey(cam.SerialNumber))) {
-              m_dictCameras.Add(cam.SerialNumber, acamdat);
-            }
-          }
-          catch {
-            SendLogMessage(LogLevel.Error, " the same key ID is already added");
-          }
-
           if (m_NcPnpEventListener != null) {
-            var ev = NcDeviceDriverPnPEventIdentifier.TerminateEvent;
-            // A returning camera that OpenDevice had opened before, and that Dispose has not
-            // cleared, is reported as AddDevice. Any other new camera is reported with
-            // TerminateEvent.
-            if (m_dictUsedCameras.ContainsKey(cam.SerialNumber)) {
-              // has been in use already - new event that needs to be send
-              ev = NcDeviceDriverPnPEventIdentifier.AddDevice;
+            m_NcPnpEventListener.PnPEventProcessed(this, NcDeviceDriverPnPEventIdentifier.TerminateEvent, strTerminatedAlias);
+          }
+        }
+
+        // now all the new cameras that have appeared
+        foreach (UniCamera cam in arrAliveCams) {
+          // Cameras removed above, or never listed because their info read failed, are handled again
+          // here as new ones.
+          if (!m_dictAvailableCameras.ContainsKey(cam.SerialNumber)) {
+            // notify NC about camera loading issues - needs time
+            if (m_NcPnpEventListener != null) {
+              string[] arrOpenList = new string[m_dictOpenedCameras.Count];
+              // send the list of cameras we had opened until now 
+              int i = 0;
+              foreach (KeyValuePair<uint, GARVIDEXNcUniCam> a in m_dictOpenedCameras) {
+                arrOpenList[i] = m_dictCameras[a.Key].strNcAlias;
+                ++i;
+              }
+              m_NcPnpEventListener.PnPEventInProgress(this, "NodeListChange", arrOpenList);
             }
-            m_NcPnpEventListener.PnPEventProcessed(this, ev, acamdat.strNcAlias);
+
+            CameraData acamdat;
+            try {
+              // read data about the new camera
+              cam.Open();
+              acamdat.Camera = cam;
+              acamdat.nId = cam.SerialNumber;
+              acamdat.strName = cam.GetInfoString(AlliedVisionTech.UniFoundationNet.enUniCameraInfo.CAMERA_INFO_MODEL_NAME)
+                                              + " " + cam.GetInfoString(AlliedVisionTech.UniFoundationNet.enUniCameraInfo.CAMERA_INFO_INTERFACE_TYPE);
+              acamdat.strNcAlias = acamdat.strName.Replace(' ', '_') + "_" + acamdat.nId;
+              cam.Close();
+            }
+            catch (Exception e) {
+              String strMessage = "Caught exception during camera enumeration : " + e.GetType().Name + " (" + e.Message + ") - device will not be listed";
+              SendLogMessage(LogLevel.Error, strMessage);
+              if (m_NcPnpEventListener != null) {
+                // On a failed read, the error text is sent in place of an alias.
+                m_NcPnpEventListener.PnPEventProcessed(this, NcDeviceDriverPnPEventIdentifier.TerminateEvent, strMessage);
+              }
+              continue;
+            }
+            try {
+              m_dictAvailableCameras.Add(cam.SerialNumber, acamdat);
+              // m_dictCameras keeps the first CameraData recorded for a serial, so an alias once
+              // issued stays the same across reconnects. OpenDevice uses the fresh camera object
+              // from m_dictAvailableCameras.
+              if (!(m_dictCameras.ContainsKey(cam.SerialNumber))) {
+                m_dictCameras.Add(cam.SerialNumber, acamdat);
+              }
+            }
+            catch {
+              SendLogMessage(LogLevel.Error, " the same key ID is already added");
+            }
+
+            if (m_NcPnpEventListener != null) {
+              var ev = NcDeviceDriverPnPEventIdentifier.TerminateEvent;
+              // A returning camera that OpenDevice had opened before, and that Dispose has not
+              // cleared, is reported as AddDevice. Any other new camera is reported with
+              // TerminateEvent.
+              if (m_dictUsedCameras.ContainsKey(cam.SerialNumber)) {
+                // has been in use already - new event that needs to be send
+                ev = NcDeviceDriverPnPEventIdentifier.AddDevice;
+              }
+              m_NcPnpEventListener.PnPEventProcessed(this, ev, acamdat.strNcAlias);
+            }
           }
         }
       }
