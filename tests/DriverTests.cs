@@ -426,7 +426,16 @@ public class DriverTests
         lock (Host.PnP) Host.PnP.Clear();
         try
         {
-            File.WriteAllText(list, string.Join("\n", original.Split('\n').Where(l => !l.Contains("0x0200C4F7"))));
+            // Removed while its property dialog is open: the dialog closes and reports the failure.
+            Thread unplug = new Thread(delegate ()
+            {
+                SpinWait.SpinUntil(() => OpenForms().Any(f => f.Modal && f.Visible), 5000);
+                File.WriteAllText(list, string.Join("\n", original.Split('\n').Where(l => !l.Contains("0x0200C4F7"))));
+            });
+            unplug.Start();
+            bool cancelled;
+            Assert.False(Drv.ShowDevicePropertyDialog(id, 0, out cancelled));
+            unplug.Join();
             Assert.True(SpinWait.SpinUntil(() => { lock (Host.PnP) return Host.PnP.Contains("TerminateEvent " + Color); }, 5000));
             Assert.False(Drv.CloseDevice(id));
         }

@@ -493,6 +493,12 @@ namespace SelviNex
                 // Clean up managed resources if disposing
                 if ( disposing )
                 {
+                    // A dialog running on its own thread uses the camera and the forms, so it
+                    // ends first; it closes by itself when its camera is lost.
+                    Thread dialogThread = m_configDialogThread;
+                    if ( dialogThread != null && dialogThread != Thread.CurrentThread )
+                        dialogThread.Join();
+
                     // Settings go to the registry before the camera is disposed, since they are
                     // read from it. A finalizer call skips this and touches no managed objects.
                     if ( m_camera != null )
