@@ -267,6 +267,7 @@ namespace SelviNex
                     }
                 }
                 catch (IOException) { }
+                catch (UnauthorizedAccessException) { }
             }
 
             return maximumPixelValue;
