@@ -831,7 +831,7 @@ namespace VfwWrapper
             streamInfo.scale = 1000;
             streamInfo.rate = (int)(1000 * framesPerSecond);
             streamInfo.start = 0;
-            streamInfo.length = (uint)(frameCount * framesPerSecond);
+            streamInfo.length = frameCount;
             streamInfo.initialFrames = 0;
             streamInfo.suggestedBufferSize = 0;
             streamInfo.quality = 0;
