@@ -15,7 +15,8 @@ using Xunit;
 public class HistogramTests
 {
     /// <summary>Takes a full frame and computes its histogram as the image window does.</summary>
-    private static HistogramHelper.HistogramData Calculate(string model, enUniColorCode colorCode, out UniTransportFormatInfo info)
+    private static HistogramHelper.HistogramData Calculate(string model, enUniColorCode colorCode, out UniTransportFormatInfo info,
+        DebayerMethod debayerMethod = DebayerMethod.E_DBM_NONE)
     {
         UniCamera camera = SimulatedCameras.Open(model);
         try
@@ -24,7 +25,7 @@ public class HistogramTests
             uint width = 0, height = 0, frameNumber;
             byte[] frame = SimulatedCameras.Grab(camera, colorCode, info, ref width, ref height, out frameNumber);
             HistogramHelper.HistogramData data = new HistogramHelper.HistogramData();
-            HistogramHelper.CalculateHistogram(width, height, info, DebayerMethod.E_DBM_NONE, info.BayerPattern, frame, data);
+            HistogramHelper.CalculateHistogram(width, height, info, debayerMethod, info.BayerPattern, frame, data);
             Assert.Equal(width * height, data.DataRows[0].PixelCount);
             return data;
         }
@@ -58,6 +59,20 @@ public class HistogramTests
                 Assert.Equal(4095, form.HistogramControl.MaxX);
                 Assert.Equal((int)data.MaxYValue, form.HistogramControl.MaxY);
             }
+        }
+
+        // Debayered, a raw frame gives Blue, Green and Red rows of 8-bit samples, alike from 8 and 12 bits.
+        double[] means = null;
+        foreach (enUniColorCode raw in new[] { enUniColorCode.ColorCode_RAW8, enUniColorCode.ColorCode_RAW12 })
+        {
+            UniTransportFormatInfo info;
+            HistogramHelper.HistogramData data = Calculate(SimulatedCameras.Color, raw, out info, DebayerMethod.E_DBM_LCAAV);
+            Assert.Equal(new[] { "Blue", "Green", "Red" }, data.DataRows.Select(r => r.Name));
+            Assert.All(data.DataRows, r => Assert.Equal(r.PixelCount, (uint)Enumerable.Range(0, 256).Sum(i => (long)r.ValueAt((uint)i))));
+            double[] rowMeans = data.DataRows.Select(r => r.AverageValue).ToArray();
+            for (int i = 0; means != null && i < 3; i++)
+                Assert.InRange(rowMeans[i], means[i] - 1, means[i] + 1);
+            means = rowMeans;
         }
     }
 

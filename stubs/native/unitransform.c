@@ -1,8 +1,9 @@
 /* Stand-in for the UniTransform.dll debayer exports (UIT_Raw8ToBGR, UIT_Raw12ToBGR,
  * UIT_Raw16ToBGR). Each converts a raw Bayer frame to interleaved B, G, R pixels by bilinear
  * interpolation. The pattern is the colour of the top-left 2x2 cell:
- * 0 = RGGB, 1 = GBRG, 2 = GRBG, 3 = BGGR. Raw12 and Raw16 take one little-endian 16-bit word per
- * pixel; Raw8 and Raw12 give 8 bits per channel, Raw16 gives 16 bits per channel.
+ * 0 = RGGB, 1 = GBRG, 2 = GRBG, 3 = BGGR. Raw12 takes the camera's packed RAW12 (3 bytes per 2
+ * pixels: P0[11:4], P1[3:0] << 4 | P0[3:0], P1[11:4]); Raw16 takes one little-endian 16-bit word
+ * per pixel. Raw8 and Raw12 give 8 bits per channel, Raw16 gives 16 bits per channel.
  * Returns 0 on success, 1 for an unknown pattern. */
 #include <stddef.h>
 #include <stdint.h>
@@ -16,9 +17,20 @@ static int colour_at(unsigned pattern, unsigned x, unsigned y)
     return cells[pattern][(y & 1) * 2 + (x & 1)];
 }
 
+/* Sample i of the source: layout 0 = 8-bit, 1 = 16-bit words, 2 = packed 12-bit. */
+static uint32_t sample(const void *src, int layout, size_t i)
+{
+    const uint8_t *p = (const uint8_t *)src + i / 2 * 3;
+    if (layout == 0)
+        return ((const uint8_t *)src)[i];
+    if (layout == 1)
+        return ((const uint16_t *)src)[i];
+    return (i & 1) ? (uint32_t)(p[2] << 4 | p[1] >> 4) : (uint32_t)(p[0] << 4 | (p[1] & 0x0F));
+}
+
 /* Averages, for each colour, the samples of that colour in the 3x3 neighbourhood of (x, y),
  * clamped at the borders. */
-static void interpolate(const void *src, int wide, unsigned w, unsigned h, unsigned pattern,
+static void interpolate(const void *src, int layout, unsigned w, unsigned h, unsigned pattern,
                         unsigned x, unsigned y, uint32_t rgb[3])
 {
     uint32_t sum[3] = { 0, 0, 0 }, count[3] = { 0, 0, 0 };
@@ -33,7 +45,7 @@ static void interpolate(const void *src, int wide, unsigned w, unsigned h, unsig
             /* The pixel's own colour is its own sample. */
             if (c == own && (dx != 0 || dy != 0))
                 continue;
-            sum[c] += wide ? ((const uint16_t *)src)[sy * w + sx] : ((const uint8_t *)src)[sy * w + sx];
+            sum[c] += sample(src, layout, (size_t)sy * w + sx);
             count[c]++;
         }
     for (c = 0; c < 3; c++)
@@ -41,7 +53,7 @@ static void interpolate(const void *src, int wide, unsigned w, unsigned h, unsig
 }
 
 static uint32_t convert(void *dst, const void *src, unsigned w, unsigned h, unsigned pattern,
-                        int wideIn, int shift, int wideOut)
+                        int layout, int shift, int wideOut)
 {
     unsigned x, y;
     uint32_t rgb[3];
@@ -50,7 +62,7 @@ static uint32_t convert(void *dst, const void *src, unsigned w, unsigned h, unsi
     for (y = 0; y < h; y++)
         for (x = 0; x < w; x++) {
             size_t o = ((size_t)y * w + x) * 3;
-            interpolate(src, wideIn, w, h, pattern, x, y, rgb);
+            interpolate(src, layout, w, h, pattern, x, y, rgb);
             if (wideOut) {
                 uint16_t *d = (uint16_t *)dst + o;
                 d[0] = (uint16_t)rgb[2]; d[1] = (uint16_t)rgb[1]; d[2] = (uint16_t)rgb[0];
@@ -69,7 +81,7 @@ uint32_t UIT_Raw8ToBGR(void *dst, const void *src, uint32_t xSize, uint32_t ySiz
 
 uint32_t UIT_Raw12ToBGR(void *dst, const void *src, uint32_t xSize, uint32_t ySize, uint32_t bayerPattern)
 {
-    return convert(dst, src, xSize, ySize, bayerPattern, 1, 4, 0);
+    return convert(dst, src, xSize, ySize, bayerPattern, 2, 4, 0);
 }
 
 uint32_t UIT_Raw16ToBGR(void *dst, const void *src, uint32_t xSize, uint32_t ySize, uint32_t bayerPattern)

@@ -122,10 +122,11 @@ namespace HistogramControl
 					return null;
 				}
 
-				// Only these two colour codes fill the rows. For other colour codes the rows keep
-				// the previous frame's results.
+				// Only these two colour codes and the raw frames debayered to B, G, R above fill the
+				// rows. For other colour codes the rows keep the previous frame's results.
 				if (formatInfo.ColorCode == enUniColorCode.ColorCode_RGB8 || 
-					formatInfo.ColorCode == enUniColorCode.ColorCode_YUV444)
+					formatInfo.ColorCode == enUniColorCode.ColorCode_YUV444 ||
+					debayeredImageData != imageData)
 				{
 					Color[] colorArray = { Color.Blue, Color.Green, Color.Red };
 					String[] nameArray = { "Blue", "Green", "Red" };
@@ -200,7 +201,10 @@ namespace HistogramControl
 				formatInfo.ColorCode != enUniColorCode.ColorCode_BGR8 &&
 				formatInfo.ColorCode != enUniColorCode.ColorCode_YUV411 &&
 				formatInfo.ColorCode != enUniColorCode.ColorCode_YUV422 &&
-				formatInfo.ColorCode != enUniColorCode.ColorCode_YUV444)
+				formatInfo.ColorCode != enUniColorCode.ColorCode_YUV444 &&
+				(!ImageHelper.IsColor(formatInfo.ColorCode, debayerMethod) ||
+				 formatInfo.ColorCode != enUniColorCode.ColorCode_RAW8 &&
+				 formatInfo.ColorCode != enUniColorCode.ColorCode_RAW12))
 			{
 				// The input is passed through unchanged. The flag tells CalculateHistogram to skip
 				// the colour histogram.
@@ -227,7 +231,8 @@ namespace HistogramControl
 			}
 			else if (formatInfo.ColorCode == enUniColorCode.ColorCode_RAW12 && debayerMethod != DebayerMethod.E_DBM_NONE)
 			{
-				debayeredImageData = new byte[imageData.Length / 2 * 3];
+				// RAW12 is packed, 3 bytes per 2 pixels; the output is 8-bit BGR.
+				debayeredImageData = new byte[width * height * 3];
 				GCHandle srcHandle = GCHandle.Alloc(imageData, GCHandleType.Pinned);
 				IntPtr srcPtr = srcHandle.AddrOfPinnedObject();
 				GCHandle dstHandle = GCHandle.Alloc(debayeredImageData, GCHandleType.Pinned);
